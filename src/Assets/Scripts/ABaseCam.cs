@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ABaseCam : MonoBehaviour
+{
+    public Light light;
+}

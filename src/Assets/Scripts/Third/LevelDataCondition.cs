@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LevelDataCondition 
+{
+    public KickType kickType;
+    public int cornorCamIndex;
+    public bool isEasyShoot;
+    public bool isGT;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+class KeeperSaveBackAI : KeeperJumpBackAI
+{
+	protected override void Start()
+	{
+		aniName = "saveBack";
+
+		base.Start();
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class EncounterConfVO
+{
+	public int team1Index;
+	public int team2Index;
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class KnockoutRenderDelegate : MonoBehaviour
+{
+	void Start()
+	{
+
+	}
+	void Update()
+	{
+
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class LeagueTutoView:MonoBehaviour
+{
+	public static LeagueTutoView create(){
+		GameObject pPrefab = Resources.Load<GameObject>("ui/league/LeagueTutoView");
+		GameObject pInstance = MonoBehaviour.Instantiate(pPrefab) as GameObject;
+		LeagueTutoView pRetView = pInstance.GetComponent<LeagueTutoView>();
+		return pRetView;
+	}
+
+	public void close(){
+		GetComponentInChildren<UIZoomEffect>().hide(false);
+		DelayCall.call(delegate(object p) {
+			Destroy(gameObject);
+			ChooseFirstContractView.create();
+
+		},0.8f,null);
+	}
+
+	void Start () {
+	
+	}
+	
+
+}
