@@ -22,6 +22,14 @@ namespace UnityEngine
 		public static Quaternion Euler(float x, float y, float z) => Axis(y, 0, 1, 0) * Axis(x, 1, 0, 0) * Axis(z, 0, 0, 1);
 		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 
+		public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
+		{
+			Vector3 axis = Vector3.Cross(fromDirection, toDirection);
+			float angle = Vector3.Angle(fromDirection, toDirection);
+			if (axis.magnitude < 1e-5f) axis = Mathf.Abs(fromDirection.x) < 0.9f ? Vector3.Cross(fromDirection, Vector3.right) : Vector3.Cross(fromDirection, Vector3.up);
+			return AngleAxis(angle, axis);
+		}
+
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
 			if (axis.sqrMagnitude < 1e-12f) return identity;
@@ -48,11 +56,12 @@ namespace UnityEngine
 		// Degrees into [0, 360), leaving values a hair below zero at zero-ish as Unity does.
 		static float Positive(float d) => d < -0.0057f ? d + 360 : d > 359.9943f ? d - 360 : d;
 
-		public static Quaternion LookRotation(Vector3 forward)
+		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
+		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
 		{
 			Vector3 f = forward.normalized;
 			if (f == Vector3.zero) return identity;
-			Vector3 r = Vector3.Cross(Vector3.up, f);
+			Vector3 r = Vector3.Cross(upwards, f);
 			// Looking straight up or down: the shortest turn from forward, as Unity falls back to.
 			if (r.magnitude < 1e-5f) return AngleAxis(Vector3.Angle(Vector3.forward, f), Vector3.Cross(Vector3.forward, f));
 			r = r.normalized;

@@ -1,0 +1,101 @@
+// The host's commands: run frames, press the game's buttons (call), add components, show the screen.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Host
+{
+	// Registers the scene table and loads the host's own first scene, which holds InitApplication.
+	public static void Start()
+	{
+		Scenes.Register();
+		SceneManager.LoadScene(Scenes.First);
+		Player.Frame();
+	}
+
+	public static string Run(string line)
+	{
+		string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		try
+		{
+			switch (words[0])
+			{
+				case "frames":
+					int n = int.Parse(words[1]);
+					Player.Frames(n);
+					return "ran " + n + " frames; scene " + SceneManager.GetActiveScene().name;
+				case "call": return Call(words[1], words.Skip(2).ToArray());
+				case "add": return Add(words[1]);
+				case "show": return Show();
+				case "quit": Application.Quit(); return "quit";
+				default: return "unknown command: " + words[0];
+			}
+		}
+		catch (Exception e)
+		{
+			if (e is TargetInvocationException t && t.InnerException != null) e = t.InnerException;
+			return "error: " + e.GetType().Name + ": " + e.Message;
+		}
+	}
+
+	static Type GameType(string name) =>
+		typeof(InitApplication).Assembly.GetType(name) ?? typeof(UnityEngine.Object).Assembly.GetTypes().FirstOrDefault(t => t.Name == name)
+		?? throw new ArgumentException("no type " + name);
+
+	// As a button wired in the editor does: a public method on the active component of that type.
+	static string Call(string target, string[] args)
+	{
+		int dot = target.LastIndexOf('.');
+		Type type = GameType(target.Substring(0, dot));
+		string method = target.Substring(dot + 1);
+		var component = UnityEngine.Object.FindObjectOfType(type);
+		if (component == null) return "no active " + type.Name;
+		MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length)
+			?? throw new ArgumentException("no public " + type.Name + "." + method + " with " + args.Length + " arguments");
+		object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+		object result = m.Invoke(m.IsStatic ? null : component, values);
+		return "called " + type.Name + "." + method + (m.ReturnType == typeof(void) ? "" : " -> " + result);
+	}
+
+	static object Convert(string value, Type type)
+	{
+		if (type == typeof(string)) return value;
+		if (type.IsEnum) return Enum.Parse(type, value);
+		return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+	}
+
+	static string Add(string typeName)
+	{
+		Type type = GameType(typeName);
+		new GameObject(typeName).AddComponent(type);
+		return "added " + typeName;
+	}
+
+	// What the screen would show: the active objects, with what they display.
+	public static string Show()
+	{
+		var sb = new StringBuilder("scene " + SceneManager.GetActiveScene().name);
+		foreach (GameObject root in Player.RootObjects())
+			if (root.activeInHierarchy) ShowObject(root.transform, 1, sb);
+		return sb.ToString();
+	}
+
+	static void ShowObject(Transform t, int depth, StringBuilder sb)
+	{
+		string shown = string.Join(" ", t.gameObject.GetComponents<Component>().Select(Describe).Where(s => s != null));
+		if (depth == 1 || shown.Length > 0) sb.Append('\n').Append(new string(' ', depth * 2)).Append(Path(t)).Append(shown.Length > 0 ? ": " + shown : "");
+		foreach (Transform child in t)
+			if (child.gameObject.activeSelf) ShowObject(child, depth + 1, sb);
+	}
+
+	static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+
+	// Each kind of component that shows something on screen says what it shows.
+	static string Describe(Component c) => null;
+}

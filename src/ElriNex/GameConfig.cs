@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameConfig
+{
+	public static bool IS_DEBUG = false;
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts the game afresh: an empty data folder, the engine stand-in reset, an English system.
+static class TestGame
+{
+	public static string Fresh()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "kickgame-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		CultureInfo.CurrentUICulture = CultureInfo.CurrentCulture = new CultureInfo("en-US");
+		Player.Reset();
+		return dir;
+	}
+
+	// A restart of the game on the same data folder.
+	public static void Restart()
+	{
+		Player.Reset();
+		Host.Start();
+	}
+}
