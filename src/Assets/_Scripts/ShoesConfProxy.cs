@@ -129,6 +129,11 @@ public class ShoesConfProxy
                 vo.freeRewind = int.Parse(itemNode.GetValue("freeRewind>0>_text")) == 1 ? true : false;
             }
 
+            if (itemNode.GetValue("manuSpin>0>_text") != null)
+            {
+                vo.manuSpin = int.Parse(itemNode.GetValue("manuSpin>0>_text")) == 1 ? true : false;
+            }
+
 
 
             _dic[vo.id] =  vo;
