@@ -12,8 +12,8 @@ public class PauseView : MonoBehaviour {
     }
 
     void Start() {
-        transform.Find("Panel/btns/skipBtn").gameObject.SetActive(GameSession.mode == GameMode.CHALLANGE);
-        transform.Find("Panel/btns/replayBtn").gameObject.SetActive(GameSession.mode != GameMode.CHALLANGE);
+        transform.Find("Panel/btns/skipBtn").gameObject.SetActive(GameSession.mode == GameMode.CHALLENGE);
+        transform.Find("Panel/btns/replayBtn").gameObject.SetActive(GameSession.mode != GameMode.CHALLENGE);
     }
 
     public void onResume() {
@@ -56,7 +56,7 @@ public class PauseView : MonoBehaviour {
         Time.timeScale = 1;
         hide();
         DelayCall.call(p => {
-            if (GameSession.mode == GameMode.CHALLANGE) {
+            if (GameSession.mode == GameMode.CHALLENGE) {
                 var page = LevelManager.instance.getDataByLevel(GameSession.level).page;
                 new StartChallengeCommand().excute(page);
             }

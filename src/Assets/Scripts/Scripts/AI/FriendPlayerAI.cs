@@ -290,7 +290,7 @@ public class FriendPlayerAI : BaseAI
 
 	protected void moveToBallDropPos ()
 	{
-		_chaseControler.role = isEnemeyNear ? RoleEnum.DEFENCE : RoleEnum.FORWARD;
+		_chaseControler.role = isEnemeyNear ? RoleEnum.DEFENDER : RoleEnum.FORWARD;
 		_chaseControler.Update (false);
 	}
 

@@ -159,7 +159,7 @@ class EnemeyPlayerJumpAI : BaseAI
     var ballSpdRatio = ballSpd.magnitude;
     var protectValue = 8 * Random.Range(1f, 3);
     Debug.LogWarning(ballSpdRatio + "   " + protectValue);
-    if (ballSpdRatio < protectValue && touchPoint == TouchPoint.HEAD && Time.time - fromTime > 0.5f)
+    if (ballSpdRatio < protectValue && touchPoint == TouchPoint.TOP && Time.time - fromTime > 0.5f)
     {
       var goOut = this.setAI<KickBallOutAI>();
       goOut.touchPoint = touchPoint;
@@ -167,7 +167,7 @@ class EnemeyPlayerJumpAI : BaseAI
     }
     else
     {
-      if (touchPoint == TouchPoint.HEAD)
+      if (touchPoint == TouchPoint.TOP)
       {
         var ballVel = _ballRig.velocity;
         ballVel.y = 0;

@@ -14,7 +14,7 @@ public class StartPageView : MonoBehaviour {
 		Application.targetFrameRate = GameConfig.FRAME_RATE;
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		instance = this;
-		GameSession.mode = GameMode.CHALLANGE;
+		GameSession.mode = GameMode.CHALLENGE;
 		SoundManager.playSound(SoundManager.instance.slide);
 
 		QuickSimulateMatchUtil.initRandom();

@@ -1,0 +1,8 @@
+public enum GameMode
+{
+	CHALLENGE,
+	TUTORIAL,
+	ACADEMY,
+	LEAGUE,
+	REPLAY
+}

@@ -1,0 +1,7 @@
+public enum TouchPoint
+{
+	LOW,
+	MIDDLE,
+	HIGH,
+	TOP
+}

@@ -1,0 +1,8 @@
+public enum BallDropPointType
+{
+	FRIST,
+	SECOND,
+	BOUNCE_HEAD,
+	FIRST_HIGH,
+	BOUNCE_GROUND
+}

@@ -1,0 +1,7 @@
+public enum ForwardCamType
+{
+	MIDDLE,
+	LEFT,
+	RIGHT,
+	RANDOM
+}

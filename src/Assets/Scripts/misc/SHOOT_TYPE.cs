@@ -1,0 +1,6 @@
+public enum SHOOT_TYPE
+{
+	NORMAL,
+	HEAD,
+	HEEL
+}

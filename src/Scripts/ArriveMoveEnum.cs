@@ -1,0 +1,6 @@
+public enum ArriveMoveEnum
+{
+	IMMDIATELY_STOP,
+	PRE_DECELERATE,
+	DECELERATION_STOP
+}

@@ -1,0 +1,6 @@
+public enum RoleEnum
+{
+	MIDDLE,
+	DEFENDER,
+	FORWARD
+}
