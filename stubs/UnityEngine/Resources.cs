@@ -98,11 +98,6 @@ namespace UnityEngine
 		public virtual int width { get; set; } = 2;
 		public virtual int height { get; set; } = 2;
 	}
-	public class Texture2D : Texture
-	{
-		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-	}
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
