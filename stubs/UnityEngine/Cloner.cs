@@ -28,7 +28,7 @@ namespace UnityEngine
 			GameObject clone = CloneTree(src, map, placeholder);
 			clone.name = src.name + "(Clone)";
 			foreach (var pair in map)
-				if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
+				if (pair.Key is Component c && c.GetType() != typeof(Transform)) CopyFields(c, (Component)pair.Value, map);
 			Transform t = clone.transform;
 			if (at.HasValue)
 			{

@@ -1,0 +1,23 @@
+// Stand-in for UnityEngine.Events (the engine is absent): UnityEvent with the listeners added at run time.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public class UnityEvent
+	{
+		List<UnityAction> calls = new List<UnityAction>();
+		public void AddListener(UnityAction call) => calls.Add(call);
+		public void RemoveListener(UnityAction call) => calls.Remove(call);
+		public void RemoveAllListeners() => calls.Clear();
+		public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
+	}
+
+	public class UnityEvent<T0>
+	{
+		List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+		public void AddListener(UnityAction<T0> call) => calls.Add(call);
+		public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
+		public void RemoveAllListeners() => calls.Clear();
+		public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in calls.ToArray()) call(arg0); }
+	}
+}
