@@ -110,7 +110,7 @@ public class StartPageView : MonoBehaviour {
 			_haveAlert = true;
 			QuitAlert.create(LM.getText("quitGameAlert"), () => {
 				Application.Quit();
-			}, () => { _haveAlert = false; });
+			}, () => { _haveAlert = false; }, true);
 		}
 	}
 }
