@@ -1,12 +1,14 @@
-// The host's commands: run frames, press the game's buttons (call), add components, show the screen.
+// The host's commands: run frames, press the game's buttons (call), type into fields, press keys, add components, show the screen.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Host
 {
@@ -31,6 +33,12 @@ public static class Host
 					return "ran " + n + " frames; scene " + SceneManager.GetActiveScene().name;
 				case "call": return Call(words[1], words.Skip(2).ToArray());
 				case "add": return Add(words[1]);
+				case "type": return TypeInto(words[1], line.Trim().Split(new[] { ' ' }, 3).ElementAtOrDefault(2) ?? "");
+				case "key":
+					KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
+					Input.PressKey(key);
+					Player.Frame();
+					return "pressed " + key;
 				case "show": return Show();
 				case "quit": Application.Quit(); return "quit";
 				default: return "unknown command: " + words[0];
@@ -77,6 +85,20 @@ public static class Host
 		return "added " + typeName;
 	}
 
+	// As a user's typing: the text of the InputField at a path from a root object (its change raised), then the end of the edit.
+	static string TypeInto(string path, string text)
+	{
+		string[] parts = path.Split(new[] { '/' }, 2);
+		GameObject root = Player.RootObjects().FirstOrDefault(g => g.name == parts[0] && g.activeInHierarchy);
+		Transform t = root == null ? null : parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+		InputField field = t != null && t.gameObject.activeInHierarchy ? t.GetComponent<InputField>() : null;
+		if (field == null) return "no active InputField at " + path;
+		if (!field.interactable) return "the InputField at " + path + " is not interactable";
+		field.text = text;
+		field.onEndEdit.Invoke(field.text);
+		return "typed \"" + text + "\" into " + path;
+	}
+
 	// What the screen would show: the active objects, with what they display.
 	public static string Show()
 	{
@@ -97,5 +119,20 @@ public static class Host
 	static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 
 	// Each kind of component that shows something on screen says what it shows.
-	static string Describe(Component c) => null;
+	public static string Describe(Component c)
+	{
+		if (c is Behaviour b && !b.enabled) return null;
+		switch (c)
+		{
+			case Text t: return Quote(t.text);
+			case TextMeshProUGUI t: return Quote(t.text);
+			case Image i: return i.sprite != null ? "image " + i.sprite.name : null;
+			case Slider s: return string.Format(CultureInfo.InvariantCulture, "slider {0:0.##} in {1:0.##}..{2:0.##}", s.value, s.minValue, s.maxValue);
+			case InputField f: return "input \"" + f.text + "\"";
+			case Button btn: return btn.interactable ? "[button]" : "[button, not interactable]";
+			default: return null;
+		}
+	}
+
+	static string Quote(string text) => text.Length == 0 ? null : "\"" + text.Replace("\n", "\\n") + "\"";
 }
