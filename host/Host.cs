@@ -16,6 +16,7 @@ public static class Host
 	public static void Start()
 	{
 		Scenes.Register();
+		Prefabs.Register();
 		SceneManager.LoadScene(Scenes.First);
 		Player.Frame();
 	}

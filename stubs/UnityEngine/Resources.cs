@@ -44,6 +44,33 @@ namespace UnityEngine
 			string name = path.Substring(path.LastIndexOf('/') + 1);
 			var go = new GameObject(name, true);
 			if (BehaviourType(name) is Type t) go.AddComponent(t);
+			if (prefabContent.TryGetValue(path, out Action<GameObject> content)) content(go);
+			return go;
+		}
+
+		static readonly Dictionary<string, Action<GameObject>> prefabContent = new Dictionary<string, Action<GameObject>>();
+
+		// The host's prefab table: what a prefab holds that its code cannot make on demand (such as the row of a list).
+		public static void SetPrefabContent(string path, Action<GameObject> content) =>
+			prefabContent[path] = prefabContent.TryGetValue(path, out Action<GameObject> before) ? before + content : content;
+
+		// A part of a prefab asset at a path under it (made if missing), or a prefab asset of its own.
+		public static GameObject PrefabPart(GameObject prefab, string path)
+		{
+			Transform t = prefab.transform;
+			foreach (string part in path.Split('/'))
+			{
+				Transform next = null;
+				foreach (Transform c in t.children) if (c.name == part) next = c;
+				if (next == null) { next = new GameObject(part, true).transform; next.SetParentSilently(t); }
+				t = next;
+			}
+			return t.gameObject;
+		}
+		public static GameObject NewPrefab(string name, params Type[] components)
+		{
+			var go = new GameObject(name, true);
+			foreach (Type c in components) go.AddComponent(c);
 			return go;
 		}
 
