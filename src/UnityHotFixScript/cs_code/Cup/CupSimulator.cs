@@ -591,7 +591,7 @@ class CupSimulator
     /// </summary>
     /// <param name="cupVO"></param>
     /// <param name="saveNow"></param>
-    public static void handleEndOfRound(CupStatusVO cupVO, bool saveNow)
+    public static void handleEndOfRound(CupStatusVO cupVO, bool saveNow = true)
     {
         if (cupVO.info.isCupEnd(cupVO.round))
         {
@@ -698,7 +698,7 @@ class CupSimulator
         new HandleMailCommand().excute(false);
         if (saveNow)
         {
-            CookieForLeague.saveCurrentLeague(withpicture: true);
+            CookieForLeague.saveCurrentLeague(asyc: true);
         }
     }
 

@@ -144,7 +144,7 @@ public class InitTeamsForCup {
 		return CP;
 	}
 
-	public static void setTeamGroupForGroupStage (CupStatusVO cvo, bool avoidSeed) {
+	public static void setTeamGroupForGroupStage (CupStatusVO cvo, bool avoidSeed = false) {
 		int group = 0;
 		List<KnokoutTeam> knokoutTeams = cvo.info.maxTeams == 32 ? cvo.knokoutTeams32 : cvo.knokoutTeams16;
 		knokoutTeams.Clear ();

@@ -34,7 +34,7 @@ public class AchievementUtil
         });
     }
 
-    public static void increase(string id, int num)
+    public static void increase(string id, int num = 1)
     {
         if (!Social.localUser.authenticated)
         {
