@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,10 @@ static class TestGame
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
 		CultureInfo.CurrentUICulture = CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		Player.Reset();
+		// the game's statics that a new process starts without: the save folder it found and a save still queued
+		typeof(CookieForLeague).GetField("_folderPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		CookieForLeague.clearCurrentLeagueData();
+		SaveLeagueThread.instance = null;
 		return dir;
 	}
 
