@@ -127,20 +127,25 @@ public class CareerTests
 		var own = vo.pendingContracts.Single(p => p.team == 45);
 		new AcceptNewContractCommand().excute(own);
 		int coin = vo.coin;
+		Assert.Equal(0, vo.myNationalTeam);
+		ExpUtil.addExp(ExpUtil.getExp(vo.joinNationalTeamLv), false);
 		WorldSimulator.handleEndOfSeason();
 		Career.Saved();
 
 		Assert.Equal((2, 1, 2018), (vo.season, vo.round, vo.year));
 		var history = CookieForHistory.getHistory(0).Single();
 		Assert.Equal((1, 45, 1), (history.season, history.team, history.teamOrder));
-		Assert.Equal(Ids(order["10015_1"].Take(6).Concat(order["10015_2"].Take(2)).Select(i => new TeamStatusVO { id = i })), Ids(vo.teamsStatus["10015_1"]));
-		Assert.Equal(Ids(order["10015_1"].Skip(6).Concat(order["10015_2"].Skip(2).Take(4)).Concat(order["10015_3"].Take(2)).Select(i => new TeamStatusVO { id = i })), Ids(vo.teamsStatus["10015_2"]));
+		// two up and two down between each pair of divisions
+		Assert.Equal(order["10015_1"].Take(6).Concat(order["10015_2"].Take(2)).OrderBy(i => i), Ids(vo.teamsStatus["10015_1"]));
+		Assert.Equal(order["10015_1"].Skip(6).Concat(order["10015_2"].Skip(2).Take(4)).Concat(order["10015_3"].Take(2)).OrderBy(i => i), Ids(vo.teamsStatus["10015_2"]));
 		Assert.All(vo.teamsStatus.Values.SelectMany(l => l), t => Assert.Equal(0, t.playedRound));
 		Assert.Equal("10015_2", vo.myLeagueIndex);
 		Assert.Equal((own.contract.salary, coin + own.contract.transterFee), (vo.myContract.salary, vo.coin));
 		Assert.Empty(vo.records);
 		Assert.Equal(new[] { 1, 6 }, vo.cupStatus.Select(c => c.cupID).OrderBy(i => i));
 		Assert.Equal(32, CupSimulator.getCupStatusVO(1).teamsStatus.Count);
+		Assert.Equal(10015, vo.myNationalTeam);
+		Assert.Contains(CupSimulator.getCupStatusVO(1).teamsStatus, t => t.id == 10015);
 		Assert.Equal(2, CookieForLeague.getLeagueData("NEW_LEAGUE_DATA1").season);
 	}
 
@@ -190,6 +195,27 @@ public class CareerTests
 		Assert.Equal(salary, Award(MailVO.CLUB_POOR_PERFORMENCE));
 		Assert.Equal(8, CupSimulator.getOrder(1, cup));
 		Assert.Equal(Mathf.CeilToInt(salary * 1f), Award(MailVO.CUP_END_LEAGUE));
+	}
+
+	[Fact]
+	public void AMatchCostsEnergyThatComesBackOverTime()
+	{
+		var vo = Career.New(45);
+		EnergyControler.init();
+		new StartMatchCommand().excute();
+		Assert.Equal(5, EnergyControler.instance.currentEnergy);
+		Assert.Equal(1200, EnergyControler.instance.getTotalLeftTime());
+		Player.Frames(630);
+		Assert.Equal(1189, EnergyControler.instance.getTotalLeftTime());
+		vo.energyRecoverFast = true;
+		vo.energyBeginTime -= 600;
+		Assert.Equal(6, EnergyControler.instance.currentEnergy);
+		vo.haveNoLimitEnergyItem = true;
+		vo.noLimitEnergyStartTime = GMTTimer.instance.nowLocalSeconds - 86000;
+		new StartMatchCommand().excute();
+		Assert.Equal(6, vo.energy);
+		Player.Frames(60 * 500);
+		Assert.False(vo.haveNoLimitEnergyItem);
 	}
 
 	[Fact]
