@@ -127,7 +127,9 @@ namespace UnityEngine
 			return go.transform;
 		}
 
-		// Serialized fields that are still null when a component of a prefab-made object wakes get blank placeholders.
+		// Serialized fields that are still null when a component of a prefab-made object wakes get blank placeholders;
+		// not a field that holds a game view made from its own prefab (a type with a static method returning it, as
+		// X.create()): such a link is set at run time, and a placeholder view would wake and act.
 		internal static void FillPlaceholders(Component c)
 		{
 			GameObject go = c.gameObject;
@@ -143,7 +145,7 @@ namespace UnityEngine
 				if (go.placeholderDepth >= MaxPlaceholderDepth) continue;
 				if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
 				{
-					if (ft.IsAbstract) continue;
+					if (ft.IsAbstract || ft.Assembly != typeof(Object).Assembly && ft.GetMethods(BindingFlags.Public | BindingFlags.Static).Any(m => m.ReturnType == ft)) continue;
 					Transform child = go.transform.Find(f.Name);
 					child.gameObject.placeholderDepth = go.placeholderDepth + 1;
 					f.SetValue(c, ft == typeof(GameObject) ? (object)child.gameObject : child.gameObject.GetComponent(ft));
