@@ -23,8 +23,13 @@ static class Career
 			throw new TimeoutException();
 	}
 
-	// the saves queued so far are written
-	public static void Saved() => FramesUntil(() => SaveLeagueThread.instance == null);
+	// the saves queued so far are written (the writing thread is given real time)
+	public static void Saved() => FramesUntil(() =>
+	{
+		if (SaveLeagueThread.instance == null) return true;
+		System.Threading.Thread.Sleep(1);
+		return false;
+	});
 
 	// my next match, as the league hub starts it, with that score for my team; the round ends on its thread
 	public static EncounterVO Play(int myGoals, int theirGoals, int playerGoals = 0)

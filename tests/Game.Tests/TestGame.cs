@@ -12,6 +12,9 @@ static class TestGame
 {
 	public static string Fresh()
 	{
+		// a save still being written by the last test's thread would land in this test's folder
+		if (SaveLeagueThread.instance != null)
+			((System.Threading.Thread)typeof(SaveLeagueThread).GetField("pThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SaveLeagueThread.instance))?.Join();
 		string dir = Path.Combine(Path.GetTempPath(), "kickgame-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
