@@ -23,7 +23,7 @@ public class TeamsConfigProxy
 			vo.ability = float.Parse(node.GetValue("ability>0>_text"));
 			vo.star = int.Parse(node.GetValue("star>0>_text"));
 			vo.nationID = int.Parse(node.GetValue("nationID>0>_text"));
-			vo.initLeagueIndex = node.GetValue("initLeagueIndex>0>_text");
+			vo.initLeagueIndex = node.GetValue("initLeagueIndex>0>_text") ?? ""; //a national team has none
 			vo.needPlayerLevel = int.Parse(node.GetValue("needPlayerLevel>0>_text"));
 			vo.kit = int.Parse(node.GetValue("kit>0>_text"));
 			vo.attackPlayers = new List<string>(node.GetValue("attackPlayers>0>_text").Split('|'));
