@@ -52,7 +52,7 @@ public class LeagueCreateOrLoadView : MonoBehaviour
 	{
 		DelayCall.call(p =>
 		{
-			new StartChallengeCommand().excute(1);
+			LateBound.call("StartChallengeCommand", "excute", 1); // new StartChallengeCommand().excute(1), late-bound until the kick scene's command compiles
 			Destroy(this.gameObject);
 		}, hideDuration);
 		hide(SlideDirection.leftToRight);

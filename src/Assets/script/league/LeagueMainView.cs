@@ -135,7 +135,7 @@ public class LeagueMainView: MonoBehaviour
 		if (_isHide)
 			return;
 		DelayCall.call (delegate(object p) {
-			MailView.create ();
+			LateBound.call ("MailView", "create"); // MailView.create (), late-bound until MailView is written (transfers and mail)
 		}, hideDuration, null);
 		onClose ();
 	}
@@ -145,7 +145,7 @@ public class LeagueMainView: MonoBehaviour
 		if (_isHide)
 			return;
 		DelayCall.call (delegate(object p) {
-			ItemView.create (0, false, true);
+			LateBound.call ("ItemView", "create", 0, false, true); // ItemView.create (0, false, true), late-bound until ItemView is written (shop)
 		}, hideDuration, null);
 		onClose ();
 	}
@@ -155,7 +155,7 @@ public class LeagueMainView: MonoBehaviour
 		if (_isHide)
 			return;
 		DelayCall.call (delegate(object p) {
-			LeagueAndCupInfoView.create ();
+			LateBound.call ("LeagueAndCupInfoView", "create"); // LeagueAndCupInfoView.create (), late-bound until it compiles (tables and cups)
 		}, hideDuration, null);
 		onClose ();
 	}
@@ -165,7 +165,7 @@ public class LeagueMainView: MonoBehaviour
 		if (_isHide)
 			return;
 		DelayCall.call (delegate(object p) {
-			ActivityView.create ();
+			LateBound.call ("ActivityView", "create"); // ActivityView.create (), late-bound until ActivityView is written (shop and activities)
 		}, hideDuration, null);
 		onClose ();
 	}
@@ -177,7 +177,7 @@ public class LeagueMainView: MonoBehaviour
 		LeagueStatusVO vo = CookieForLeague.currentLeagueData;
 		onClose ();
 		DelayCall.call (delegate(object p) {
-			ContractListView.create ();
+			LateBound.call ("ContractListView", "create"); // ContractListView.create (), late-bound until it compiles (transfers)
 		}, hideDuration, null);
 	}
 
@@ -196,11 +196,11 @@ public class LeagueMainView: MonoBehaviour
 				return !p.readed;
 			}) != null) {
 
-				MailHintView.create(() => {
+				LateBound.call("MailHintView", "create", (System.Action)(() => { // MailHintView.create(...), late-bound until MailHintView is written (match day)
 					onSchedule();
-				},()=>{
+				}),(System.Action)(()=>{
 					confirmStartNextMatch();
-				});
+				}));
 				return;
 			}
 		}
@@ -222,7 +222,7 @@ public class LeagueMainView: MonoBehaviour
 		DelayCall.call (delegate(object p ) {
 			EncounterVO nextMatch = AllEncounterUtil.getEncounterVO (vo.myTeam, vo.round, vo.myTeamStatus.leagueIndex, true);
 			LeagueSession.instance.evo = nextMatch;
-            ConfirmNextMatchView.create();
+            LateBound.call("ConfirmNextMatchView", "create"); // ConfirmNextMatchView.create(), late-bound until it is written (match day)
 		}, hideDuration, null);
 	}
 
@@ -253,7 +253,7 @@ public class LeagueMainView: MonoBehaviour
 		if (_isHide)
 			return;
 		DelayCall.call (delegate(object p) {
-			ReplayView.create ();
+			LateBound.call ("ReplayView", "create"); // ReplayView.create (), late-bound until it compiles (replays)
 		}, hideDuration, null);
 		onClose ();
 	}

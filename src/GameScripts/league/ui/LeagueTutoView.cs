@@ -13,7 +13,7 @@ public class LeagueTutoView:MonoBehaviour
 		GetComponentInChildren<UIZoomEffect>().hide(false);
 		DelayCall.call(delegate(object p) {
 			Destroy(gameObject);
-			ChooseFirstContractView.create();
+			ChooseNationView.create();
 
 		},0.8f,null);
 	}

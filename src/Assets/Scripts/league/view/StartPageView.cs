@@ -67,7 +67,7 @@ public class StartPageView : MonoBehaviour {
 
 		CookieForLeague.clearCurrentLeagueData();
 		DelayCall.call(p => {
-			new StartChallengeCommand().excute(1);
+			LateBound.call("StartChallengeCommand", "excute", 1); // new StartChallengeCommand().excute(1), late-bound until the kick scene's command compiles
 			GameObject.Destroy(this.gameObject);
 		}, 1f);
 

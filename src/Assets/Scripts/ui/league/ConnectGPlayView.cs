@@ -44,6 +44,7 @@ public class ConnectGPlayView : MonoBehaviour
     {
         GPlayService.instance.OnConnectSuccessHandler += OnConnectSucess;
         GPlayService.instance.OnConnectFailHandler += OnConnectFail;
+        GPlayService.instance.Authenticate();
     }
 
     private void OnConnectSucess()

@@ -104,7 +104,7 @@ public class OtherBtns : MonoBehaviour {
 
         DelayCall.call((object p) =>
         {
-            ReplayView.create(false);
+            LateBound.call("ReplayView", "create", false); // ReplayView.create(false), late-bound until it compiles (replays)
             Destroy(StartPageView.instance.gameObject);
         },1);
 

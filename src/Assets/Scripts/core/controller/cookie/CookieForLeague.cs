@@ -49,6 +49,7 @@ class CookieForLeague
     {
         current_league_name = name;
         _data = getLeagueData(CookieForLeague.current_league_name);
+        LeagueClothesSession.myKit = LeagueClothesSession.enemeyKit = 0; // the career's next match takes its teams' kits, not the challenge's 1 and 2
         Debug.LogWarning("set current league " + current_league_name);
     }
 

@@ -29,6 +29,7 @@ public class DataSlotRender:ARender
             transform.Find("nameTxt").GetComponent<TextMeshProUGUI>().text = vo.myPlayerName;
             transform.Find("timeTxt").GetComponent<TextMeshProUGUI>().text = vo.date;
             transform.Find("noDataLabel").gameObject.SetActive(false);
+            transform.Find("icon").GetComponent<UnityEngine.UI.Image>().enabled = true;
             transform.Find("roundTxt").GetComponent<TextMeshProUGUI>().text = 
                 LM.getText("roundAndSeasonInfo",vo.season,Mathf.Min(LeagueConfProxy.instance.getLeagueVOByIndex(vo.myTeamStatus.leagueIndex).totalRounds,vo.round));
             if (vo.retired) {
