@@ -1,7 +1,10 @@
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
-//the career's session while the league runs: the current fixture, the boosts of the match and the events the views listen to
+//the career's session while the league runs: the current fixture, the boosts of the match and the events the views listen to.
+//It is LeagueScene's singleton: when that scene opens it shows the hub of the running career, the career's start when there is
+//none, and nothing while a match is still being played (the match's view survives the scene load).
 public class LeagueSession : MonoBehaviour
 {
 	private static LeagueSession _instance;
@@ -48,7 +51,31 @@ public class LeagueSession : MonoBehaviour
 
 	void Awake()
 	{
+		if (_instance != null && _instance != this)
+		{
+			Destroy(gameObject);
+			return;
+		}
+		_instance = this;
+		DontDestroyOnLoad(gameObject);
+		SceneManager.sceneLoaded += onSceneLoaded;
 		randomValue = UnityEngine.Random.Range(0, 1000);
+	}
+
+	void onSceneLoaded(Scene scene, LoadSceneMode mode)
+	{
+		if (scene.name != "LeagueScene" || MatchSession.instance != null)
+		{
+			return;
+		}
+		if (CookieForLeague.currentLeagueData != null)
+		{
+			LeagueMainView.create();
+		}
+		else
+		{
+			LeagueTutoView.create();
+		}
 	}
 
 	//a view slides in or out: other views wait until it is done
@@ -78,6 +105,7 @@ public class LeagueSession : MonoBehaviour
 		if (_instance == this)
 		{
 			_instance = null;
+			SceneManager.sceneLoaded -= onSceneLoaded;
 		}
 	}
 }

@@ -1,0 +1,64 @@
+using UnityEngine;
+
+//the hub's more menu: skills, the career's history and the achievements; back to the hub
+public class MoreView : MonoBehaviour
+{
+	private bool _isHide;
+	private float hideDuration = 0.96f;
+
+	public static MoreView create()
+	{
+		GameObject prefab = Resources.Load<GameObject>("ui/league/MoreView");
+		GameObject go = Instantiate(prefab) as GameObject;
+		return go.GetComponent<MoreView>();
+	}
+
+	public void onSkill()
+	{
+		if (_isHide)
+			return;
+		DelayCall.call(delegate (object p) {
+			LateBound.call("SkillView", "create", true); // SkillView.create(true), late-bound until SkillView compiles (it waits for ItemView)
+		}, hideDuration);
+		close();
+	}
+
+	public void onHistory()
+	{
+		if (_isHide)
+			return;
+		DelayCall.call(delegate (object p) {
+			LateBound.call("LeagueHistoryView", "create"); // LeagueHistoryView.create(), late-bound until LeagueHistoryView compiles
+		}, hideDuration);
+		close();
+	}
+
+	public void onAchievement()
+	{
+		SoundManager.playSound(SoundManager.instance.btnClickSound);
+		AchievementUtil.show();
+	}
+
+	public void onBack()
+	{
+		if (_isHide)
+			return;
+		DelayCall.call(delegate (object p) {
+			LeagueMainView.create();
+		}, hideDuration);
+		close();
+	}
+
+	void close()
+	{
+		_isHide = true;
+		SoundManager.playSound(SoundManager.instance.btnClickSound);
+		UISlideEffect[] ues = GetComponentsInChildren<UISlideEffect>();
+		for (int i = 0; i < ues.Length; i++)
+			ues[i].hide();
+		DelayCall.call(delegate (object p) {
+			Destroy(gameObject);
+		}, hideDuration);
+		LeagueSession.instance.slidingUI();
+	}
+}
