@@ -7,9 +7,35 @@ public static class Prefabs
 {
 	public static void Register()
 	{
+		Resources.SetPrefabContent("ui/StartPageView", p => Resources.PrefabPart(p, "otherBtns").AddComponent<OtherBtns>());
+		List("ui/league/ChooseLangView", "list", typeof(LangRender));
+		List("ui/league/ChooseNationView", "Panel/list", typeof(NationRender));
+		List("ui/league/ChooseFirstContractView", "Panel/list", typeof(ContractRender), row => Stars(row, "stars"));
+		List("ui/league/ChooseKitView", "Panel/list", typeof(KitRender));
+		Resources.SetPrefabContent("ui/league/ChooseDataSlotView", p => { for (int i = 0; i < 3; i++) Resources.PrefabPart(p, "Panel/slots/slot" + i).AddComponent<DataSlotRender>(); });
+		Resources.SetPrefabContent("ui/league/ContractDetailView", p => Stars(p, "Panel/Scaler/stars"));
+		Resources.SetPrefabContent("ui/league/TeamInfoView", p => Stars(p, "Panel/top/stars"));
+		Resources.SetPrefabContent("ui/league/LeagueMainView", p =>
+		{
+			Stars(p, "Panel/top/Panel/stars");
+			var kits = p.GetComponent<LeagueMainView>().kitView = Resources.PrefabPart(p, "Panel/nextMatch/kits").AddComponent<LeagueKitsView>();
+			kits.useLeagueSessionVO = false;
+		});
 	}
 
-	// The list at that path of the prefab makes rows carrying that row component.
-	static void List(string prefab, string listPath, Type row) =>
-		Resources.SetPrefabContent(prefab, p => Resources.PrefabPart(p, listPath).AddComponent<SimpleVList>().renderPrefab = Resources.NewPrefab(row.Name, row));
+	// The list at that path of the prefab makes rows carrying that row component (and what the row holds).
+	static void List(string prefab, string listPath, Type row, Action<GameObject> rowContent = null) =>
+		Resources.SetPrefabContent(prefab, p =>
+		{
+			GameObject r = Resources.NewPrefab(row.Name, row);
+			rowContent?.Invoke(r);
+			Resources.PrefabPart(p, listPath).AddComponent<SimpleVList>().renderPrefab = r;
+		});
+
+	// A team's stars: five images under a TeamStarBar.
+	static void Stars(GameObject prefab, string path)
+	{
+		Resources.PrefabPart(prefab, path).AddComponent<TeamStarBar>();
+		for (int i = 0; i < 5; i++) Resources.PrefabPart(prefab, path + "/star" + i);
+	}
 }
