@@ -100,7 +100,7 @@ namespace UnityEngine
 			return o;
 		}
 
-		internal static void ClearCache() { cache.Clear(); behaviourTypes = null; }
+		internal static void ClearCache() { cache.Clear(); behaviourTypes = null; prefabContent.Clear(); }
 	}
 
 	public class TextAsset : Object
