@@ -210,9 +210,11 @@ public class LeagueStatusVO
 		var bi=boughtItems.Find(p=>p.item.id==itemID);
 		if(bi!=null){
 			bi.usedRounds-=totalRounds;
+			bi.startTime=GMTTimer.instance.nowLocalSeconds;
 		}else{
 			var bv=new BoughtItemVO();
 			bv.itemID=itemID;
+			bv.startTime=GMTTimer.instance.nowLocalSeconds;
 			bv.usedRounds=bv.item.totalRounds-totalRounds;
 			boughtItems.Add(bv);
 		}

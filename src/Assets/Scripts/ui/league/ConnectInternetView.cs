@@ -14,7 +14,7 @@ public class ConnectInternetView : MonoBehaviour
     private bool _retryed;
     private bool _hiding;
 
-    public static ConnectInternetView create(Action callBack)
+    public static ConnectInternetView create(Action callBack = null)
     {
         GameObject pre = Resources.Load<GameObject>("ui/league/ConnectInternetView");
         GameObject v = Instantiate(pre);

@@ -226,6 +226,7 @@ public class AddEnergyView : MonoBehaviour
         if (!haveAds)
         {
             Alert.create(LM.getText("noAdsForNow"), null, null, false);
+            return;
         }
         transform.Find("Panel/content/ad/Button").GetComponent<UnityEngine.UI.Button>().enabled = false;
         new ShowAwardADCommand().excute(onWatchedAds, 0f);
