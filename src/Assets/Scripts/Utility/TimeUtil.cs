@@ -15,6 +15,7 @@ class TimeUtil
     ///时分秒连结符
     ///</summary>
     private const string sk = ":";
+    public const long SECONDS_IN_DAY = 86400;
     public static string GetTimeString(long lValue)
     {
         if (lValue == 86400)
