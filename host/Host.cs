@@ -56,19 +56,20 @@ public static class Host
 		typeof(InitApplication).Assembly.GetType(name) ?? typeof(UnityEngine.Object).Assembly.GetTypes().FirstOrDefault(t => t.Name == name)
 		?? throw new ArgumentException("no type " + name);
 
-	// As a button wired in the editor does: a public method on the active component of that type.
+	// As a button wired in the editor does: a public method on the active component of that type; a static method (a
+	// view's create) needs no component, and a method of a class that is no component (a command) runs on a new one.
 	static string Call(string target, string[] args)
 	{
 		int dot = target.LastIndexOf('.');
 		Type type = GameType(target.Substring(0, dot));
 		string method = target.Substring(dot + 1);
-		var component = UnityEngine.Object.FindObjectOfType(type);
-		if (component == null) return "no active " + type.Name;
 		MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
 			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length)
 			?? throw new ArgumentException("no public " + type.Name + "." + method + " with " + args.Length + " arguments");
+		object component = m.IsStatic ? null : typeof(Component).IsAssignableFrom(type) ? UnityEngine.Object.FindObjectOfType(type) : Activator.CreateInstance(type);
+		if (!m.IsStatic && component == null) return "no active " + type.Name;
 		object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-		object result = m.Invoke(m.IsStatic ? null : component, values);
+		object result = m.Invoke(component, values);
 		return "called " + type.Name + "." + method + (m.ReturnType == typeof(void) ? "" : " -> " + result);
 	}
 
