@@ -8,9 +8,16 @@ public static class Scenes
 
 	public static void Register()
 	{
-		Player.RegisterScene(First, () => new GameObject("InitApplication").AddComponent<InitApplication>());
+		Player.RegisterScene(First, () => { new GameObject("InitApplication").AddComponent<InitApplication>(); Keep("Purchaser"); });
 		Player.RegisterScene("StartScene", () => { });
 		Player.RegisterScene("LeagueScene", () => { });
 		Player.RegisterScene("KickScene", () => { });
+	}
+
+	// A singleton that the game keeps across scenes (DontDestroyOnLoad in its Awake), by its class's name: until its file
+	// compiles (it may wait for other files) the scene goes without it.
+	static void Keep(string name)
+	{
+		if (typeof(InitApplication).Assembly.GetType(name) is System.Type t) new GameObject(name).AddComponent(t);
 	}
 }
