@@ -38,6 +38,7 @@ public class ItemView : MonoBehaviour {
 	void Start () {
 		onSwitchTab (_tab);
 		LeagueSession.instance.onItemAdd += onStatusChange;
+		LeagueSession.instance.onItemExpire += onStatusChange;
 		LeagueSession.instance.onItemViewShow ();
 	}
 
@@ -68,7 +69,7 @@ public class ItemView : MonoBehaviour {
 		return res;
 	}
 
-	//something was bought or equipped: the rows show their new status, the counters their new sums
+	//something was bought, equipped or ran out: the rows show their new status, the counters their new sums
 	public void onStatusChange () {
 		BroadcastMessage ("refreshStatus", SendMessageOptions.DontRequireReceiver);
 		LeagueSession.instance.onCoinChange ();
@@ -109,6 +110,7 @@ public class ItemView : MonoBehaviour {
 		}
 		if (LeagueSession.hasInstance) {
 			LeagueSession.instance.onItemAdd -= onStatusChange;
+			LeagueSession.instance.onItemExpire -= onStatusChange;
 			LeagueSession.instance.onItemViewHide ();
 		}
 	}
