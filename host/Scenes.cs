@@ -9,7 +9,8 @@ public static class Scenes
 
 	public static void Register()
 	{
-		Player.RegisterScene(First, () => new GameObject("InitApplication").AddComponent<InitApplication>());
+		// the start, and the store, which lives on from it
+		Player.RegisterScene(First, () => { new GameObject("InitApplication").AddComponent<InitApplication>(); new GameObject("Purchaser").AddComponent<Purchaser>(); });
 		// the title, and the singletons that live on from it (each one keeps the first of its kind)
 		Player.RegisterScene("StartScene", () =>
 		{
