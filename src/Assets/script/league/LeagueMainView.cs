@@ -145,7 +145,7 @@ public class LeagueMainView: MonoBehaviour
 		if (_isHide)
 			return;
 		DelayCall.call (delegate(object p) {
-			LateBound.call ("ItemView", "create", 0, false, true); // ItemView.create (0, false, true), late-bound until ItemView is written (shop)
+			ItemView.create (0, false, true);
 		}, hideDuration, null);
 		onClose ();
 	}
@@ -165,7 +165,7 @@ public class LeagueMainView: MonoBehaviour
 		if (_isHide)
 			return;
 		DelayCall.call (delegate(object p) {
-			LateBound.call ("ActivityView", "create"); // ActivityView.create (), late-bound until ActivityView is written (shop and activities)
+			ActivityView.create ();
 		}, hideDuration, null);
 		onClose ();
 	}

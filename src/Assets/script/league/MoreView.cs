@@ -18,7 +18,7 @@ public class MoreView : MonoBehaviour
 		if (_isHide)
 			return;
 		DelayCall.call(delegate (object p) {
-			LateBound.call("SkillView", "create", true); // SkillView.create(true), late-bound until SkillView compiles (it waits for ItemView)
+			SkillView.create(true);
 		}, hideDuration);
 		close();
 	}
