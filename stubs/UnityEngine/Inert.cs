@@ -47,6 +47,12 @@ namespace UnityEngine
 
 	public class Light : Behaviour { }
 
+	// 3-D text in the world: holds what it is given.
+	public class TextMesh : Component
+	{
+		public string text { get; set; } = "";
+	}
+
 	public class Material : Object
 	{
 		internal readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
