@@ -60,7 +60,7 @@ public class BullEye : MonoBehaviour {
 
 			if (ReplayManager.instance != null) {
 				ReplayManager.instance.addEvent(new ReplayEventData(
-					ReplayEventType.HIT_BULL_EYE, 
+					(int)ReplayEventData.TYPE.HIT_BULL_EYE, 
 					ReplayManager.data.frames.Count - 1));
 			}
 

@@ -560,7 +560,7 @@ public class FrameData
 }
 
 [Serializable]
-public class ReplayEventData{
+public partial class ReplayEventData{
 	public ReplayEventData(int type, int frame, string sound = null, float soundVol = 1)
 	{
 		this.frame = frame;

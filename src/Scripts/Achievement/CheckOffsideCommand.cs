@@ -5,7 +5,8 @@ class CheckOffsideCommand
     GameObject ball;
 
     public void excute(GameObject ball){
-        
+        this.ball = ball;
+        checkOffside();
     }
 
     void checkOffside()

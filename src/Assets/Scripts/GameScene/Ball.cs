@@ -1,6 +1,4 @@
 using UnityEngine;
-namespace com.zalnotor.moonknight
-{
     public class Ball : MonoBehaviour
     {
 
@@ -364,4 +362,3 @@ namespace com.zalnotor.moonknight
             }
         }
     }
-}

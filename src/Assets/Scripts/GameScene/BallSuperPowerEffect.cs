@@ -1,6 +1,4 @@
 using UnityEngine;
-namespace com.zalnotor.moonknight
-{
     public class BallSuperPowerEffect : MonoBehaviour
     {
 
@@ -120,4 +118,3 @@ namespace com.zalnotor.moonknight
             }
         }
     }
-}

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-namespace com.zalnotor.moonknight
-{
     public class BallTrigger : MonoBehaviour
     {
         public Transform lowPoint;
@@ -72,4 +70,3 @@ namespace com.zalnotor.moonknight
             onHitBallStayHandler.Clear();
         }
     }
-}

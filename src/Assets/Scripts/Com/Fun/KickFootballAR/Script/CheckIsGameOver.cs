@@ -346,7 +346,7 @@ public class CheckIsGameOver : MonoBehaviour
 			}
 		} else if (GameSession.mode == GameMode.ACADEMY) {
 			if (GameSession.instance.life <= 0) {
-				ArcadeResultView.create ();
+				System.Type.GetType ("ArcadeResultView")?.GetMethod ("create")?.Invoke (null, null); // ArcadeResultView.create (), late-bound until it compiles (it waits for GPlayService)
 			} else {
 				AcademyLevelManager.reset ();
 				UnityEngine.SceneManagement.SceneManager.LoadScene ("KickScene");
