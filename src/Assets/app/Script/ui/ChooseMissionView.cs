@@ -25,7 +25,6 @@ public class ChooseMissionView : MonoBehaviour
 		if (!Cookie.unlocked (page) || LevelManager.instance.getDataByPage (page).Count == 0) {
 			return;
 		}
-		SoundManager.playSound (SoundManager.instance.btnClickSound);
 		new StartChallengeCommand ().excute (page);
 		Destroy (gameObject);
 	}

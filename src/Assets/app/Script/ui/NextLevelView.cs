@@ -77,7 +77,11 @@ public class NextLevelView : MonoBehaviour {
 
     IEnumerator showStar()
     {
-        yield return 0;
+        for (int i = 1; i <= _star; i++)
+        {
+            yield return new WaitForSeconds(0.3f);
+            transform.Find("Panel/stars/star" + i).gameObject.SetActive(true);
+        }
     }
 
     public void onMenu()
