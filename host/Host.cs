@@ -15,6 +15,9 @@ public static class Host
 	// Registers the scene table and loads the host's own first scene, which holds InitApplication.
 	public static void Start()
 	{
+		// the game is played upright, on a phone's screen
+		Screen.width = 720;
+		Screen.height = 1280;
 		Scenes.Register();
 		Prefabs.Register();
 		SceneManager.LoadScene(Scenes.First);
@@ -33,6 +36,7 @@ public static class Host
 					Player.Frames(n);
 					return "ran " + n + " frames; scene " + SceneManager.GetActiveScene().name;
 				case "call": return Call(words[1], words.Skip(2).ToArray());
+				case "drag": return Drag(words.Skip(1).Take(4).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray());
 				case "add": return Add(words[1]);
 				case "type": return TypeInto(words[1], line.Trim().Split(new[] { ' ' }, 3).ElementAtOrDefault(2) ?? "");
 				case "key":
@@ -62,7 +66,8 @@ public static class Host
 		int dot = target.LastIndexOf('.');
 		Type type = GameType(target.Substring(0, dot));
 		string method = target.Substring(dot + 1);
-		var component = UnityEngine.Object.FindObjectOfType(type);
+		// a component of the scene, or a command that the game makes with new (new StartChallengeCommand().excute(1))
+		object component = typeof(Component).IsAssignableFrom(type) ? UnityEngine.Object.FindObjectOfType(type) : Activator.CreateInstance(type, true);
 		if (component == null) return "no active " + type.Name;
 		MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
 			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length)
@@ -70,6 +75,24 @@ public static class Host
 		object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 		object result = m.Invoke(m.IsStatic ? null : component, values);
 		return "called " + type.Name + "." + method + (m.ReturnType == typeof(void) ? "" : " -> " + result);
+	}
+
+	// A finger on the screen: pressed at the first point, moved to the second over some frames, lifted there.
+	static string Drag(float[] p)
+	{
+		const int steps = 12;
+		Vector3 from = new Vector3(p[0], p[1], 0), to = new Vector3(p[2], p[3], 0);
+		Input.SetMouse(from);
+		Input.SetMouseButton(0, true);
+		Player.Frame();
+		for (int i = 1; i <= steps; i++)
+		{
+			Input.SetMouse(Vector3.Lerp(from, to, i / (float)steps));
+			Player.Frame();
+		}
+		Input.SetMouseButton(0, false);
+		Player.Frame();
+		return string.Format(CultureInfo.InvariantCulture, "dragged from {0},{1} to {2},{3}", p[0], p[1], p[2], p[3]);
 	}
 
 	static object Convert(string value, Type type)
@@ -131,8 +154,19 @@ public static class Host
 			case Slider s: return string.Format(CultureInfo.InvariantCulture, "slider {0:0.##} in {1:0.##}..{2:0.##}", s.value, s.minValue, s.maxValue);
 			case InputField f: return "input \"" + f.text + "\"";
 			case Button btn: return btn.interactable ? "[button]" : "[button, not interactable]";
+			case Ball _: case APlayer _: return At(c.transform.position);
 			default: return null;
 		}
+	}
+
+	// Where a thing of the kick scene stands on the pitch, and where the scene's camera shows it (screen pixels).
+	static string At(Vector3 p)
+	{
+		string s = string.Format(CultureInfo.InvariantCulture, "at {0:0.##},{1:0.##},{2:0.##}", p.x, p.y, p.z);
+		Camera cam = InitScene.instance != null ? InitScene.instance.enableCam.GetComponent<Camera>() : null;
+		if (cam == null) return s;
+		Vector3 screen = cam.WorldToScreenPoint(p);
+		return s + string.Format(CultureInfo.InvariantCulture, ", on screen {0:0},{1:0}", screen.x, screen.y);
 	}
 
 	static string Quote(string text) => text.Length == 0 ? null : "\"" + text.Replace("\n", "\\n") + "\"";

@@ -7,6 +7,43 @@ public static class Prefabs
 {
 	public static void Register()
 	{
+		// The kick scene's people: a capsule standing on the ground, the body whose frames play, and the trigger round
+		// him that tells at which height the ball touched him. The keeper is the scene's own (InitScene wakes him).
+		Resources.SetPrefabContent("prefabs/Player", p => Person(p, "player", typeof(BasePlayer)));
+		Resources.SetPrefabContent("prefabs/Keeper", p => { Person(p, "keeper", typeof(BaseKeeper), typeof(KeeperAI)); p.SetActive(false); });
+		Resources.SetPrefabContent("prefabs/PlayerModel", p => { p.tag = "model"; Capsule(p, 0.3f, 1.8f, false); });
+		// the stars of a challenge page's end
+		foreach (string view in new[] { "ui/NextLevelView", "ui/TutoFinishedView" })
+			Resources.SetPrefabContent(view, p => { for (int i = 1; i <= 3; i++) Resources.PrefabPart(p, "Panel/stars/star" + i).AddComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("ui/star"); });
+	}
+
+	static void Person(GameObject p, string tag, params Type[] parts)
+	{
+		p.tag = tag;
+		Capsule(p, 0.3f, 1.8f, false);
+		p.AddComponent<Rigidbody>().mass = 70;
+		Resources.PrefabPart(p, "body").AddComponent<SimpleAni>();
+		GameObject triggers = Resources.PrefabPart(p, "triggers");
+		Capsule(triggers, 0.6f, 2.2f, true);
+		BallTrigger t = triggers.AddComponent<BallTrigger>();
+		t.lowPoint = Point(triggers, "low", 0.35f);
+		t.middlePoint = Point(triggers, "middle", 0.75f);
+		t.highPoint = Point(triggers, "high", 1.3f);
+		t.topPoint = Point(triggers, "top", 1.7f);
+		foreach (Type part in parts) p.AddComponent(part);
+	}
+
+	static void Capsule(GameObject go, float radius, float height, bool trigger)
+	{
+		var c = go.AddComponent<CapsuleCollider>();
+		c.radius = radius; c.height = height; c.center = new Vector3(0, height / 2, 0); c.isTrigger = trigger;
+	}
+
+	static Transform Point(GameObject parent, string name, float height)
+	{
+		Transform t = Resources.PrefabPart(parent, name).transform;
+		t.localPosition = new Vector3(0, height, 0);
+		return t;
 	}
 
 	// The list at that path of the prefab makes rows carrying that row component.
