@@ -136,7 +136,7 @@ class CookieForLeague
         {
             File.Delete(path);
         }
-        System.Type.GetType("CookieForReplay")?.GetMethod("deleteSlot")?.Invoke(null, new object[] { slotID }); // CookieForReplay.deleteSlot(slotID), late-bound until the replay files compile (they wait for the kick scene)
+        CookieForReplay.deleteSlot(slotID);
         CookieForHistory.delete(slotID);
     }
     #endregion 
