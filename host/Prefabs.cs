@@ -5,8 +5,13 @@ using UnityEngine;
 
 public static class Prefabs
 {
+	static bool registered;
+
+	// Once a process: a prefab's content adds up (the game's restarts in the tests call Host.Start again).
 	public static void Register()
 	{
+		if (registered) return;
+		registered = true;
 		// The kick scene's people: a capsule standing on the ground, the body whose frames play, and the trigger round
 		// him that tells at which height the ball touched him. The keeper is the scene's own (InitScene wakes him).
 		Resources.SetPrefabContent("prefabs/Player", p => Person(p, "player", typeof(BasePlayer)));

@@ -51,8 +51,8 @@ public static class Scenes
 		GameObject boundary = Root("boundary", Vector3.zero, "boundary", "boundary");
 		Box(boundary, new Vector3(-35, 5, 0), new Vector3(2, 10, 110), true);
 		Box(boundary, new Vector3(35, 5, 0), new Vector3(2, 10, 110), true);
-		Box(boundary, new Vector3(-19.3f, 5, door.z + 1), new Vector3(31, 10, 2), true);
-		Box(boundary, new Vector3(19.3f, 5, door.z + 1), new Vector3(31, 10, 2), true);
+		Box(boundary, new Vector3(-19.3f, 5, door.z + 1.25f), new Vector3(31, 10, 2), true);
+		Box(boundary, new Vector3(19.3f, 5, door.z + 1.25f), new Vector3(31, 10, 2), true);
 		Box(boundary, new Vector3(0, 5, door.z + 4), new Vector3(8, 10, 2), true);
 		Box(boundary, new Vector3(0, 5, -door.z - 1), new Vector3(72, 10, 2), true);
 
