@@ -17,8 +17,12 @@ static class Career
 
 	public static void FramesUntil(Func<bool> done, int max = 2000)
 	{
+		// the career's saves and round ends run on threads: frames wait for them in real time too
 		for (int i = 0; i < max && !done(); i++)
+		{
 			Player.Frame();
+			System.Threading.Thread.Sleep(1);
+		}
 		if (!done())
 			throw new TimeoutException();
 	}
