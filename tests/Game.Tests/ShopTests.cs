@@ -155,14 +155,14 @@ public class ShopTests : IDisposable
 		Assert.Contains("daily/timeTxt: \"23:59:", shown);
 		Assert.Contains("daily/Button: [button, not interactable]", shown);
 
+		vo.lastGotDailyAwardTime -= TimeUtil.SECONDS_IN_DAY;
+		Assert.Contains("DailyAwardView", Run("call ActivityView.onDailyAward", "frames 2", "show"));
+
 		Run("call ActivityView.onCoinKick");
 		Assert.False(LeagueSession.instance.isPracticeForCoinKick);
 		Assert.True(vo.lastTrainTime > 0);
 		Run("call ActivityView.onCoinKick");
 		Assert.True(LeagueSession.instance.isPracticeForCoinKick);
-
-		vo.lastGotDailyAwardTime -= TimeUtil.SECONDS_IN_DAY;
-		Assert.Contains("DailyAwardView", Run("call ActivityView.onDailyAward", "frames 2", "show"));
 	}
 
 	[Fact]

@@ -63,8 +63,7 @@ public class ActivityView : MonoBehaviour
 			CookieForLeague.saveCurrentLeague ();
 		}
 		SoundManager.playSound (SoundManager.instance.btnClickSound);
-		System.Type academy = System.Type.GetType ("StartAcademyCommand"); // new StartAcademyCommand ().excute (), late-bound until the academy's files compile
-		academy?.GetMethod ("excute").Invoke (System.Activator.CreateInstance (academy), null);
+		new StartAcademyCommand ().excute ();
 	}
 
 	public void onDailyAward ()
