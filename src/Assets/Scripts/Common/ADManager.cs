@@ -52,7 +52,7 @@ public class ADManager : MonoBehaviour
         MeliorGames.Core.MonoSingleton<MeliorGames.Ad.AdMob.AdMobController>.Instance.InterstitialAdClosed += OnInterstitialClosed;
         MeliorGames.Core.MonoSingleton<MeliorGames.Ad.AdMob.AdMobController>.Instance.InterstitialAdClicked += OnInterstitialOpend;
 
-        interstitial.LoadAd(CreateAdRequest());
+        MeliorGames.Core.MonoSingleton<MeliorGames.Ad.AdMob.AdMobController>.Instance.ShowInterstitial();
     }
 
     void initBanner()
@@ -64,10 +64,12 @@ public class ADManager : MonoBehaviour
     {
         get
         {
-            return banner == null;
+            return banner != null;
         }
         set
         {
+            if (value && banner == null) initBanner();
+            if (!value && banner != null) { banner.Destroy(); banner = null; }
         }
     }
 

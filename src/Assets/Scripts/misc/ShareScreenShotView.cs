@@ -17,6 +17,8 @@ public class ShareScreenShotView : MonoBehaviour
 
     public void share()
     {
+        filePath = System.IO.Path.Combine(Application.temporaryCachePath, "sharedImg.png");
+        System.IO.File.WriteAllBytes(filePath, tex.EncodeToPNG());
         new NativeShare().AddFile(filePath)
         .SetSubject(SHARE_TITLE).SetText(SHARE_CONTENT)
         .Share();

@@ -56,14 +56,19 @@ public class GPlayService : MonoBehaviour
 		PlayGamesPlatform.Instance.ShowLeaderboardUI(leaderboardID);
 	}
 
+	//the screen as the frame shows it (the callers take it at the end of a frame)
 	public Texture2D getScreenShot()
 	{
-		return new Texture2D(Screen.width, Screen.height);
+		Texture2D tex = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+		tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+		tex.Apply();
+		return tex;
 	}
 
+	//a picture frame's canvas over its own camera: it covers the screen, which is read as it shows
 	public Texture2D getTextScreenShot(Canvas canvas, Camera cam)
 	{
-		return new Texture2D(Screen.width, Screen.height);
+		return getScreenShot();
 	}
 
 	void OnDestroy()
