@@ -58,6 +58,8 @@ public static class Host
 
 	// As a button wired in the editor does: a public method on the active component of that type; a static method (a
 	// view's create) needs no component, and a method of a class that is no component (a command) runs on a new one.
+	static object last;
+
 	static string Call(string target, string[] args)
 	{
 		int dot = target.LastIndexOf('.');
@@ -70,12 +72,15 @@ public static class Host
 		if (!m.IsStatic && component == null) return "no active " + type.Name;
 		object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 		object result = m.Invoke(component, values);
+		if (m.ReturnType != typeof(void)) last = result;
 		return "called " + type.Name + "." + method + (m.ReturnType == typeof(void) ? "" : " -> " + result);
 	}
 
 	static object Convert(string value, Type type)
 	{
 		if (type == typeof(string)) return value;
+		if (value == "null" && !type.IsValueType) return null; // e.g. no callback
+		if (value == "_") return last; // what the last call returned
 		if (type.IsEnum) return Enum.Parse(type, value);
 		return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 	}

@@ -8,6 +8,8 @@ public static class Prefabs
 	public static void Register()
 	{
 		Resources.SetPrefabContent("ui/StartPageView", p => Resources.PrefabPart(p, "otherBtns").AddComponent<OtherBtns>());
+		// the title's Google Play button (OtherBtns.onGPlay), which goes once signed in
+		Resources.SetPrefabContent("ui/StartPageView", p => { var b = Resources.PrefabPart(p, "otherBtns/gplayBtn"); b.AddComponent<UnityEngine.UI.Button>(); b.AddComponent<HideWhenGPlayReady>(); });
 		List("ui/league/ChooseLangView", "list", typeof(LangRender));
 		List("ui/league/ChooseNationView", "Panel/list", typeof(NationRender));
 		List("ui/league/ChooseFirstContractView", "Panel/list", typeof(ContractRender), row => Stars(row, "stars"));
@@ -20,6 +22,7 @@ public static class Prefabs
 			Stars(p, "Panel/top/Panel/stars");
 			var kits = p.GetComponent<LeagueMainView>().kitView = Resources.PrefabPart(p, "Panel/nextMatch/kits").AddComponent<LeagueKitsView>();
 			kits.useLeagueSessionVO = false;
+			p.AddComponent<ADBanner>(); // the banner shows under the hub (a match hides it)
 		});
 		List("ui/league/ItemView", "Panel/shoes", Row("ItemRender"));
 		List("ui/league/ItemView", "Panel/boosts", Row("ItemRender"));

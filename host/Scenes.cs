@@ -16,6 +16,8 @@ public static class Scenes
 		{
 			new GameObject("SoundManager").AddComponent<AudioSource>().gameObject.AddComponent<SoundManager>();
 			new GameObject("GPlayService").AddComponent<GPlayService>();
+			new GameObject("ADManager").AddComponent<ADManager>();
+			new GameObject("UAManager").AddComponent<UAManager>();
 			var uiBg = new GameObject("UIBg").AddComponent<UIBg>();
 			uiBg.cam = uiBg.gameObject.AddComponent<Camera>();
 			uiBg.bg = new GameObject("bg").AddComponent<Image>();
