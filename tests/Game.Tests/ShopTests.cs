@@ -13,7 +13,7 @@ public class ShopTests : IDisposable
 {
 	const string WaitsForPurchaser = "waits for TopMainView (Purchaser)";
 	const string WaitsForShopRows = "waits for TopMainView (Purchaser) and ShowBuyCoinViewCommand's views (match result, leaderboard, contracts, events)";
-	const string WaitsForEnergyView = "waits for ShowAwardADCommand (ADLoadingView) and ShowBuyCoinViewCommand's views";
+	const string WaitsForEnergyView = "waits for ShowBuyCoinViewCommand's views";
 	const string WaitsForReplaySlots = "waits for CookieForReplay, TopMainView and ShowBuyCoinViewCommand's views";
 
 	// a new career (team 45: 486 coins, no gems, full energy, a league of difficulty 1) on the host, as the hub would hold it

@@ -21,12 +21,17 @@ static class TestGame
 		CultureInfo.CurrentUICulture = CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		Player.Reset();
 		// the game's statics that a new process starts without: the save folder it found, a save still queued, another
-		// language, a player signed in to Google Play
+		// language, a player signed in to Google Play (and what the play services, the share sheet and the ads recorded)
 		typeof(CookieForLeague).GetField("_folderPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		CookieForLeague.clearCurrentLeagueData();
 		SaveLeagueThread.instance = null;
 		LM.CURRENT_LANG = 1;
 		UnityEngine.SocialPlatforms.PlayServicesRecord.signedIn = false;
+		UnityEngine.SocialPlatforms.PlayServicesRecord.achievements.Clear();
+		UnityEngine.SocialPlatforms.PlayServicesRecord.scores.Clear();
+		NativeShare.shared.Clear();
+		AchievementIDS.ProgressDictionary.Clear();
+		ADManager.lastShowTime = 0;
 		return dir;
 	}
 
