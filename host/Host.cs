@@ -58,15 +58,19 @@ public static class Host
 
 	// As a button wired in the editor does: a public method on the active component of that type; a static method (a
 	// view's create) needs no component, and a method of a class that is no component (a command) runs on a new one.
+	// Type#N is the N-th (from 0) active component of that type in the order show prints them, e.g. a list's rows.
 	static string Call(string target, string[] args)
 	{
 		int dot = target.LastIndexOf('.');
-		Type type = GameType(target.Substring(0, dot));
+		string[] typeAndIndex = target.Substring(0, dot).Split('#');
+		Type type = GameType(typeAndIndex[0]);
 		string method = target.Substring(dot + 1);
 		MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
 			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length)
 			?? throw new ArgumentException("no public " + type.Name + "." + method + " with " + args.Length + " arguments");
-		object component = m.IsStatic ? null : typeof(Component).IsAssignableFrom(type) ? UnityEngine.Object.FindObjectOfType(type) : Activator.CreateInstance(type);
+		object component = m.IsStatic ? null : !typeof(Component).IsAssignableFrom(type) ? Activator.CreateInstance(type)
+			: typeAndIndex.Length == 1 ? UnityEngine.Object.FindObjectOfType(type)
+			: Player.RootObjects().SelectMany(g => g.GetComponentsInChildren<Component>()).Where(type.IsInstanceOfType).ElementAtOrDefault(int.Parse(typeAndIndex[1]));
 		if (!m.IsStatic && component == null) return "no active " + type.Name;
 		object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 		object result = m.Invoke(component, values);
@@ -76,6 +80,7 @@ public static class Host
 	static object Convert(string value, Type type)
 	{
 		if (type == typeof(string)) return value;
+		if (value == "null" && !type.IsValueType) return null;
 		if (type.IsEnum) return Enum.Parse(type, value);
 		return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 	}
