@@ -190,7 +190,7 @@ public class ContractMoreView : MonoBehaviour
 
     public void onClose()
     {
-        GetComponentInChildren<UISlideEffect>().hide();
+        GetComponentInChildren<UISlideEffect>().hide(true);
     }
 
     string hintCookieName = "moreContractHint";
