@@ -21,6 +21,10 @@ public static class Prefabs
 			var kits = p.GetComponent<LeagueMainView>().kitView = Resources.PrefabPart(p, "Panel/nextMatch/kits").AddComponent<LeagueKitsView>();
 			kits.useLeagueSessionVO = false;
 		});
+		List("ui/league/ContractListView", "Panel/mask/list", typeof(ContractRenderWithOrder), row => Stars(row, "stars"));
+		List("ui/league/ChooseLeagueAndTeamView", "Panel/leagues", typeof(TextRender));
+		List("ui/league/ChooseLeagueAndTeamView", "Panel/teams", typeof(TeamRenderWithStar), row => Stars(row, "Panel/stars"));
+		List("ui/league/MailView", "Panel/list", typeof(MailRender));
 		List("ui/league/ItemView", "Panel/shoes", Row("ItemRender"));
 		List("ui/league/ItemView", "Panel/boosts", Row("ItemRender"));
 		List("ui/league/ItemView", "Panel/money", Row("MoneyItemRender"));

@@ -85,8 +85,6 @@ public class HubTests
 	public void TheHubsButtonsOpenTheirViews()
 	{
 		OnTheHub();
-		var warnings = new List<string>();
-		Application.logMessageReceived += (m, st, t) => { if (t == LogType.Warning) warnings.Add(m); };
 		Run("call LeagueMainView.onTeamInfo True", "frames 5");
 		Assert.True(Object.FindObjectOfType<TeamInfoView>() != null);
 		Run("call LeagueKitsView.onChangeKit", "frames 5");
@@ -96,10 +94,8 @@ public class HubTests
 		Run("call LeagueMainView.onMore", "frames 70", "call MoreView.onBack", "frames 70");
 		Assert.True(LeagueMainView.instance != null && Object.FindObjectOfType<MoreView>() == null);
 
-		// a view of a later part leaves the hub for nothing yet, and says so
 		Run("call LeagueMainView.onSchedule", "frames 70");
-		Assert.Contains("MailView.create is not in the build yet", warnings);
-		Assert.True(LeagueMainView.instance == null);
+		Assert.True(LeagueMainView.instance == null && Object.FindObjectOfType<MailView>() != null);
 	}
 
 	[Fact]

@@ -135,7 +135,7 @@ public class LeagueMainView: MonoBehaviour
 		if (_isHide)
 			return;
 		DelayCall.call (delegate(object p) {
-			LateBound.call ("MailView", "create"); // MailView.create (), late-bound until MailView is written (transfers and mail)
+			MailView.create ();
 		}, hideDuration, null);
 		onClose ();
 	}
@@ -177,7 +177,7 @@ public class LeagueMainView: MonoBehaviour
 		LeagueStatusVO vo = CookieForLeague.currentLeagueData;
 		onClose ();
 		DelayCall.call (delegate(object p) {
-			LateBound.call ("ContractListView", "create"); // ContractListView.create (), late-bound until it compiles (transfers)
+			ContractListView.create ();
 		}, hideDuration, null);
 	}
 
