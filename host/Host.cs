@@ -64,15 +64,19 @@ public static class Host
 	// view's create) needs no component, and a method of a class that is no component (a command) runs on a new one.
 	static object last;
 
+	// Type#N is the N-th (from 0) active component of that type in the order show prints them, e.g. a list's rows.
 	static string Call(string target, string[] args)
 	{
 		int dot = target.LastIndexOf('.');
-		Type type = GameType(target.Substring(0, dot));
+		string[] typeAndIndex = target.Substring(0, dot).Split('#');
+		Type type = GameType(typeAndIndex[0]);
 		string method = target.Substring(dot + 1);
 		MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
 			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length)
 			?? throw new ArgumentException("no public " + type.Name + "." + method + " with " + args.Length + " arguments");
-		object component = m.IsStatic ? null : typeof(Component).IsAssignableFrom(type) ? UnityEngine.Object.FindObjectOfType(type) : Activator.CreateInstance(type);
+		object component = m.IsStatic ? null : !typeof(Component).IsAssignableFrom(type) ? Activator.CreateInstance(type)
+			: typeAndIndex.Length == 1 ? UnityEngine.Object.FindObjectOfType(type)
+			: Player.RootObjects().SelectMany(g => g.GetComponentsInChildren<Component>()).Where(type.IsInstanceOfType).ElementAtOrDefault(int.Parse(typeAndIndex[1]));
 		if (!m.IsStatic && component == null) return "no active " + type.Name;
 		object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 		object result = m.Invoke(component, values);
