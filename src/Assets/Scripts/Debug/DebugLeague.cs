@@ -26,7 +26,7 @@ public class DebugLeague : MonoBehaviour
 
         if (my.isAllSeasonEnd && CupSimulator.isAllCupEnd && my.finalAwardGot == false)
         {
-            ContractResultView.create(my.myContract);
+            LateBound.call("ContractResultView", "create", my.myContract); // ContractResultView.create(my.myContract), late-bound until it is written (transfers)
             return;
         }
         

@@ -44,7 +44,7 @@ public class KnockoutView : ALeagueLeaderBoard
 			int stage = int.Parse(str.Replace("g", string.Empty));//16 、8 、 4 、2 、1
 			GameObject go = GameObject.Instantiate(renderPrefab);
 			go.transform.SetParent(delegates[i].transform.parent, false);
-			go.transform.localPosition = delegates[i].transform.position;
+			go.transform.localPosition = delegates[i].transform.localPosition;
 			delegates[i].gameObject.SetActive(false);
 
 			go.GetComponent<KnockoutRender>().zone = zone;

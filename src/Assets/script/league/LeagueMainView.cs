@@ -155,7 +155,7 @@ public class LeagueMainView: MonoBehaviour
 		if (_isHide)
 			return;
 		DelayCall.call (delegate(object p) {
-			LateBound.call ("LeagueAndCupInfoView", "create"); // LeagueAndCupInfoView.create (), late-bound until it compiles (tables and cups)
+			LeagueAndCupInfoView.create ();
 		}, hideDuration, null);
 		onClose ();
 	}

@@ -28,7 +28,7 @@ public class MoreView : MonoBehaviour
 		if (_isHide)
 			return;
 		DelayCall.call(delegate (object p) {
-			LateBound.call("LeagueHistoryView", "create"); // LeagueHistoryView.create(), late-bound until LeagueHistoryView compiles
+			LeagueHistoryView.create();
 		}, hideDuration);
 		close();
 	}

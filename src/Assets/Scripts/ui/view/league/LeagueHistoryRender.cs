@@ -242,7 +242,7 @@ public class LeagueHistoryRender : ARender
     {
         var panel = transform.Find("Panel");
         bool obtained = panel.Find("honors/a" + dex).GetComponent<Image>().sprite == _active;
-        AchievementIntroView.create(dex, obtained);
+        LateBound.call("AchievementIntroView", "create", dex, obtained); // AchievementIntroView.create(dex, obtained), late-bound until it is written (platform services)
     }
 
     private string getTrainAvgGoals()

@@ -55,7 +55,7 @@ public class LeagueLeaderBoardRender : ARender
         base.onClickRender ();
 
         TeamStatusVO tSVO = data as TeamStatusVO;
-            TeamInfoView.create(tSVO.id, WorldSimulator.getTeamLeagueIndex(tSVO.id));
+            TeamInfoView.create(tSVO.id, WorldSimulator.getTeamLeagueIndex(tSVO.id), 0);
 
     }
 }
