@@ -63,6 +63,9 @@ static class Career
 				throw new InvalidOperationException("busy");
 			FramesUntil(() => done);
 			Player.Frames(2);
+			// the end screen of my league or cup, closed
+			foreach (var view in UnityEngine.Object.FindObjectsOfType<LeagueOrCupEndView>())
+				UnityEngine.Object.DestroyImmediate(view.gameObject);
 		}
 		Saved();
 	}

@@ -4,6 +4,7 @@ using UnityEngine;
 
 public class SkipMatchComp : MonoBehaviour {
 	private Action _callBack;
+	private bool _busy;
 	public SkipMatchComp() {
 	}
 	public bool simNextMatch(Action callBack) {
@@ -19,7 +20,11 @@ public class SkipMatchComp : MonoBehaviour {
 		if(SkipNoMeRound.instance != null) {
 			return false;
 		}
-		_callBack = callBack;
+		if(_busy || FindObjectOfType<LeagueOrCupEndView>() != null) {
+			return false;
+		}
+		_busy = true;
+		_callBack = () => { _busy = false; if(callBack != null) callBack(); };
 		StartCoroutine(handle());
 
 		return true;
@@ -65,6 +70,7 @@ public class SkipMatchComp : MonoBehaviour {
 					if(CupSimulator.isCupEndForTeam(myTeam, myEvo.cupID)) {
 						CupStatusVO cupStatus = CupSimulator.getCupStatusVO(myEvo.cupID);
 						Debug.Log("****** my cup " + CupConfProxy.instance.getCupVO(myEvo.cupID).name + " is end");
+						showEndView(myEvo);
 					}
 					if(_callBack != null) {
 						_callBack();
@@ -91,10 +97,21 @@ public class SkipMatchComp : MonoBehaviour {
 		result.playerGoals = UnityEngine.Random.Range(0, 2);
 		HandleEndOfLeagueRoundThread.run(result, vo.round, () => {
 			Debug.Log("Round end " + (vo.round - 1) + "  <<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<<");
+			if(WorldSimulator.isMySeasonEnd) {
+				showEndView(evo);
+			}
 			if(_callBack != null) {
 				_callBack();
 			}
 		});
+	}
+	//my league's last round or the end of my cup run, played without a match view: its end screen
+	private void showEndView(EncounterVO evo) {
+		if(GameConfig.AUTO_PLAY) {
+			return;
+		}
+		LeagueSession.instance.evo = evo;
+		LeagueOrCupEndView.create();
 	}
 	private void simMyNextCupRound() {
 		LeagueStatusVO vo = CookieForLeague.currentLeagueData;
