@@ -1,7 +1,10 @@
 // The prefab table: the little that a prefab holds and that its code cannot make on demand, such as which row a
 // list makes. Everything else of a prefab is made blank when the game asks for it (see README.md).
 using System;
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Prefabs
 {
@@ -27,6 +30,102 @@ public static class Prefabs
 		List("ui/league/ItemView", "Panel/others", Row("OtherItemRender"));
 		Renders("ui/league/BoostDetailView", "Panel/info", 5);
 		Renders("ui/league/PackView", "Panel/content", 8);
+		// the career's tables, cups and history (LeagueAndCupInfoView's tabs, the hub's debug skips)
+		Resources.SetPrefabContent("ui/league/LeagueMainView", p => p.AddComponent<DebugLeague>());
+		Resources.SetPrefabContent("ui/league/LeagueAndCupInfoView", p =>
+		{
+			var view = p.GetComponent<LeagueAndCupInfoView>();
+			(view.tabBtns, view.tabLabels) = (new List<Button>(), new List<TextMeshProUGUI>());
+			foreach (string tab in new[] { "table", "knockout", "fixtures", "scorers", "assists" })
+			{
+				view.tabBtns.Add(Resources.PrefabPart(p, "Panel/top/btns/" + tab).AddComponent<Button>());
+				view.tabLabels.Add(Resources.PrefabPart(p, "Panel/top/btns/" + tab + "/Text").AddComponent<TextMeshProUGUI>());
+			}
+			Resources.PrefabPart(p, "Panel/top/league/hint").AddComponent<CupHint>();
+		});
+		Resources.SetPrefabContent("ui/league/LeagueLeaderboardView", p => p.GetComponent<LeagueLeaderboardView>().leagueList = LeagueRows(p));
+		List("ui/league/LeagueLeaderboardView", "mask/list", typeof(LeagueLeaderBoardRender), row =>
+		{
+			Resources.PrefabPart(row, "Panel").AddComponent<RenderStyle>();
+			foreach (string mark in new[] { "up", "down" }) Resources.PrefabPart(row, "Panel/info/" + mark).AddComponent<Image>().sprite = Resources.Load<Sprite>("ui/" + mark);
+		});
+		Resources.SetPrefabContent("ui/league/LeagueLeaderboardView", p => Resources.PrefabPart(p, "hint").AddComponent<CanSeeTeamInfoHint>());
+		Resources.SetPrefabContent("ui/league/ScorerAndAssisterLeaderBoardView", p => p.GetComponent<ScorerAndAssisterLeaderBoardView>().leagueList = LeagueRows(p));
+		List("ui/league/ScorerAndAssisterLeaderBoardView", "mask/list", typeof(LeagueScorerRender));
+		List("ui/league/LeagueScheduleView", "mask/list", typeof(LeagueScheduleRender));
+		List("ui/cup/CupScheduleView", "mask/list", typeof(LeagueScheduleRender));
+		List("ui/cup/CupGroupStageView", "Panel/list", typeof(CupGroupRender), row => { for (int i = 0; i < 4; i++) Resources.PrefabPart(row, "Panel/t" + i).AddComponent<CupGroupSubRender>(); });
+		Resources.SetPrefabContent("ui/cup/KnockoutView", Bracket);
+		List("ui/league/ChooseCupOrLeagueView", "Panel/list", typeof(CupOrLeagueRender));
+		List("ui/league/ChooseTeamView", "Panel/list", typeof(TextRender));
+		Resources.SetPrefabContent("ui/league/TeamInfoView", p =>
+		{
+			var view = p.GetComponent<TeamInfoView>();
+			view.r11 = Resources.PrefabPart(p, "Panel/r1/r11").AddComponent<TextMeshProUGUI>();
+			view.r12 = Resources.PrefabPart(p, "Panel/r1/r12").AddComponent<TextMeshProUGUI>();
+			view.r13 = Resources.PrefabPart(p, "Panel/r1/r13").AddComponent<TextMeshProUGUI>();
+		});
+		Resources.SetPrefabContent("ui/league/LeagueHistoryView", p =>
+		{
+			GameObject row = Resources.NewPrefab("LeagueHistoryRender", typeof(LeagueHistoryRender));
+			Resources.PrefabPart(row, "Panel").AddComponent<HistroyRenderEffect>();
+			for (int i = 0; i < 13; i++) Resources.PrefabPart(row, "Panel/infoList/" + i).AddComponent<ARender>();
+			Resources.PrefabPart(row, "Panel/cups").AddComponent<SimpleVList>().renderPrefab = CupHistoryRow();
+			GameObject list = Resources.PrefabPart(p, "mask/list");
+			list.AddComponent<SimpleVList>().renderPrefab = row;
+			var pages = Resources.PrefabPart(p, "mask");
+			pages.AddComponent<ScrollRect>().content = list.AddComponent<RectTransform>();
+			pages.AddComponent<ViewFlipper>();
+			Resources.PrefabPart(p, "totalInfo/submit/hint").AddComponent<SumbitScoreHint>();
+		});
+	}
+
+	// A season's cup (its list is filled while hidden, where no link of a row would be made on demand).
+	static GameObject CupHistoryRow()
+	{
+		GameObject row = Resources.NewPrefab("CupHistoryRender", typeof(CupHistoryRender));
+		var r = row.GetComponent<CupHistoryRender>();
+		Text T(string name) => Resources.PrefabPart(row, name).AddComponent<Text>();
+		(r.nameTxt, r.orderTxt, r.goalTxt, r.assistTxt, r.goalOrderTxt, r.assistOrderTxt) = (T("nameTxt"), T("orderTxt"), T("goalTxt"), T("assistTxt"), T("goalOrderTxt"), T("assistOrderTxt"));
+		r.icon = Resources.PrefabPart(row, "icon").AddComponent<Image>();
+		return row;
+	}
+
+	// The league choice of a table's view (a list of league indexes, hidden at first).
+	static SimpleVList LeagueRows(GameObject view)
+	{
+		var list = Resources.PrefabPart(view, "leagues/list").AddComponent<SimpleVList>();
+		list.renderPrefab = Resources.NewPrefab("LeagueRender", typeof(LeagueRender));
+		return list;
+	}
+
+	// A cup's knockout bracket: placeholders under g16 (round of 16), g8, g4 on each side (zone), the 3rd-place match (g2)
+	// and the final (g1) in the middle; KnockoutView puts a KnockoutRender where each placeholder stands.
+	static void Bracket(GameObject p)
+	{
+		var view = p.GetComponent<KnockoutView>();
+		view.renderPrefab = Resources.NewPrefab("KnockoutRender", typeof(KnockoutRender));
+		var render = view.renderPrefab.GetComponent<KnockoutRender>();
+		render.teamTxt = Resources.PrefabPart(view.renderPrefab, "Panel/teamTxt").AddComponent<Text>();
+		render.resTxt1 = Resources.PrefabPart(view.renderPrefab, "Panel/leg1/resTxt").AddComponent<Text>();
+		render.resTxt2 = Resources.PrefabPart(view.renderPrefab, "Panel/leg2/resTxt").AddComponent<Text>();
+		foreach (var (zone, x) in new[] { (1, -300f), (2, 300f), (0, 0f) })
+		{
+			GameObject side = Resources.PrefabPart(p, zone == 0 ? "Panel/center" : "Panel/zone" + zone);
+			side.AddComponent<KnockOutViewZone>().zone = zone;
+			side.transform.localPosition = new Vector3(x, 0, 0);
+			foreach (var (stage, n) in zone == 0 ? new[] { (2, 1), (1, 1) } : new[] { (16, 4), (8, 2), (4, 1) })
+			{
+				GameObject g = Resources.PrefabPart(side, "g" + stage);
+				g.transform.localPosition = new Vector3(zone == 0 ? 0 : (x < 0 ? -1 : 1) * (16 - stage) * 10f, stage == 2 ? -200 : 0, 0);
+				for (int i = 0; i < n; i++)
+				{
+					GameObject at = Resources.PrefabPart(g, "r" + i);
+					at.AddComponent<KnockoutRenderDelegate>();
+					at.transform.localPosition = new Vector3(0, (n - 1 - 2 * i) * 800f / (2 * n), 0);
+				}
+			}
+		}
 	}
 
 	// The list at that path of the prefab makes rows carrying that row component (and what the row holds).
