@@ -441,7 +441,7 @@ public class HandleMailCommand
 		{
 			return;
 		}
-		if (!evoo.isCup)
+		if (!evoo.isCup || CupSimulator.getCupStatusVO(evoo.cupID) == null)
 		{
 			return;
 		}
