@@ -147,6 +147,11 @@ public class CareerTests
 		Assert.Equal(10015, vo.myNationalTeam);
 		Assert.Contains(CupSimulator.getCupStatusVO(1).teamsStatus, t => t.id == 10015);
 		Assert.Equal(2, CookieForLeague.getLeagueData("NEW_LEAGUE_DATA1").season);
+		// 2022's World Cup: the nations by ability and luck, mine among them
+		vo.startYear = 2021;
+		CupSimulator.initCup();
+		Assert.Equal(32, CupSimulator.getCupStatusVO(1).teamsStatus.Count);
+		Assert.Contains(CupSimulator.getCupStatusVO(1).teamsStatus, t => t.id == 10015);
 	}
 
 	[Fact]

@@ -75,9 +75,11 @@ public class InitTeamsForCup {
 				return CP.info.zone == 0 || NationConfProxy.instance.getNationByID (p.nationID).zone == CP.info.zone;
 			});
 
+			Dictionary<int, int> luck = new Dictionary<int, int> ();
+			allTeams.ForEach (p => luck [p.id] = UnityEngine.Random.Range (0, 10));
 			allTeams.Sort ((p1, p2) => {
-				int r1 = UnityEngine.Random.Range (0, 10);
-				int r2 = UnityEngine.Random.Range (0, 10);
+				int r1 = luck [p1.id];
+				int r2 = luck [p2.id];
 
 				if (p1.ability + r1 > p2.ability + r2) {
 					return -1;
