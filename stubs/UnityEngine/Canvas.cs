@@ -21,7 +21,10 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class Canvas : Behaviour { }
+	public sealed class Canvas : Behaviour
+	{
+		public Camera worldCamera;
+	}
 
 	public sealed class CanvasGroup : Behaviour
 	{

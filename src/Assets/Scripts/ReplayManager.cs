@@ -374,12 +374,12 @@ public class ReplayManager : MonoBehaviour {
 			}
 		}
 		if (e.type == 7) {
-			BallSuperPowerEffect effect = ballForReplay.GetComponentInChildren<BallSuperPowerEffect> ();
+			BallSuperPowerEffect effect = ballForReplay != null ? ballForReplay.GetComponentInChildren<BallSuperPowerEffect> () : null;
 			if (ballForReplay != null && effect != null) {
 				effect.isSuperPowerOnInReplay = true;
 			}
 		} else if (e.type == 8) {
-			BallSuperPowerEffect effect = ballForReplay.GetComponentInChildren<BallSuperPowerEffect> ();
+			BallSuperPowerEffect effect = ballForReplay != null ? ballForReplay.GetComponentInChildren<BallSuperPowerEffect> () : null;
 			if (ballForReplay != null && effect != null) {
 				effect.isSuperPowerOnInReplay = false;
 			}

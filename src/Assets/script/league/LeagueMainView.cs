@@ -253,7 +253,7 @@ public class LeagueMainView: MonoBehaviour
 		if (_isHide)
 			return;
 		DelayCall.call (delegate(object p) {
-			LateBound.call ("ReplayView", "create"); // ReplayView.create (), late-bound until it compiles (replays)
+			ReplayView.create ();
 		}, hideDuration, null);
 		onClose ();
 	}

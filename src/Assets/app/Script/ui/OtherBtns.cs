@@ -104,7 +104,7 @@ public class OtherBtns : MonoBehaviour {
 
         DelayCall.call((object p) =>
         {
-            LateBound.call("ReplayView", "create", false); // ReplayView.create(false), late-bound until it compiles (replays)
+            ReplayView.create(false);
             Destroy(StartPageView.instance.gameObject);
         },1);
 

@@ -34,7 +34,7 @@ public class ReplayView : MonoBehaviour
         refreshView();
 
         if (autoShowAddView == true)
-            AddReplaySlotsView.create();
+            LateBound.call("AddReplaySlotsView", "create"); // AddReplaySlotsView.create(), late-bound until it compiles (it waits for ShowBuyCoinViewCommand)
 
         SceneManager.sceneLoaded += onSceneLoaded;
 
@@ -151,7 +151,7 @@ public class ReplayView : MonoBehaviour
 
     public void addMoreSlots()
     {
-        AddReplaySlotsView.create();
+        LateBound.call("AddReplaySlotsView", "create"); // AddReplaySlotsView.create(), late-bound until it compiles (it waits for ShowBuyCoinViewCommand)
     }
 
     public void onCloud()

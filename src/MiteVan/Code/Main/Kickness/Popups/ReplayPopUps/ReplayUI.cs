@@ -178,7 +178,7 @@ public class ReplayUI : MonoBehaviour
             this.manager.paused = true;
             this.playBtn.GetComponent<Image>().sprite = ((!this.manager.paused) ? this.pauseSprite : this.playSprite);
             GameHint.create(LM.getText("replayFull"), Color.red);
-            AddReplaySlotsView.create();
+            LateBound.call("AddReplaySlotsView", "create"); // AddReplaySlotsView.create(), late-bound until it compiles (it waits for ShowBuyCoinViewCommand)
         }
         else
         {
