@@ -164,6 +164,7 @@ public static class Host
 			case InputField f: return "input \"" + f.text + "\"";
 			case Button btn: return btn.interactable ? "[button]" : "[button, not interactable]";
 			case Ball _: case APlayer _: return At(c.transform.position);
+			case ReplayManager r when GameSession.isReplay: return "replay frame " + r.currentFrame + " of " + ReplayManager.data.frames.Count + ", ball " + At(KickSceneObjects.ball.transform.position);
 			default: return null;
 		}
 	}

@@ -93,6 +93,8 @@ public static class Prefabs
 			pages.AddComponent<ViewFlipper>();
 			Resources.PrefabPart(p, "totalInfo/submit/hint").AddComponent<SumbitScoreHint>();
 		});
+		// the saved replays, a row each
+		List("ui/replay/ReplayView", "Panel/mask/list", typeof(ReplayRender));
 	}
 
 	// A season's cup (its list is filled while hidden, where no link of a row would be made on demand).

@@ -16,7 +16,7 @@ public static class Scenes
 		// the title, and the singletons that live on from it (each one keeps the first of its kind)
 		Player.RegisterScene("StartScene", () =>
 		{
-			new GameObject("SoundManager").AddComponent<AudioSource>().gameObject.AddComponent<SoundManager>();
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("prefabs/SoundManager")).name = "SoundManager"; // with its clips
 			new GameObject("GPlayService").AddComponent<GPlayService>();
 			new GameObject("ADManager").AddComponent<ADManager>();
 			new GameObject("UAManager").AddComponent<UAManager>();
@@ -119,7 +119,8 @@ public static class Scenes
 		// the judge, the players' shared view of the play, the recorder, the wind
 		Root("GameStatus", Vector3.zero).AddComponent<GameStatus>();
 		Root("CheckIsGameOver", Vector3.zero).AddComponent<CheckIsGameOver>().Set(c => { c.ball = ball; c.door = goal; });
-		Root("ReplayManager", Vector3.zero).AddComponent<ReplayManager>().playerPrefab = playerPrefab;
+		ReplayManager replayManager = Root("ReplayManager", Vector3.zero).AddComponent<ReplayManager>();
+		replayManager.playerPrefab = playerPrefab;
 		Root("WindAffectBall", Vector3.zero).AddComponent<WindAffectBall>().ball = ball;
 
 		// the player's input: the drag that aims and shoots, the tutorial's finger
@@ -162,8 +163,59 @@ public static class Scenes
 		Part(winParticle, "particle", Vector3.zero).AddComponent<ParticleSystem>();
 		winParticle.AddComponent<WinParticle>().effectCam = effectCam;
 
+		ReplayScreen(replayManager, ball);
+
 		foreach (GameObject root in roots) root.SetActive(true);
 		roots.Clear();
+	}
+
+	// A replay's cameras (behind the ball, behind the goal, above), which wake only in a replay, and its screen: the slider
+	// that scrubs over the one that shows the frame, pause, save, upload, like, the hint to tap for another camera; the
+	// UI's camera, which tells a tap on a control from a tap on the pitch.
+	static void ReplayScreen(ReplayManager manager, GameObject ball)
+	{
+		ReplayCamForward forward = ReplayCam<ReplayCamForward>("ReplayForwardCam", new Vector3(0, 20, 0), 30, 0);
+		forward.targetTrans = ball.transform;
+		ReplayCamBack back = ReplayCam<ReplayCamBack>("ReplayBackCam", new Vector3(0, 20, 80), 30, 180);
+		back.targetTrans = ball.transform;
+		ReplayCamTop top = ReplayCam<ReplayCamTop>("ReplayTopCam", new Vector3(0, 30, 30), 90, 0);
+		top.targetTrans = ball.transform;
+		Root("UICamera", Vector3.zero).AddComponent<Camera>().gameObject.AddComponent<UICamera>();
+		GameObject screen = Root("ReplayUI", Vector3.zero);
+		screen.AddComponent<Canvas>();
+		screen.AddComponent<ReplayUI>().Set(u =>
+		{
+			u.manager = manager;
+			u.camList = new List<Camera> { forward.GetComponent<Camera>(), back.GetComponent<Camera>(), top.GetComponent<Camera>() };
+			u.showSlider = Control<Slider>(screen, "showSlider", 360, 60, 600);
+			u.controlSlider = Control<Slider>(screen, "controlSlider", 360, 60, 600);
+			u.playBtn = Control<Button>(screen, "playBtn", 60, 140, 90);
+			u.playBtn.gameObject.AddComponent<Image>().sprite = u.pauseSprite = Resources.Load<Sprite>("ui/replay/pause");
+			u.playSprite = Resources.Load<Sprite>("ui/replay/play");
+			u.saveBtn = Control<Button>(screen, "saveBtn", 660, 140, 90);
+			u.uploadBtn = Control<Button>(screen, "uploadBtn", 560, 140, 90);
+			u.likeBtn = Control<Button>(screen, "likeBtn", 460, 140, 90);
+		});
+		Part(screen, "SwithReplayCamHint", new Vector3(360, 900, 0)).Set(h => { h.AddComponent<Text>().text = "Tap to switch the camera"; h.AddComponent<SwithReplayCamHint>(); });
+	}
+
+	static T ReplayCam<T>(string name, Vector3 pos, float pitch, float yaw) where T : ABaseCam
+	{
+		GameObject go = Root(name, pos);
+		go.transform.rotation = Quaternion.Euler(pitch, yaw, 0);
+		go.AddComponent<Camera>().Set(c => { c.orthographic = true; c.orthographicSize = 14; c.enabled = false; });
+		go.AddComponent<ScreenScanLine>().enabled = false;
+		return go.AddComponent<T>().Set(cam => cam.light = go.AddComponent<Light>());
+	}
+
+	// A control of a screen at x,y (pixels from the lower left corner), width pixels wide.
+	static T Control<T>(GameObject screen, string name, float x, float y, float width) where T : Selectable
+	{
+		GameObject go = Part(screen, name, Vector3.zero);
+		RectTransform rt = go.AddComponent<RectTransform>();
+		rt.localPosition = new Vector3(x, y, 0);
+		rt.sizeDelta = new Vector2(width, 90);
+		return go.AddComponent<T>();
 	}
 
 	static GameObject Root(string name, Vector3 pos, string tag = null, string layer = null)
