@@ -7,7 +7,7 @@ using Xunit;
 public class KickTests
 {
 	// a new game's challenge page 1 (as the title's "new" starts it), at that level of the page
-	static void Kick(int level = 1)
+	internal static void Kick(int level = 1)
 	{
 		TestGame.Fresh();
 		UnityEngine.Random.InitState(7);
@@ -22,7 +22,7 @@ public class KickTests
 	static Camera Cam => InitScene.instance.enableCam.GetComponent<Camera>();
 
 	// the player's shot at that point: pressed on the ball, pulled 7 m the other way (full power), let go
-	static void ShootAt(Vector3 target)
+	internal static void ShootAt(Vector3 target)
 	{
 		Vector3 ball = Ball.transform.position, dir = target - ball;
 		dir.y = 0;

@@ -32,6 +32,10 @@ static class TestGame
 		NativeShare.shared.Clear();
 		AchievementIDS.ProgressDictionary.Clear();
 		ADManager.lastShowTime = 0;
+		// a match still running, a replay still on
+		MatchSession.destroy();
+		GameSession.isReplay = false;
+		ReplayManager.rawData = null;
 		return dir;
 	}
 
