@@ -147,9 +147,10 @@ public class ReplayTests
 		Run("call ReplayUI.onScreenShot", "frames 3", "call ShareScreenShotView.share");
 		Assert.Single(NativeShare.shared);
 
+		// closed, the kick's result goes on: the goal leads to the next level
 		Run("call ReplayUI.onClose", "frames 5");
 		Assert.False(GameSession.isReplay);
-		Assert.Equal("KickScene", SceneManager.GetActiveScene().name);
+		Assert.Equal(("KickScene", 2), (SceneManager.GetActiveScene().name, GameSession.level));
 		Assert.True(InitScene.instance != null && !Shown("ReplayUI"));
 	}
 

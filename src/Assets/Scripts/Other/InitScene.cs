@@ -26,7 +26,9 @@ public class InitScene : MonoBehaviour
 	void Awake ()
 	{
 		instance = this;
-		GameSession.instance = new GameSession ();
+		if (!GameSession.isReplay || GameSession.instance == null) {
+			GameSession.instance = new GameSession ();
+		}
 		levelData = LevelManager.instance.getDataByLevel (GameSession.level);
 		KickSceneObjects.ball = ball;
 		KickSceneObjects.door = door;
