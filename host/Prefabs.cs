@@ -1,6 +1,7 @@
 // The prefab table: the little that a prefab holds and that its code cannot make on demand, such as which row a
 // list makes. Everything else of a prefab is made blank when the game asks for it (see README.md).
 using System;
+using System.Reflection;
 using UnityEngine;
 
 public static class Prefabs
@@ -27,6 +28,21 @@ public static class Prefabs
 		List("ui/league/ItemView", "Panel/others", Row("OtherItemRender"));
 		Renders("ui/league/BoostDetailView", "Panel/info", 5);
 		Renders("ui/league/PackView", "Panel/content", 8);
+		// match day: the live match (its simulator, event timeline and feed, whose rows are MatchEventRender), the goal attempt's
+		// score of both legs two levels down, the highlights and their players, the round's results, the mini table, the skills
+		Resources.SetPrefabContent("ui/league/MatchSimulateView", p =>
+		{
+			p.AddComponent<MatchSimulator>(); p.AddComponent(typeof(MatchSimulator).Assembly.GetType("MatchEventManager")); p.AddComponent<SKipMatch>();
+			p.AddComponent<RefreshMatchViewManager>().listView = ListPart(p, "Panel/mask/list", typeof(MatchEventRender));
+		});
+		Resources.SetPrefabContent("ui/league/UseGTCDView", p => p.GetComponent<UseGTCDView>().aggText = Resources.PrefabPart(p, "Panel/agg/bg/aggText").AddComponent<TMPro.TextMeshProUGUI>());
+		List("ui/league/HighLightsView", "Panel/mask/list", typeof(HighLightRender));
+		Resources.SetPrefabContent("ui/league/HighLightsView", p => typeof(HighLightsView).GetField("_topVList", BindingFlags.NonPublic | BindingFlags.Instance)
+			.SetValue(p.GetComponent<HighLightsView>(), ListPart(p, "Panel/top/list", typeof(PlayerHighLightsRender))));
+		List("ui/league/AllMatchResultView", "Panel/list", typeof(LeagueScheduleRender));
+		List("ui/league/SimpleLeaderboardView", "Panel/list", typeof(SimpleLeaderBoardRender));
+		foreach (string view in new[] { "ui/league/AssignSkillView", "ui/league/SKillView" })
+			Resources.SetPrefabContent(view, p => { for (int i = 0; i < 5; i++) Resources.PrefabPart(p, "Panel/ItemBuffUI/" + i); });
 		// The kick scene's people: a capsule standing on the ground, the body whose frames play, and the trigger round
 		// him that tells at which height the ball touched him. The keeper is the scene's own (InitScene wakes him).
 		Resources.SetPrefabContent("prefabs/Player", p => Person(p, "player", typeof(BasePlayer)));
@@ -68,12 +84,16 @@ public static class Prefabs
 
 	// The list at that path of the prefab makes rows carrying that row component (and what the row holds).
 	static void List(string prefab, string listPath, Type row, Action<GameObject> rowContent = null) =>
-		Resources.SetPrefabContent(prefab, p =>
-		{
-			GameObject r = Resources.NewPrefab(row.Name, row);
-			rowContent?.Invoke(r);
-			Resources.PrefabPart(p, listPath).AddComponent<SimpleVList>().renderPrefab = r;
-		});
+		Resources.SetPrefabContent(prefab, p => ListPart(p, listPath, row, rowContent));
+
+	static SimpleVList ListPart(GameObject prefab, string listPath, Type row, Action<GameObject> rowContent = null)
+	{
+		GameObject r = Resources.NewPrefab(row.Name, row);
+		rowContent?.Invoke(r);
+		SimpleVList list = Resources.PrefabPart(prefab, listPath).AddComponent<SimpleVList>();
+		list.renderPrefab = r;
+		return list;
+	}
 
 	// A row by its class's name: until a row's file compiles (it may wait for other files), its list makes blank rows.
 	static Type Row(string name) => typeof(InitApplication).Assembly.GetType(name) ?? typeof(ARender);

@@ -393,7 +393,7 @@ public partial class MyMatchResultView : MonoBehaviour {
             return;
         }
 
-        bool adsReady = ShowAwardADCommand.haveRewardAds;
+        bool adsReady = LateBound.call("ShowAwardADCommand", "get_haveRewardAds") as bool? ?? false; // ShowAwardADCommand.haveRewardAds, late-bound until it compiles (rewarded ads)
         if (!adsReady) {
             Alert.create(LM.getText("noAdsForNow"));
             return;
@@ -402,7 +402,7 @@ public partial class MyMatchResultView : MonoBehaviour {
         AM.instance.logEvent("matchAdsClick");
 
         SoundManager.playSound(SoundManager.instance.btnClickSound, 0f, 1f, 1f);
-        new ShowAwardADCommand().excute(onAdComplete);
+        LateBound.call("ShowAwardADCommand", "excute", (System.Action)onAdComplete); // new ShowAwardADCommand().excute(onAdComplete), late-bound until it compiles (rewarded ads)
         adBtn.gameObject.SetActive(false);
     }
 

@@ -29,7 +29,7 @@ public class MatchSimulator : MonoBehaviour
 	{
 		LeagueReplayData rd = new LeagueReplayData ();
 		rd.replay = data;
-		data.time = _isFirstHalf ? _currentTime : _currentTime + _totalTime;
+		data.time = currentFullTime;
 		if (isMiss) {
 			rd.status = 0;
 		} else {

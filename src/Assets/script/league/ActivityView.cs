@@ -82,7 +82,7 @@ public class ActivityView : MonoBehaviour
 	public void onEvent ()
 	{
 		SoundManager.playSound (SoundManager.instance.btnClickSound);
-		System.Type.GetType ("EventView")?.GetMethod ("create").Invoke (null, null); // EventView.create (), late-bound until the events' files compile; its close comes back here
+		EventView.create ();
 		Destroy (gameObject);
 	}
 

@@ -196,11 +196,11 @@ public class LeagueMainView: MonoBehaviour
 				return !p.readed;
 			}) != null) {
 
-				LateBound.call("MailHintView", "create", (System.Action)(() => { // MailHintView.create(...), late-bound until MailHintView is written (match day)
+				MailHintView.create(() => {
 					onSchedule();
-				}),(System.Action)(()=>{
+				},()=>{
 					confirmStartNextMatch();
-				}));
+				});
 				return;
 			}
 		}
@@ -222,7 +222,7 @@ public class LeagueMainView: MonoBehaviour
 		DelayCall.call (delegate(object p ) {
 			EncounterVO nextMatch = AllEncounterUtil.getEncounterVO (vo.myTeam, vo.round, vo.myTeamStatus.leagueIndex, true);
 			LeagueSession.instance.evo = nextMatch;
-            LateBound.call("ConfirmNextMatchView", "create"); // ConfirmNextMatchView.create(), late-bound until it is written (match day)
+            ConfirmNextMatchView.create();
 		}, hideDuration, null);
 	}
 

@@ -1,7 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 
-// Zooms the panel in when it starts; hide zooms it out, destroying the view if asked. spdRatio scales the speed.
+// Zooms the panel in when it starts; hide zooms it out and then destroys the view, unless told not to. spdRatio scales the speed.
 public class UIZoomEffect : MonoBehaviour
 {
 	public float duration = 0.3f;
@@ -21,7 +21,7 @@ public class UIZoomEffect : MonoBehaviour
 		_tween = transform.DOScale(_orgScale, duration / spdRatio).SetEase(Ease.OutBack);
 	}
 
-	public void hide(bool destroyView = false)
+	public void hide(bool destroyView = true)
 	{
 		if (_tween != null)
 		{

@@ -24,7 +24,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 		string attPlayerName = vo.attackTeam == _simulator.myTeam && vo.playerTrigger ? lv.myPlayerName : tvo.attackPlayers[vo.shootPlayerDex];
 		string str = MatchLangConfProxy.instance.getLang(
 
-		                 MatchLangConfProxy.GET_BALL,
+		                 MatchLangConfProxy.ATTACK,
 
 		                 getIsPlayerTrigger(vo),
 		                 vo.attackTeam,
@@ -40,7 +40,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 		TeamVO tvo = TeamsConfigProxy.instance.getTeamVOByID(vo.attackTeam);
 		int shootPlayerDex = vo.shootPlayerDex >= 0 ? vo.shootPlayerDex : 0;
 		string attPlayerName = vo.attackTeam == _simulator.myTeam && vo.playerTrigger ? lv.myPlayerName : tvo.attackPlayers[shootPlayerDex];
-		string str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.TO_POS_SHOOT,
+		string str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.PRE_SHOOT,
 
 		                 getIsPlayerTrigger(vo),
 		                 vo.attackTeam,
@@ -48,7 +48,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 		                 attPlayerName
 		             );
 		if(vo.action == KickType.PENALTY){
-			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.PRE_PEN,
+			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.PRE_SHOOT_FOR_PENALTY,
 
 			                 getIsPlayerTrigger(vo),
 			                 vo.attackTeam,
@@ -56,7 +56,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 			                 attPlayerName
 			             );
 		}else if(vo.action == KickType.FREEKICK){
-			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.PRE_FREEKICK,
+			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.PRE_SHOOT_FOR_FREEKICK,
 
 			                 getIsPlayerTrigger(vo),
 			                 vo.attackTeam,
@@ -64,7 +64,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 			                 attPlayerName
 			             );
 		}else if(vo.action == KickType.CORNOR){
-			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.PRE_CORNOR,
+			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.CORNOR,
 
 			                 getIsPlayerTrigger(vo),
 			                 vo.attackTeam,
@@ -109,7 +109,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 		                 attPlayerName
 		             );
 		if(vo.action == KickType.PENALTY){
-			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.PEN,
+			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.PENALTY_SHOOT,
 				 
 				 getIsPlayerTrigger(vo),
 				 vo.attackTeam,
@@ -132,7 +132,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 							, string.Empty
 			             );
 			if(vo.action == KickType.PENALTY){
-				str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.PEN_GOAL,
+				str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.PENALTY_GOAL,
 				                                          
 				                                          getIsPlayerTrigger(vo),
 				                                          vo.attackTeam,
@@ -152,7 +152,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 		string str = string.Empty;
 		if (vo.isWin)
 		{
-			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.PASS_SUC,
+			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.PASS_SUCESS,
 
 				             getIsPlayerTrigger(vo),
 				             vo.attackTeam,
@@ -181,7 +181,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 		string str = string.Empty;
 		if (vo.isWin)
 		{
-			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.DRIB_SUC,
+			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.DRIBBLE_SUCESS,
 
 				             getIsPlayerTrigger(vo),
 				             vo.attackTeam,
@@ -191,7 +191,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 		}
 		else
 		{
-			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.DRIB_FAIL,
+			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.DRIBBLE_FAIL,
 
 				             getIsPlayerTrigger(vo),
 				             vo.attackTeam,
@@ -211,7 +211,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 		string str = string.Empty;
 		if (vo.isWin)
 		{
-			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.SHOOT_SUC,
+			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.SHOOT_GOAL,
 
 				             getIsPlayerTrigger(vo),
 				             vo.attackTeam,
@@ -221,7 +221,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 		}
 		else
 		{
-			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.SHOOT_FAIL,
+			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.SHOOT_LOSE,
 
 				             getIsPlayerTrigger(vo),
 				             vo.attackTeam,
@@ -229,7 +229,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 				attPlayerName
 			             );
 			if(vo.attackTeam == _simulator.myTeam && vo.playerTrigger){
-				str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.PENALTY,
+				str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.PLAYER_SHOOT_LOSE,
 				                                          
 				                                          getIsPlayerTrigger(vo),
 				                                          vo.attackTeam,
@@ -238,7 +238,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 				                                          );
 			}
 			if(vo.action == KickType.PENALTY){
-				str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.PEN_NON,
+				str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.PENALTY_LOSE,
 				                                          
 				                                          getIsPlayerTrigger(vo),
 				                                          vo.attackTeam,
@@ -269,7 +269,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 
     public void handleMatchStartEvent(MatchEventVO vo)
     {
-        int lanKey = (vo.isFirstHalf ? MatchLangConfProxy.FIRST_START : MatchLangConfProxy.SECOND_START);
+        int lanKey = (vo.isFirstHalf ? MatchLangConfProxy.MATCH_START1 : MatchLangConfProxy.MATCH_START2);
         string str = MatchLangConfProxy.instance.getLang(lanKey,
 
                          getIsPlayerTrigger(vo),
@@ -283,7 +283,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 	public void hanldeFirstHalfEndEvent(MatchEventVO vo)
 	{
 
-		string str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.FIRST_END,
+		string str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.FIRST_HALF_END,
 
 			             getIsPlayerTrigger(vo),
 			             vo.homeTeam,
@@ -305,7 +305,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 				string.Empty
 				);
 		}else{
-			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.SECOND_END,
+			str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.SECOND_HALF_END,
 				
 				getIsPlayerTrigger(vo),
 				vo.homeTeam,
@@ -319,7 +319,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 	public void handleETStartEvent(MatchEventVO vo)
 	{
 
-		string str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.EX_START,
+		string str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.ET_START,
 
 			             getIsPlayerTrigger(vo),
 			             vo.homeTeam,
@@ -332,7 +332,7 @@ public class RefreshMatchViewManager : MonoBehaviour
 	public void hanldeETEndEvent(MatchEventVO vo)
 	{
 
-		string str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.EX_END,
+		string str = MatchLangConfProxy.instance.getLang(MatchLangConfProxy.ET_END,
 
 			             getIsPlayerTrigger(vo),
 			             vo.homeTeam,
