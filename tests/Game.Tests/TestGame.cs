@@ -21,12 +21,13 @@ static class TestGame
 		CultureInfo.CurrentUICulture = CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		Player.Reset();
 		// the game's statics that a new process starts without: the save folder it found, a save still queued, another
-		// language, a player signed in to Google Play
+		// language, a player signed in to Google Play, the random numbers cached by the kicks
 		typeof(CookieForLeague).GetField("_folderPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		CookieForLeague.clearCurrentLeagueData();
 		SaveLeagueThread.instance = null;
 		LM.CURRENT_LANG = 1;
 		UnityEngine.SocialPlatforms.PlayServicesRecord.signedIn = false;
+		typeof(Randomor).GetField("_randomValues", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		return dir;
 	}
 
