@@ -97,6 +97,7 @@ public static class Host
 
 	static object Convert(string value, Type type)
 	{
+		if (value == "null" && !type.IsValueType) return null;
 		if (type == typeof(string)) return value;
 		if (type.IsEnum) return Enum.Parse(type, value);
 		return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
