@@ -104,6 +104,7 @@ public static class Host
 
 	static object Convert(string value, Type type)
 	{
+		if (value == "null" && !type.IsValueType) return null;
 		if (type == typeof(string)) return value;
 		if (value == "null" && !type.IsValueType) return null; // e.g. no callback
 		if (value == "_") return last; // what the last call returned

@@ -21,7 +21,8 @@ static class TestGame
 		CultureInfo.CurrentUICulture = CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		Player.Reset();
 		// the game's statics that a new process starts without: the save folder it found, a save still queued, another
-		// language, a player signed in to Google Play (and what the play services, the share sheet and the ads recorded)
+		// language, a player signed in to Google Play (and what the play services, the share sheet and the ads recorded),
+		// the random numbers cached by the kicks
 		typeof(CookieForLeague).GetField("_folderPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		CookieForLeague.clearCurrentLeagueData();
 		SaveLeagueThread.instance = null;
@@ -32,6 +33,7 @@ static class TestGame
 		NativeShare.shared.Clear();
 		AchievementIDS.ProgressDictionary.Clear();
 		ADManager.lastShowTime = 0;
+		typeof(Randomor).GetField("_randomValues", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		return dir;
 	}
 
