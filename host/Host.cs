@@ -37,7 +37,12 @@ public static class Host
 					return "ran " + n + " frames; scene " + SceneManager.GetActiveScene().name;
 				case "call": return Call(words[1], words.Skip(2).ToArray());
 				case "drag": return Drag(words.Skip(1).Take(4).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray());
-				case "add": return Add(words[1]);
+				case "add": return Add(words.Skip(1).ToArray());
+				case "keep":
+					Component kept = (Component)UnityEngine.Object.FindObjectOfType(GameType(words[1]));
+					if (kept == null) return "no active " + words[1];
+					UnityEngine.Object.DontDestroyOnLoad(kept.gameObject);
+					return "kept " + kept.name;
 				case "type": return TypeInto(words[1], line.Trim().Split(new[] { ' ' }, 3).ElementAtOrDefault(2) ?? "");
 				case "key":
 					KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
@@ -99,14 +104,26 @@ public static class Host
 	{
 		if (type == typeof(string)) return value;
 		if (type.IsEnum) return Enum.Parse(type, value);
+		// an object of the game's (e.g. a command's condition): its fields from "name=value,name=value"
+		if (type.IsClass && type.Assembly == typeof(InitApplication).Assembly)
+		{
+			object o = Activator.CreateInstance(type);
+			foreach (string[] pair in value.Split(',').Select(p => p.Split('=')))
+			{
+				FieldInfo f = type.GetField(pair[0]) ?? throw new ArgumentException("no field " + type.Name + "." + pair[0]);
+				f.SetValue(o, Convert(pair[1], f.FieldType));
+			}
+			return o;
+		}
 		return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 	}
 
-	static string Add(string typeName)
+	// Game components on one new object, as a scene or a prefab would hold them together.
+	static string Add(string[] typeNames)
 	{
-		Type type = GameType(typeName);
-		new GameObject(typeName).AddComponent(type);
-		return "added " + typeName;
+		var go = new GameObject(typeNames[0]);
+		foreach (string name in typeNames) go.AddComponent(GameType(name));
+		return "added " + string.Join(" ", typeNames);
 	}
 
 	// As a user's typing: the text of the InputField at a path from a root object (its change raised), then the end of the edit.
@@ -154,7 +171,8 @@ public static class Host
 			case Slider s: return string.Format(CultureInfo.InvariantCulture, "slider {0:0.##} in {1:0.##}..{2:0.##}", s.value, s.minValue, s.maxValue);
 			case InputField f: return "input \"" + f.text + "\"";
 			case Button btn: return btn.interactable ? "[button]" : "[button, not interactable]";
-			case Ball _: case APlayer _: return At(c.transform.position);
+			case Ball _: return At(c.transform.position);
+			case APlayer _: return At(c.transform.position) + string.Concat(c.GetComponents<BaseAI>().Select(ai => ", " + ai.GetType().Name));
 			default: return null;
 		}
 	}

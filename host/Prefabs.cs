@@ -1,6 +1,7 @@
 // The prefab table: the little that a prefab holds and that its code cannot make on demand, such as which row a
 // list makes. Everything else of a prefab is made blank when the game asks for it (see README.md).
 using System;
+using System.Linq;
 using UnityEngine;
 
 public static class Prefabs
@@ -37,12 +38,30 @@ public static class Prefabs
 			Resources.SetPrefabContent(view, p => { for (int i = 1; i <= 3; i++) Resources.PrefabPart(p, "Panel/stars/star" + i).AddComponent<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("ui/star"); });
 	}
 
+	// The players' clips, as the game plays them by name: the prefab's SimpleAni lists each clip's frames (drawings); here a
+	// clip is one blank object shown for its frames of 0.1 s each, as many as named after it (5 when none is named), so that
+	// the states that wait for a clip's end go on as in the game.
+	const string Clips = "stand stand1 stand2 stand3 stand4 stand_relaxy alert run slow_run walk jump:6 land:3 goal laydown:8 getup:8 " +
+		"freekick_stand shoot_low:4 shoot_free:4 shoot_middle:4 shoot_tall:4 shoot_top:4 shoot_heel:4 shoot_daogua:8 turnBackKick:6 kickout:4 " +
+		"stopBall_low:3 stopBall_middle:3 stopBall_tall:3 stopBall_top:3 dribble:3 dribble_run dribbleJump:6 askBall:8 avoidBall:6 " +
+		"wall1:6 wall2:6 stagger:8 pain:15 slideTacle:8 flyTacle:6 flyTacleDrop:8 tacleBall:6 tacleBallTall:6 tacleBallMiddle:6 " +
+		"tacleBallResume:8 taclePlayer:6 taclePlayer2:6 tacle_player_reset:8 tacle_player_reset2:8 suddenRotate:3 invisible:1 " +
+		"happy:10 sad:10 kneeSlide:10 selfgoal:10 nogoal:10 applause:10 celebrate:15 cele1:12 cele1_drop:8 beatPost:10 " +
+		"disapoint1:10 disapoint2:10 disapoint3:10 disapoint4:10 disapoint5:10 disapoint6:10 late:6 " +
+		"fly_low:8 fly_low_far:8 fly_middle:8 fly_high:8 save_low:6 saveBack:8 jumpBack:8 hold:6 hold_low:6 hold_top:6";
+
 	static void Person(GameObject p, string tag, params Type[] parts)
 	{
 		p.tag = tag;
 		Capsule(p, 0.3f, 1.8f, false);
 		p.AddComponent<Rigidbody>().mass = 70;
-		Resources.PrefabPart(p, "body").AddComponent<SimpleAni>();
+		SimpleAni ani = Resources.PrefabPart(p, "body").AddComponent<SimpleAni>();
+		foreach (string clip in Clips.Split(' '))
+		{
+			string[] c = clip.Split(':');
+			GameObject frame = Resources.PrefabPart(p, "body/" + c[0]);
+			ani.aniList.Add(new AniSnap { name = c[0], list = Enumerable.Repeat(frame, c.Length > 1 ? int.Parse(c[1]) : 5).ToList(), interval = 0.1f });
+		}
 		GameObject triggers = Resources.PrefabPart(p, "triggers");
 		Capsule(triggers, 0.6f, 2.2f, true);
 		BallTrigger t = triggers.AddComponent<BallTrigger>();

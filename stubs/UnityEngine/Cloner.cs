@@ -112,7 +112,7 @@ namespace UnityEngine
 			if (t.IsClass && !(v is Delegate) && !(v is string) && (t.Assembly == typeof(Object).Assembly || t.IsSerializable))
 			{
 				object copy = memberwiseClone.Invoke(v, null);
-				if (t.Assembly == typeof(Object).Assembly) CopyFields(v, copy, map);
+				CopyFields(v, copy, map);
 				return copy;
 			}
 			return v;
