@@ -28,10 +28,16 @@ public static class Prefabs
 		List("ui/league/ItemView", "Panel/others", Row("OtherItemRender"));
 		Renders("ui/league/BoostDetailView", "Panel/info", 5);
 		Renders("ui/league/PackView", "Panel/content", 8);
-		// The kick scene's people: a capsule standing on the ground, the body whose frames play, and the trigger round
-		// him that tells at which height the ball touched him. The keeper is the scene's own (InitScene wakes him).
-		Resources.SetPrefabContent("prefabs/Player", p => Person(p, "player", typeof(BasePlayer)));
-		Resources.SetPrefabContent("prefabs/Keeper", p => { Person(p, "keeper", typeof(BaseKeeper), typeof(KeeperAI)); p.SetActive(false); });
+		// The kick scene's people: a capsule standing on the ground, the body whose frames play, the steering (PlayerMove)
+		// and the trigger round him that tells at which height the ball touched him. The keeper is the scene's own (InitScene wakes him).
+		// A player also has a round body round his chest, off but in a wall (PlayerWallAI), where it closes the gaps.
+		Resources.SetPrefabContent("prefabs/Player", p =>
+		{
+			Person(p, "player", typeof(BasePlayer), typeof(PlayerMove));
+			SphereCollider body = p.AddComponent<SphereCollider>();
+			body.center = new Vector3(0, 1.2f, 0); body.radius = 0.45f; body.enabled = false;
+		});
+		Resources.SetPrefabContent("prefabs/Keeper", p => { Person(p, "keeper", typeof(BaseKeeper), typeof(PlayerMove), typeof(KeeperAI)); p.SetActive(false); });
 		Resources.SetPrefabContent("prefabs/PlayerModel", p => { p.tag = "model"; Capsule(p, 0.3f, 1.8f, false); });
 		// the stars of a challenge page's end
 		foreach (string view in new[] { "ui/NextLevelView", "ui/TutoFinishedView" })

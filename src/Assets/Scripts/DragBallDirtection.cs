@@ -1,7 +1,9 @@
 using UnityEngine;
 
 //the player's aim and shot: press on the pitch, pull back (the ball flies the other way, the longer the pull the
-//harder), release to shoot through Shoot.shoot. The tutorial drives it with onStartDrag/refreshView (not a real drag).
+//harder), release to shoot through Shoot.shoot. Where the finger presses on the ball (within touchRadius of it) is where
+//the foot strikes it (GameSession.touchPoint): below its middle lifts the ball, beside it curls it; a press farther off
+//strikes the middle. The tutorial drives it with onStartDrag/refreshView (not a real drag).
 public class DragBallDirtection : MonoBehaviour
 {
 	public GameObject ball;
@@ -9,6 +11,7 @@ public class DragBallDirtection : MonoBehaviour
 	public bool isDragingBall;
 	public bool isRealDrag;
 	public float maxDragDis = 7f;
+	public float touchRadius = 1f;
 
 	float powerPercent;
 	Vector3 shootDir;
@@ -39,6 +42,7 @@ public class DragBallDirtection : MonoBehaviour
 		}
 		if (Input.GetMouseButtonDown (0)) {
 			onStartDrag (getDownPos (Input.mousePosition), true);
+			GameSession.instance.touchPoint = getTouchPoint (_downPos);
 		}
 		if (!isDragingBall || !isRealDrag) {
 			return;
@@ -47,6 +51,18 @@ public class DragBallDirtection : MonoBehaviour
 		if (Input.GetMouseButtonUp (0)) {
 			release ();
 		}
+	}
+
+	//the press's offset on the ground from the ball's picture: right of it is x, up the screen is y
+	Vector3 getTouchPoint (Vector3 pos)
+	{
+		Transform cam = InitScene.instance.enableCam.transform;
+		Vector3 offset = pos - getDownPos (cam.GetComponent<Camera> ().WorldToScreenPoint (ball.transform.position));
+		if (offset.magnitude > touchRadius) {
+			return Vector3.zero;
+		}
+		Vector3 up = Vector3.ProjectOnPlane (cam.forward, Vector3.up).normalized;
+		return new Vector3 (Vector3.Dot (offset, cam.right), Vector3.Dot (offset, up), 0) / touchRadius;
 	}
 
 	public void onStartDrag (Vector3 pos, bool isRealDrag)

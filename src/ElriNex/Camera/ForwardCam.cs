@@ -40,9 +40,11 @@ public class ForwardCam : ACam
 		_maxZ = Mathf.Min (door.transform.position.z, rightTop.z);
 	}
 
+	//the level's spot; a penalty's is 11 m before the middle of the goal
 	public override void putBall (GameObject door, GameObject ball)
 	{
-		ball.transform.position = ratioToPos (levelData.ballPos) + Vector3.up * ball.GetComponent<MeshRenderer> ().bounds.size.y * 0.5f;
+		Vector3 pos = levelData.isPenalty ? door.transform.position + Vector3.back * 11 : ratioToPos (levelData.ballPos);
+		ball.transform.position = pos + Vector3.up * ball.GetComponent<MeshRenderer> ().bounds.size.y * 0.5f;
 		GameSession.instance.realBallPos = ball.transform.position;
 	}
 }

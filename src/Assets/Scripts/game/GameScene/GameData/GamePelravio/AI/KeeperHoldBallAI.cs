@@ -36,6 +36,6 @@ public class KeeperHoldBallAI : BaseAI
 		Transform point = holdPoint == TouchPoint.TOP ? trigger.topPoint : holdPoint == TouchPoint.HIGH ? trigger.highPoint : holdPoint == TouchPoint.LOW ? trigger.lowPoint : trigger.middlePoint;
 		Rigidbody ballRig = _ball.GetComponent<Rigidbody> ();
 		ballRig.isKinematic = true;
-		_ball.transform.position = point.position + transform.forward * 0.3f;
+		_ball.transform.position = point.position + transform.forward * 0.45f;
 	}
 }
