@@ -57,8 +57,13 @@ public static class Scenes
 		Box(Part(goal, "doorDangerTrigger", Vector3.zero, layer: "doorDangerTrigger"), new Vector3(0, 1.4f, -0.2f), new Vector3(9, 2.8f, 0.4f), true);
 		Box(Part(goal, "goalZone", Vector3.zero, layer: "goalZone"), new Vector3(0, 5, 0.05f), new Vector3(68, 10, 0.1f), true);
 		GameObject bullEyes = Part(goal, "BullEyes", Vector3.zero);
+		// six targets in the goal's top and bottom corners, three high on each side; each target's ring is the trigger
 		for (int i = 1; i <= 6; i++)
-			Part(bullEyes, i.ToString(), new Vector3((i <= 3 ? -2.9f : 2.9f), 0.6f + (i - 1) % 3 * 0.65f, 0.1f)).AddComponent<SphereCollider>().Set(c => { c.isTrigger = true; c.radius = 0.5f; }).gameObject.AddComponent<BullEye>();
+		{
+			GameObject eye = Part(Part(bullEyes, i.ToString(), new Vector3(i <= 3 ? -2.9f : 2.9f, 0.6f + (i - 1) % 3 * 0.65f, 0.1f)), "eye", Vector3.zero);
+			eye.AddComponent<SphereCollider>().Set(c => { c.isTrigger = true; c.radius = 0.5f; });
+			eye.AddComponent<BullEye>().Set(b => { b.height = (i - 1) % 3 + 1; b.hitEffect = Resources.Load<GameObject>("prefabs/BullEyeHitEffect"); b.lifeAddEffectPrefab = Resources.Load<GameObject>("prefabs/LifeAddEffect"); });
+		}
 		bullEyes.AddComponent<BullEyes>();
 		GameObject boundary = Root("boundary", Vector3.zero, "boundary", "boundary");
 		Box(boundary, new Vector3(-35, 5, 0), new Vector3(2, 10, 110), true);
@@ -83,14 +88,15 @@ public static class Scenes
 		keeper.name = "keeper";
 
 		// the cameras: behind the ball (ForwardCam, the main one), from the sides and from the corners, each with
-		// its light; the top-down rig; the effects' cameras
+		// its light; the top-down rig; the effects' cameras. A corner camera sees the pitch across, from the goal's far
+		// post to the touchline: the levels' side spots (ratio x 0.72) lie just inside the line.
 		ACam forward = Cam<ForwardCam>("ForwardCam", new Vector3(0, 30, -2.76f), 0, goal, ball);
 		forward.tag = "MainCamera";
 		SideCam leftSide = Cam<SideCam>("LeftSideCam", new Vector3(-20.8f, 30, -4.7f), 20, goal, ball);
 		SideCam rightSide = Cam<SideCam>("RightSideCam", new Vector3(20.8f, 30, -4.7f), -20, goal, ball);
 		rightSide.isLeftCam = false;
-		CornorCam leftCornor = Cam<CornorCam>("LeftCornorCam", new Vector3(-62.8f, 30, 45), 90, goal, ball);
-		CornorCam rightCornor = Cam<CornorCam>("RightCornorCam", new Vector3(62.8f, 30, 45), -90, goal, ball);
+		CornorCam leftCornor = Cam<CornorCam>("LeftCornorCam", new Vector3(-58.7f, 30, 45), 90, goal, ball);
+		CornorCam rightCornor = Cam<CornorCam>("RightCornorCam", new Vector3(58.7f, 30, 45), -90, goal, ball);
 		rightCornor.isLeftCam = false;
 		GameObject rig = Root("CameraControl", new Vector3(0, 30, 20));
 		Part(rig, "Camera", Vector3.zero).AddComponent<Camera>().orthographic = true;
@@ -143,6 +149,8 @@ public static class Scenes
 		Part(progress, "frameEffect", Vector3.zero);
 		Part(progress, "levelTxt", Vector3.zero).AddComponent<Text>();
 		progress.AddComponent<ChallengeProgress>().Set(c => { c.winColor = Color.green; c.loseColor = Color.red; });
+		GameObject bullEyeBar = Part(canvas, "BullEyeProgress", Vector3.zero);
+		bullEyeBar.AddComponent<BullEyeProgress>().barTrans = Part(bullEyeBar, "bar", Vector3.zero).transform;
 		GameObject wind = Part(canvas, "WindPanel", Vector3.zero);
 		wind.AddComponent<WindPanel>().Set(w => { w.arrow = Part(wind, "arrow", Vector3.zero); w.fan = Part(wind, "fan", Vector3.zero); });
 		GameObject dis = Part(canvas, "DisTxt", Vector3.zero);

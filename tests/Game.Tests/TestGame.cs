@@ -20,11 +20,12 @@ static class TestGame
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
 		CultureInfo.CurrentUICulture = CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		Player.Reset();
-		// the game's statics that a new process starts without: the save folder it found, a save still queued, another
-		// language, a player signed in to Google Play
+		// the game's statics that a new process starts without: the save folder it found, a save still queued, a match's
+		// session, another language, a player signed in to Google Play
 		typeof(CookieForLeague).GetField("_folderPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		CookieForLeague.clearCurrentLeagueData();
 		SaveLeagueThread.instance = null;
+		MatchSession.instance = null;
 		LM.CURRENT_LANG = 1;
 		UnityEngine.SocialPlatforms.PlayServicesRecord.signedIn = false;
 		return dir;

@@ -37,6 +37,10 @@ public class DragBallDirtection : MonoBehaviour
 
 	void Update ()
 	{
+		//the ball is away: a team-mate who gets it waits for the next drag
+		if (_isDone && GameSession.instance.shooted) {
+			_isDone = false;
+		}
 		if (_isDone || GameSession.isReplay || GameSession.instance.shooted || GameSession.instance.isEnd || Time.timeScale == 0) {
 			return;
 		}
