@@ -171,7 +171,7 @@ public static class Host
 			case Slider s: return string.Format(CultureInfo.InvariantCulture, "slider {0:0.##} in {1:0.##}..{2:0.##}", s.value, s.minValue, s.maxValue);
 			case InputField f: return "input \"" + f.text + "\"";
 			case Button btn: return btn.interactable ? "[button]" : "[button, not interactable]";
-			case Ball _: return At(c.transform.position);
+			case Ball _: case BullEye _: return At(c.transform.position);
 			case APlayer _: return At(c.transform.position) + string.Concat(c.GetComponents<BaseAI>().Select(ai => ", " + ai.GetType().Name));
 			default: return null;
 		}

@@ -149,6 +149,8 @@ public static class Scenes
 		Part(progress, "frameEffect", Vector3.zero);
 		Part(progress, "levelTxt", Vector3.zero).AddComponent<Text>();
 		progress.AddComponent<ChallengeProgress>().Set(c => { c.winColor = Color.green; c.loseColor = Color.red; });
+		GameObject arcade = Part(canvas, "ArcadeTxt", Vector3.zero);
+		arcade.AddComponent<ArcadeTxt>().Set(a => { a.txt = arcade.AddComponent<Text>(); a._ani = arcade.AddComponent<Animator>(); });
 		GameObject bullEyeBar = Part(canvas, "BullEyeProgress", Vector3.zero);
 		bullEyeBar.AddComponent<BullEyeProgress>().barTrans = Part(bullEyeBar, "bar", Vector3.zero).transform;
 		GameObject wind = Part(canvas, "WindPanel", Vector3.zero);
