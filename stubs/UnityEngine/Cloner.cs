@@ -11,6 +11,7 @@ namespace UnityEngine
 	static class Cloner
 	{
 		const int MaxPlaceholderDepth = 3;
+		static int depth;
 
 		internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, (Vector3 pos, Quaternion rot)? at)
 		{
@@ -109,10 +110,13 @@ namespace UnityEngine
 				foreach (object e in (IList)v) nl.Add(CopyValue(e, map));
 				return nl;
 			}
-			if (t.IsClass && !(v is Delegate) && !(v is string) && (t.Assembly == typeof(Object).Assembly || t.IsSerializable))
+			// a serializable class is copied by value, as Unity does, to Unity's depth of ten (deeper, shared)
+			if (t.IsClass && !(v is Delegate) && !(v is string) && (t.Assembly == typeof(Object).Assembly || t.IsSerializable) && depth < 10)
 			{
 				object copy = memberwiseClone.Invoke(v, null);
-				CopyFields(v, copy, map);
+				depth++;
+				try { CopyFields(v, copy, map); }
+				finally { depth--; }
 				return copy;
 			}
 			return v;
