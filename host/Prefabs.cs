@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using TMPro;
 using System.Reflection;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -53,10 +54,16 @@ public static class Prefabs
 		List("ui/league/SimpleLeaderboardView", "Panel/list", typeof(SimpleLeaderBoardRender));
 		foreach (string view in new[] { "ui/league/AssignSkillView", "ui/league/SKillView" })
 			Resources.SetPrefabContent(view, p => { for (int i = 0; i < 5; i++) Resources.PrefabPart(p, "Panel/ItemBuffUI/" + i); });
-		// The kick scene's people: a capsule standing on the ground, the body whose frames play, and the trigger round
-		// him that tells at which height the ball touched him. The keeper is the scene's own (InitScene wakes him).
-		Resources.SetPrefabContent("prefabs/Player", p => Person(p, "player", typeof(BasePlayer)));
-		Resources.SetPrefabContent("prefabs/Keeper", p => { Person(p, "keeper", typeof(BaseKeeper), typeof(KeeperAI)); p.SetActive(false); });
+		// The kick scene's people: a capsule standing on the ground, the body whose frames play, the steering (PlayerMove)
+		// and the trigger round him that tells at which height the ball touched him. The keeper is the scene's own (InitScene wakes him).
+		// A player also has a round body round his chest, off but in a wall (PlayerWallAI), where it closes the gaps.
+		Resources.SetPrefabContent("prefabs/Player", p =>
+		{
+			Person(p, "player", typeof(BasePlayer), typeof(PlayerMove));
+			SphereCollider body = p.AddComponent<SphereCollider>();
+			body.center = new Vector3(0, 1.2f, 0); body.radius = 0.45f; body.enabled = false;
+		});
+		Resources.SetPrefabContent("prefabs/Keeper", p => { Person(p, "keeper", typeof(BaseKeeper), typeof(PlayerMove), typeof(KeeperAI)); p.SetActive(false); });
 		Resources.SetPrefabContent("prefabs/PlayerModel", p => { p.tag = "model"; Capsule(p, 0.3f, 1.8f, false); });
 		// the stars of a challenge page's end
 		foreach (string view in new[] { "ui/NextLevelView", "ui/TutoFinishedView" })
@@ -159,12 +166,30 @@ public static class Prefabs
 		}
 	}
 
+	// The players' clips, as the game plays them by name: the prefab's SimpleAni lists each clip's frames (drawings); here a
+	// clip is one blank object shown for its frames of 0.1 s each, as many as named after it (5 when none is named), so that
+	// the states that wait for a clip's end go on as in the game.
+	const string Clips = "stand stand1 stand2 stand3 stand4 stand_relaxy alert run slow_run walk jump:6 land:3 goal laydown:8 getup:8 " +
+		"freekick_stand shoot_low:4 shoot_free:4 shoot_middle:4 shoot_tall:4 shoot_top:4 shoot_heel:4 shoot_daogua:8 turnBackKick:6 kickout:4 " +
+		"stopBall_low:3 stopBall_middle:3 stopBall_tall:3 stopBall_top:3 dribble:3 dribble_run dribbleJump:6 askBall:8 avoidBall:6 " +
+		"wall1:6 wall2:6 stagger:8 pain:15 slideTacle:8 flyTacle:6 flyTacleDrop:8 tacleBall:6 tacleBallTall:6 tacleBallMiddle:6 " +
+		"tacleBallResume:8 taclePlayer:6 taclePlayer2:6 tacle_player_reset:8 tacle_player_reset2:8 suddenRotate:3 invisible:1 " +
+		"happy:10 sad:10 kneeSlide:10 selfgoal:10 nogoal:10 applause:10 celebrate:15 cele1:12 cele1_drop:8 beatPost:10 " +
+		"disapoint1:10 disapoint2:10 disapoint3:10 disapoint4:10 disapoint5:10 disapoint6:10 late:6 " +
+		"fly_low:8 fly_low_far:8 fly_middle:8 fly_high:8 save_low:6 saveBack:8 jumpBack:8 hold:6 hold_low:6 hold_top:6";
+
 	static void Person(GameObject p, string tag, params Type[] parts)
 	{
 		p.tag = tag;
 		Capsule(p, 0.3f, 1.8f, false);
 		p.AddComponent<Rigidbody>().mass = 70;
-		Resources.PrefabPart(p, "body").AddComponent<SimpleAni>();
+		SimpleAni ani = Resources.PrefabPart(p, "body").AddComponent<SimpleAni>();
+		foreach (string clip in Clips.Split(' '))
+		{
+			string[] c = clip.Split(':');
+			GameObject frame = Resources.PrefabPart(p, "body/" + c[0]);
+			ani.aniList.Add(new AniSnap { name = c[0], list = Enumerable.Repeat(frame, c.Length > 1 ? int.Parse(c[1]) : 5).ToList(), interval = 0.1f });
+		}
 		GameObject triggers = Resources.PrefabPart(p, "triggers");
 		Capsule(triggers, 0.6f, 2.2f, true);
 		BallTrigger t = triggers.AddComponent<BallTrigger>();
