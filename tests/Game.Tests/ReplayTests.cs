@@ -159,13 +159,10 @@ public class ReplayTests
 	{
 		ReplayData data = LeagueGoal();
 		WatchHighlight(data);
-		var logs = new List<string>();
-		Application.logMessageReceived += (m, s, t) => logs.Add(m);
 		CookieForLeague.currentLeagueData.maxReplays = 0;
 		Assert.Contains("\"All replay slots are full.\"", Run("call ReplayUI.onSave", "frames 2", "show"));
-		// the view that sells slots (late-bound while it waits for ShowBuyCoinViewCommand)
-		Assert.True(Shown("AddReplaySlotsView(Clone)") || logs.Contains("AddReplaySlotsView.create is not in the build yet"));
-		Assert.Empty(Files());
+		Assert.True(Shown("AddReplaySlotsView(Clone)") && Files().Length == 0);
+		Run("call AddReplaySlotsView.close", "frames 1");
 
 		CookieForLeague.currentLeagueData.maxReplays = 5;
 		string shown = Run("call ReplayUI.onSave", "frames 5", "show");

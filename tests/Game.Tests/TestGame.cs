@@ -20,11 +20,13 @@ static class TestGame
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
 		CultureInfo.CurrentUICulture = CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		Player.Reset();
-		// the game's statics that a new process starts without: the save folder it found, a save still queued, another
-		// language, a player signed in to Google Play (and what the play services, the share sheet and the ads recorded)
+		// the game's statics that a new process starts without: the save folder it found, a save still queued, a match's
+		// session, another language, a player signed in to Google Play (and what the play services, the share sheet and
+		// the ads recorded), the random numbers cached by the kicks
 		typeof(CookieForLeague).GetField("_folderPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		CookieForLeague.clearCurrentLeagueData();
 		SaveLeagueThread.instance = null;
+		MatchSession.instance = null;
 		LM.CURRENT_LANG = 1;
 		UnityEngine.SocialPlatforms.PlayServicesRecord.signedIn = false;
 		UnityEngine.SocialPlatforms.PlayServicesRecord.achievements.Clear();
@@ -32,8 +34,8 @@ static class TestGame
 		NativeShare.shared.Clear();
 		AchievementIDS.ProgressDictionary.Clear();
 		ADManager.lastShowTime = 0;
-		// a match still running, a replay still on
-		MatchSession.destroy();
+		typeof(Randomor).GetField("_randomValues", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		// a replay still on
 		GameSession.isReplay = false;
 		ReplayManager.rawData = null;
 		return dir;

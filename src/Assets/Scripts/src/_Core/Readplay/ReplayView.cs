@@ -34,7 +34,7 @@ public class ReplayView : MonoBehaviour
         refreshView();
 
         if (autoShowAddView == true)
-            LateBound.call("AddReplaySlotsView", "create"); // AddReplaySlotsView.create(), late-bound until it compiles (it waits for ShowBuyCoinViewCommand)
+            AddReplaySlotsView.create();
 
         SceneManager.sceneLoaded += onSceneLoaded;
 
@@ -151,7 +151,7 @@ public class ReplayView : MonoBehaviour
 
     public void addMoreSlots()
     {
-        LateBound.call("AddReplaySlotsView", "create"); // AddReplaySlotsView.create(), late-bound until it compiles (it waits for ShowBuyCoinViewCommand)
+        AddReplaySlotsView.create();
     }
 
     public void onCloud()
