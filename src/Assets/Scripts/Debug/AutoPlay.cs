@@ -206,7 +206,7 @@ public class AutoPlay : MonoBehaviour
         List<ScheduleVO> teamSchedules = StatisticsUtil.getLeagueTeamSchedule(vo.myTeam);
         StatisticsUtil.getTotalRecordInfo();
 
-        List<MatchInfo> histrotyInfo = CookieForHistory.getHistory(vo.saveSlotID);
+        List<HistroyVO> histrotyInfo = CookieForHistory.getHistory(vo.saveSlotID);
 
         if (teamSchedules.Count != LeagueConfProxy.instance.getLeagueVOByIndex(vo.myLeagueIndex).totalRounds)
         {
