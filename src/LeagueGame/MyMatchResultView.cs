@@ -393,7 +393,7 @@ public partial class MyMatchResultView : MonoBehaviour {
             return;
         }
 
-        bool adsReady = LateBound.call("ShowAwardADCommand", "get_haveRewardAds") as bool? ?? false; // ShowAwardADCommand.haveRewardAds, late-bound until it compiles (rewarded ads)
+        bool adsReady = ShowAwardADCommand.haveRewardAds;
         if (!adsReady) {
             Alert.create(LM.getText("noAdsForNow"));
             return;
@@ -402,7 +402,7 @@ public partial class MyMatchResultView : MonoBehaviour {
         AM.instance.logEvent("matchAdsClick");
 
         SoundManager.playSound(SoundManager.instance.btnClickSound, 0f, 1f, 1f);
-        LateBound.call("ShowAwardADCommand", "excute", (System.Action)onAdComplete); // new ShowAwardADCommand().excute(onAdComplete), late-bound until it compiles (rewarded ads)
+        new ShowAwardADCommand().excute(onAdComplete);
         adBtn.gameObject.SetActive(false);
     }
 

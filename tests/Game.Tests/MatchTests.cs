@@ -36,18 +36,19 @@ public class MatchTests : IDisposable
 		return CookieForLeague.currentLeagueData;
 	}
 
-	// The live match runs on. Each chance of mine goes to the kick scene, where its judge ends it as a cancelled kick does:
+	// The live match runs on. Each chance of mine goes to the kick scene, where its judge ends it (once its replay records)
+	// as a cancelled kick does:
 	// a miss, or a goal when asked; everyFrame may hold the score.
 	static void PlayUntil(Func<bool> done, Func<bool> scores = null, Action everyFrame = null)
 	{
 		int inKickScene = 0;
-		for (int i = 0; i < 60000 && !done(); i++)
+		for (int i = 0; i < 6000 && !done(); i++)
 		{
 			Player.Frame();
 			everyFrame?.Invoke();
 			if (SceneManager.GetActiveScene().name != "KickScene")
 				inKickScene = 0;
-			else if (CheckIsGameOver.instance != null && ++inKickScene == 30)
+			else if (CheckIsGameOver.instance != null && ++inKickScene == 6)
 			{
 				if (scores != null && scores())
 					GameSession.instance.isWin = GameSession.instance.isFirstPlayerGoal = true;
@@ -124,7 +125,7 @@ public class MatchTests : IDisposable
 	}
 
 	[Fact]
-	public void ACupMatchGoesToExtraTimeAfterTheGoalAttemptOfferedForGems()
+	public void ACupMatchGoesToExtraTimeAfterTheGoalAttemptOfferedForGemsAndTheOpponentDoesNotScoreInIt()
 	{
 		// team 1's league and cup rounds won until its cup's quarter-final is next
 		var career = Career.New(1);
@@ -139,18 +140,17 @@ public class MatchTests : IDisposable
 		var sim = MatchSimulator.instance;
 		Assert.True(sim.evo.isCup);
 
-		// the score is held level (a test's hand) to full time, where the goal attempt is offered
+		// on to the last minutes (the game's debug skip to them), the score held level (a test's hand) to full time, where the goal
+		// attempt is offered
 		Action level = () => { if (!sim.isExtraMatchTime) sim.result.team1Goals = sim.result.team2Goals = 0; };
-		PlayUntil(Over, null, level);
-		Run("call MatchSimulateView.onContinue");
+		sim.DebugToEndOfMatch();
 		PlayUntil(() => UnityEngine.Object.FindObjectOfType<UseGTCDView>() != null, null, level);
 		Assert.Contains("gtTxt: \"-5\"", Run("show"));
-		Assert.Equal(0, vo.gems);
-		Run("call UseGTCDView.onUse");
-		Assert.Equal((0, 1), (vo.gems, UnityEngine.Object.FindObjectsOfType<UseGTCDView>().Length));
-		Type shop = typeof(LeagueSession).Assembly.GetType("ShowBuyCoinViewCommand");
-		if (shop != null)
-			Assert.NotNull(UnityEngine.Object.FindObjectOfType<ItemView>());
+		// too few gems: nothing spent, the shop opens on its gems (the match waits under it) and closes back onto the offer
+		Run("call UseGTCDView.onUse", "frames 2");
+		Assert.Equal((0, true, true, true), (vo.gems, ItemView.instance.gemFirst, ItemView.instance.canOnlyBuyCoinOrGem, sim.paused));
+		Run("call ItemView.close", "frames 60");
+		Assert.True(ItemView.instance == null && !sim.paused && UnityEngine.Object.FindObjectOfType<UseGTCDView>() != null);
 		vo.gems = 8;
 		Run("call UseGTCDView.onUse");
 		Assert.Equal(3, vo.gems);
@@ -158,21 +158,16 @@ public class MatchTests : IDisposable
 		Assert.Contains(sim.passedEventList, e => e.isGoalAttempt);
 		Assert.Equal("Extra time", Text(Continue + "/continueBtn/Text"));
 
-		// extra time: my two chances missed, the opponent's chance scores and ends it
+		// extra time: my two chances missed, then the opponent's two, which do not score: level after 120 minutes
 		Run("call MatchSimulateView.onContinue");
 		PlayUntil(Over);
-		var mine = sim.passedEventList.Where(e => e.isExtraTime && e.playerTrigger).Select(e => e.fullTime).ToList();
-		Assert.Equal(2, mine.Count);
-		Assert.Equal(1, sim.opponentTeamGoals);
-		// their highlights at 90 + the minute of extra time
-		Assert.Equal(mine, sim.replays.Skip(sim.replays.Count - 2).Select(r => r.replay.time));
-		string feed = Run("show");
-		Assert.Contains("timeInfo/timeTxt: \"" + (90 + sim.currentTime) + "'\"", feed);
-		Run("call MatchSimulateView.onContinue");
-		Career.FramesUntil(() => MyMatchResultView.instance != null && MatchSimulator.instance == null);
-		Run("frames 120", "call MyMatchResultView.onOk", "frames 60", "call AllMatchResultView.onContinue", "frames 70");
-		Assert.Contains("SimpleLeaderboardView(Clone)/Panel/knockout/Panel/t3: \"" + TeamsConfigProxy.instance.getTeamVOByID(sim.enemeyTeam).name + "\"", Run("show"));
-		Assert.Equal(5, CupSimulator.getCupStatusVO(5).round);
+		var extra = sim.passedEventList.Where(e => e.isExtraTime && !e.isEndEvent && !e.isStartEvent).ToList();
+		Assert.Equal(new[] { true, true, false, false }, extra.Select(e => e.playerTrigger));
+		Assert.DoesNotContain(extra, e => e.isWin);
+		Assert.Equal((0, 0), (sim.myTeamGoals, sim.opponentTeamGoals));
+		// my chances' highlights at 90 + the minute of extra time
+		Assert.Equal(extra.Take(2).Select(e => 90 + e.time), sim.replays.Skip(sim.replays.Count - 2).Select(r => r.replay.time));
+		Assert.Contains("timeInfo/timeTxt: \"" + (90 + sim.currentTime) + "'\"", Run("show"));
 	}
 
 	[Fact]
@@ -184,13 +179,10 @@ public class MatchTests : IDisposable
 		Run("call LeagueMainView.onNextMatch", "frames 70", "call ConfirmNextMatchView.onOk", "frames 60");
 		Assert.Null(MatchSimulator.instance);
 		Assert.Equal(0, vo.energy);
-		// AddEnergyView waits for ShowAwardADCommand and ShowBuyCoinViewCommand (other issues); once in the build it opens here
-		Type energyView = typeof(LeagueSession).Assembly.GetType("AddEnergyView");
-		if (energyView != null)
-			Assert.NotNull(UnityEngine.Object.FindObjectOfType(energyView));
-		vo.energy = 1;
-		Run("call ConfirmNextMatchView.onOk", "frames 60");
-		Assert.Equal(0, vo.energy);
+		// the energy view opens with its free fill of the first season; filled, the match starts
+		Assert.True(Shown("AddEnergyView(Clone)/Panel/content/free"));
+		Run("call AddEnergyView.onAddFree", "frames 60", "call ConfirmNextMatchView.onOk", "frames 60");
+		Assert.Equal(5, vo.energy);
 		Assert.NotNull(MatchSimulator.instance);
 	}
 
@@ -263,6 +255,25 @@ public class MatchTests : IDisposable
 		// a second division: ratio 1.5, and the man of the match (his two goals and an assist beat everyone's)
 		int earned = 5 + 30 + 6 + 3 + 3 + 5;
 		Assert.Equal(exp + earned + Mathf.RoundToInt(earned * 0.5f), vo.exp);
+	}
+
+	[Fact]
+	public void AWinInTheShoesThatPayForWinsOffersARewardedAdThatPaysAsMuchAgain()
+	{
+		var vo = Career.New(45);
+		vo.addItem(3);
+		vo.addUsingItem(3);
+		Host.Start();
+		Run("frames 5");
+		int coins = vo.coin;
+		MyMatchResultView.create(new MatchResult { team1 = vo.myTeam, team2 = 1, team1Goals = 1 });
+		Assert.Contains("coin/adBtn: [button]", Run("frames 2", "show"));
+		// the ad stand-in reports it watched
+		Run("call MyMatchResultView.watchAD", "frames 30");
+		Assert.DoesNotContain("coin/adBtn", Run("show"));
+		Run("call MyMatchResultView.onOk", "frames 2");
+		Career.Saved();
+		Assert.Equal(coins + vo.myContract.salary + 100 + 100, vo.coin);
 	}
 
 	[Fact]

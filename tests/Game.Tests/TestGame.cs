@@ -22,7 +22,7 @@ static class TestGame
 		Player.Reset();
 		// the game's statics that a new process starts without: the save folder it found, a save still queued, another
 		// language, a player signed in to Google Play (and what the play services, the share sheet and the ads recorded),
-		// the random numbers cached by the kicks
+		// the random numbers cached by the kicks, the live match's speed
 		typeof(CookieForLeague).GetField("_folderPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		CookieForLeague.clearCurrentLeagueData();
 		SaveLeagueThread.instance = null;
@@ -34,6 +34,7 @@ static class TestGame
 		AchievementIDS.ProgressDictionary.Clear();
 		ADManager.lastShowTime = 0;
 		typeof(Randomor).GetField("_randomValues", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		typeof(MatchSimulateView).GetField("_lastTimeScale", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0.5f);
 		return dir;
 	}
 

@@ -39,7 +39,7 @@ public class ConfirmNextMatchView : MonoBehaviour
 		SoundManager.playSound(SoundManager.instance.btnClickSound);
 		if (!CookieForLeague.currentLeagueData.haveNoLimitEnergyItem && EnergyControler.instance.currentEnergy <= 0)
 		{
-			LateBound.call("AddEnergyView", "create"); // AddEnergyView.create(), late-bound until it compiles (it waits for ShowAwardADCommand and ShowBuyCoinViewCommand)
+			AddEnergyView.create();
 			return;
 		}
 		new StartMatchCommand().excute();
