@@ -8,20 +8,15 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // The shop, energy, replay slots, purchases and activities, run from the host on a new career; then their rules.
-// Tests marked Skip wait for classes of other issues (named in the reason); they pass once those are in the build.
 public class ShopTests : IDisposable
 {
-	const string WaitsForPurchaser = "waits for TopMainView (Purchaser)";
-	const string WaitsForShopRows = "waits for TopMainView (Purchaser) and ShowBuyCoinViewCommand's views (match result, leaderboard, contracts, events)";
-	const string WaitsForEnergyView = "waits for ShowBuyCoinViewCommand's views";
-	const string WaitsForReplaySlots = "waits for CookieForReplay, TopMainView and ShowBuyCoinViewCommand's views";
 
 	// a new career (team 45: 486 coins, no gems, full energy, a league of difficulty 1) on the host, as the hub would hold it
 	static LeagueStatusVO Start()
 	{
 		var vo = Career.New(45);
 		// the store that an earlier test's Purchaser set up (a new process starts without it)
-		typeof(CookieForLeague).Assembly.GetType("Purchaser")?.GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
+		typeof(Purchaser).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Host.Start();
 		Run("frames 2", "add SoundManager", "call EnergyControler.init", "call TopMainView.create");
 		return vo;
@@ -41,7 +36,7 @@ public class ShopTests : IDisposable
 		return logs;
 	}
 
-	[Fact(Skip = WaitsForShopRows)]
+	[Fact]
 	public void ShoesAreBoughtWithCoinsThenUnequippedAndEquipped()
 	{
 		var vo = Start();
@@ -57,7 +52,7 @@ public class ShopTests : IDisposable
 		Assert.Single(vo.usingItems);
 	}
 
-	[Fact(Skip = WaitsForShopRows)]
+	[Fact]
 	public void ABoostIsBoughtFromItsDetailView()
 	{
 		var vo = Start();
@@ -68,7 +63,7 @@ public class ShopTests : IDisposable
 		Assert.DoesNotContain("BoostDetailView", Run("show"));
 	}
 
-	[Fact(Skip = WaitsForShopRows)]
+	[Fact]
 	public void TooFewCoinsShowsTheAlertThenTheCoinTab()
 	{
 		var vo = Start();
@@ -82,7 +77,7 @@ public class ShopTests : IDisposable
 		Assert.DoesNotContain("Panel/boosts/", shop);
 	}
 
-	[Fact(Skip = WaitsForShopRows)]
+	[Fact]
 	public void AnItemRunsOutAfterItsRounds()
 	{
 		var vo = Start();
@@ -94,7 +89,7 @@ public class ShopTests : IDisposable
 		Assert.Contains("statusTxt: \"Lasts 5 rounds\"", Run("show").Split('\n').First(l => l.Contains("statusTxt")));
 	}
 
-	[Fact(Skip = WaitsForPurchaser)]
+	[Fact]
 	public void AGemsPackAndTheWorldCupPackAreNotPaidAndTheGameSaysSo()
 	{
 		var vo = Start();
@@ -109,7 +104,7 @@ public class ShopTests : IDisposable
 		Assert.Equal((0, 486, 0, false), (vo.gems, vo.coin, vo.boughtItems.Count, Cookie.noAds));
 	}
 
-	[Fact(Skip = WaitsForEnergyView)]
+	[Fact]
 	public void EnergyIsSpentRestoredBoughtFilledAndFreelyFilled()
 	{
 		var vo = Start();
@@ -129,7 +124,22 @@ public class ShopTests : IDisposable
 		Assert.Equal((6, true), (vo.energy, vo.gotFreeEnergy));
 	}
 
-	[Fact(Skip = WaitsForReplaySlots)]
+	[Fact]
+	public void WithFewCoinsARewardedAdGivesOneEnergy()
+	{
+		var vo = Start();
+		vo.energy = 2;
+		vo.coin = 50;
+		vo.lastWatchADWeek = vo.totalWeeks - 1;
+		Run("call AddEnergyView.create", "frames 2");
+		Assert.True(GameObject.Find("AddEnergyView(Clone)/Panel/content/ad").activeInHierarchy);
+		// the ad stand-in reports it watched
+		Run("call AddEnergyView.onAd", "frames 40");
+		Assert.Equal((3, vo.totalWeeks, 50), (vo.energy, vo.lastWatchADWeek, vo.coin));
+		Assert.DoesNotContain("AddEnergyView", Run("show"));
+	}
+
+	[Fact]
 	public void MoreReplaySlotsAreBoughtWithCoins()
 	{
 		var vo = Start();
@@ -201,7 +211,7 @@ public class ShopTests : IDisposable
 		Assert.Equal((2, 2, 1), (shown, hidden, loads));
 	}
 
-	[Fact(Skip = WaitsForPurchaser)]
+	[Fact]
 	public void APurchaseGrantsNothingUnpaidAndOnceWhenATestPaysIt()
 	{
 		var vo = Start();
@@ -233,7 +243,7 @@ public class ShopTests : IDisposable
 		Assert.Equal((19, 100), (vo.usingItems.Single().itemID, vo.gems));
 	}
 
-	[Fact(Skip = WaitsForEnergyView)]
+	[Fact]
 	public void EnergyCostsMoreCoinsInHarderLeagues()
 	{
 		var vo = Start();
