@@ -113,6 +113,7 @@ public class ShopTests : IDisposable
 		Assert.Equal(4, EnergyControler.instance.currentEnergy);
 		Run("call AddEnergyView.create", "frames 2", "call AddEnergyView.onAdd1");
 		Assert.Equal((5, 436), (vo.energy, vo.coin));
+		Assert.Contains("coin/coinTxt: \"436\"", Run("show"));
 		Run("call AddEnergyView.onAddFull", "frames 2");
 		Assert.Contains("\"Not enough gems. Get more?\"", Run("show"));
 		vo.gems = 10;

@@ -1,7 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-//the bar over the league's views: coins, gems and energy as the career's events change them, and the blocker while a purchase loads
+//the bar over the league's views: coins, gems and energy as the career's events change them (energy bought for coins or gems
+//raises only its own), and the blocker while a purchase loads
 public class TopMainView : MonoBehaviour
 {
 	public static TopMainView instance;
@@ -24,7 +25,7 @@ public class TopMainView : MonoBehaviour
 		SetLoadingBlocker(false);
 		LeagueSession.instance.onCoinChange += refreshCoin;
 		LeagueSession.instance.onGemChange += refreshGem;
-		LeagueSession.instance.onEnergyChange += refreshEnergy;
+		LeagueSession.instance.onEnergyChange += refreshView;
 	}
 
 	void refreshView()
@@ -75,7 +76,7 @@ public class TopMainView : MonoBehaviour
 		{
 			LeagueSession.instance.onCoinChange -= refreshCoin;
 			LeagueSession.instance.onGemChange -= refreshGem;
-			LeagueSession.instance.onEnergyChange -= refreshEnergy;
+			LeagueSession.instance.onEnergyChange -= refreshView;
 		}
 		if (instance == this)
 		{
