@@ -8,19 +8,15 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // The shop, energy, replay slots, purchases and activities, run from the host on a new career; then their rules.
-// Tests marked Skip wait for classes of other issues (named in the reason); they pass once those are in the build.
 public class ShopTests : IDisposable
 {
-	const string WaitsForPurchaser = "waits for TopMainView (Purchaser)";
-	const string WaitsForShopRows = "waits for TopMainView (Purchaser) and ShowBuyCoinViewCommand's views (match result, leaderboard, contracts, events)";
-	const string WaitsForEnergyView = "waits for ShowBuyCoinViewCommand's views";
 
 	// a new career (team 45: 486 coins, no gems, full energy, a league of difficulty 1) on the host, as the hub would hold it
 	static LeagueStatusVO Start()
 	{
 		var vo = Career.New(45);
 		// the store that an earlier test's Purchaser set up (a new process starts without it)
-		typeof(CookieForLeague).Assembly.GetType("Purchaser")?.GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
+		typeof(Purchaser).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Host.Start();
 		Run("frames 2", "add SoundManager", "call EnergyControler.init", "call TopMainView.create");
 		return vo;
@@ -40,7 +36,7 @@ public class ShopTests : IDisposable
 		return logs;
 	}
 
-	[Fact(Skip = WaitsForShopRows)]
+	[Fact]
 	public void ShoesAreBoughtWithCoinsThenUnequippedAndEquipped()
 	{
 		var vo = Start();
@@ -56,7 +52,7 @@ public class ShopTests : IDisposable
 		Assert.Single(vo.usingItems);
 	}
 
-	[Fact(Skip = WaitsForShopRows)]
+	[Fact]
 	public void ABoostIsBoughtFromItsDetailView()
 	{
 		var vo = Start();
@@ -67,7 +63,7 @@ public class ShopTests : IDisposable
 		Assert.DoesNotContain("BoostDetailView", Run("show"));
 	}
 
-	[Fact(Skip = WaitsForShopRows)]
+	[Fact]
 	public void TooFewCoinsShowsTheAlertThenTheCoinTab()
 	{
 		var vo = Start();
@@ -81,7 +77,7 @@ public class ShopTests : IDisposable
 		Assert.DoesNotContain("Panel/boosts/", shop);
 	}
 
-	[Fact(Skip = WaitsForShopRows)]
+	[Fact]
 	public void AnItemRunsOutAfterItsRounds()
 	{
 		var vo = Start();
@@ -93,7 +89,7 @@ public class ShopTests : IDisposable
 		Assert.Contains("statusTxt: \"Lasts 5 rounds\"", Run("show").Split('\n').First(l => l.Contains("statusTxt")));
 	}
 
-	[Fact(Skip = WaitsForPurchaser)]
+	[Fact]
 	public void AGemsPackAndTheWorldCupPackAreNotPaidAndTheGameSaysSo()
 	{
 		var vo = Start();
@@ -108,7 +104,7 @@ public class ShopTests : IDisposable
 		Assert.Equal((0, 486, 0, false), (vo.gems, vo.coin, vo.boughtItems.Count, Cookie.noAds));
 	}
 
-	[Fact(Skip = WaitsForEnergyView)]
+	[Fact]
 	public void EnergyIsSpentRestoredBoughtFilledAndFreelyFilled()
 	{
 		var vo = Start();
@@ -117,6 +113,7 @@ public class ShopTests : IDisposable
 		Assert.Equal(4, EnergyControler.instance.currentEnergy);
 		Run("call AddEnergyView.create", "frames 2", "call AddEnergyView.onAdd1");
 		Assert.Equal((5, 436), (vo.energy, vo.coin));
+		Assert.Contains("coin/coinTxt: \"436\"", Run("show"));
 		Run("call AddEnergyView.onAddFull", "frames 2");
 		Assert.Contains("\"Not enough gems. Get more?\"", Run("show"));
 		vo.gems = 10;
@@ -126,6 +123,21 @@ public class ShopTests : IDisposable
 		vo.energy = 0;
 		Run("call AddEnergyView.create", "frames 2", "call AddEnergyView.onAddFree", "call AddEnergyView.onAddFree");
 		Assert.Equal((6, true), (vo.energy, vo.gotFreeEnergy));
+	}
+
+	[Fact]
+	public void WithFewCoinsARewardedAdGivesOneEnergy()
+	{
+		var vo = Start();
+		vo.energy = 2;
+		vo.coin = 50;
+		vo.lastWatchADWeek = vo.totalWeeks - 1;
+		Run("call AddEnergyView.create", "frames 2");
+		Assert.True(GameObject.Find("AddEnergyView(Clone)/Panel/content/ad").activeInHierarchy);
+		// the ad stand-in reports it watched
+		Run("call AddEnergyView.onAd", "frames 40");
+		Assert.Equal((3, vo.totalWeeks, 50), (vo.energy, vo.lastWatchADWeek, vo.coin));
+		Assert.DoesNotContain("AddEnergyView", Run("show"));
 	}
 
 	[Fact]
@@ -200,7 +212,7 @@ public class ShopTests : IDisposable
 		Assert.Equal((2, 2, 1), (shown, hidden, loads));
 	}
 
-	[Fact(Skip = WaitsForPurchaser)]
+	[Fact]
 	public void APurchaseGrantsNothingUnpaidAndOnceWhenATestPaysIt()
 	{
 		var vo = Start();
@@ -232,7 +244,7 @@ public class ShopTests : IDisposable
 		Assert.Equal((19, 100), (vo.usingItems.Single().itemID, vo.gems));
 	}
 
-	[Fact(Skip = WaitsForEnergyView)]
+	[Fact]
 	public void EnergyCostsMoreCoinsInHarderLeagues()
 	{
 		var vo = Start();

@@ -20,9 +20,9 @@ static class TestGame
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
 		CultureInfo.CurrentUICulture = CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		Player.Reset();
-		// the game's statics that a new process starts without: the save folder it found, a save still queued, a match's
-		// session, another language, a player signed in to Google Play (and what the play services, the share sheet and
-		// the ads recorded), the random numbers cached by the kicks
+		// the game's statics that a new process starts without: the save folder it found, a save still queued, another
+		// language, a player signed in to Google Play (and what the play services, the share sheet and the ads recorded),
+		// the random numbers cached by the kicks, the live match's speed and session, a replay still on
 		typeof(CookieForLeague).GetField("_folderPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		CookieForLeague.clearCurrentLeagueData();
 		SaveLeagueThread.instance = null;
@@ -35,9 +35,9 @@ static class TestGame
 		AchievementIDS.ProgressDictionary.Clear();
 		ADManager.lastShowTime = 0;
 		typeof(Randomor).GetField("_randomValues", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		// a replay still on
 		GameSession.isReplay = false;
 		ReplayManager.rawData = null;
+		typeof(MatchSimulateView).GetField("_lastTimeScale", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0.5f);
 		return dir;
 	}
 

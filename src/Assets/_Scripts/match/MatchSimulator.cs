@@ -746,7 +746,7 @@ public class MatchSimulator : MonoBehaviour
 		}
 
 		if (_isExtraMatchTime) {
-			ratio = 1f;
+			ratio = 0f;
 		}
 
 
