@@ -48,8 +48,17 @@ namespace Amazon.S3
 			{
 				string file = Path.Combine(Bucket(bucketName), Uri.EscapeDataString(key ?? ""));
 				if (string.IsNullOrEmpty(key) || !File.Exists(file)) throw new AmazonServiceException("NoSuchKey: the specified key does not exist: " + key);
-				return new GetObjectResponse { ResponseStream = new MemoryStream(File.ReadAllBytes(file)) };
+				return new GetObjectResponse { ResponseStream = new ResponseStream(File.ReadAllBytes(file)) };
 			}, callback);
+	}
+
+	// The object's body as it comes over the network: one Read gives at most a packet's bytes, however many are asked for.
+	sealed class ResponseStream : MemoryStream
+	{
+		const int Packet = 1400;
+		public ResponseStream(byte[] body) : base(body, false) { }
+		public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, Math.Min(count, Packet));
+		public override int Read(Span<byte> buffer) => base.Read(buffer.Slice(0, Math.Min(buffer.Length, Packet)));
 	}
 }
 

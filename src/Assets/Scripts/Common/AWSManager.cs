@@ -424,11 +424,11 @@ public class AWSManager : MonoBehaviour
                 if (res.ResponseStream != null)
                 {
                     Stream stream = res.ResponseStream;
-                    byte[] reads = new byte[stream.Length];
+                    MemoryStream reads = new MemoryStream();
 
-                    stream.Read(reads, 0, reads.Length);
+                    stream.CopyTo(reads);
 
-                    callBack.Invoke(reads);
+                    callBack.Invoke(reads.ToArray());
                 }
                 else
                 {
