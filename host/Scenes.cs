@@ -20,14 +20,19 @@ public static class Scenes
 			new GameObject("GPlayService").AddComponent<GPlayService>();
 			new GameObject("ADManager").AddComponent<ADManager>();
 			new GameObject("UAManager").AddComponent<UAManager>();
+			new GameObject("AWSManager").AddComponent<AWSManager>(); // the cloud replays
 			var uiBg = new GameObject("UIBg").AddComponent<UIBg>();
 			uiBg.cam = uiBg.gameObject.AddComponent<Camera>();
 			uiBg.bg = new GameObject("bg").AddComponent<Image>();
 			uiBg.bg.transform.SetParent(uiBg.transform);
 			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ui/StartPageView")).name = "StartPageView";
 		});
-		// the career's session: it shows the hub, the career's start, or nothing over a match being played
-		Player.RegisterScene("LeagueScene", () => new GameObject("LeagueSession").AddComponent<LeagueSession>());
+		// the career's session: it shows the hub, the career's start, or nothing over a match being played or a replays list
+		Player.RegisterScene("LeagueScene", () =>
+		{
+			new GameObject("LeagueSession").AddComponent<LeagueSession>();
+			new GameObject("EventLoader").AddComponent<EventLoader>(); // the career's events, from the game's server; it lives on
+		});
 		Player.RegisterScene("KickScene", KickScene);
 	}
 
