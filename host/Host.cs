@@ -183,6 +183,7 @@ public static class Host
 			case Button btn: return btn.interactable ? "[button]" : "[button, not interactable]";
 			case Ball _: case BullEye _: return At(c.transform.position);
 			case APlayer _: return At(c.transform.position) + string.Concat(c.GetComponents<BaseAI>().Select(ai => ", " + ai.GetType().Name));
+			case ShowWhenHaveEvent _: case ShowWhenHaveActivity _: return c.GetComponent<CanvasGroup>().alpha > 0 ? "badge" : null;
 			case ReplayManager r when GameSession.isReplay: return "replay frame " + r.currentFrame + " of " + ReplayManager.data.frames.Count + ", ball " + At(KickSceneObjects.ball.transform.position);
 			default: return null;
 		}

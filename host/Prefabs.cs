@@ -118,6 +118,19 @@ public static class Prefabs
 		});
 		// the saved replays, a row each
 		List("ui/replay/ReplayView", "Panel/mask/list", typeof(ReplayRender));
+		// the cloud's replays, a row each (the view holds its list); the events, a row each; the badges of the hub's
+		// activities button and of the activities' events button
+		Resources.SetPrefabContent("ui/replay/ReplayCloudView", p => p.GetComponent<ReplayCloudView>().list = ListPart(p, "Panel/mask/list", typeof(ReplayCloudRender)));
+		List("ui/league/EventView", "Panel/mask/list", typeof(EventRender));
+		Resources.SetPrefabContent("ui/league/EventView", p =>
+		{
+			var view = p.GetComponent<EventView>();
+			view.retryObj = Resources.PrefabPart(p, "Panel/retry");
+			view.loadingTxt = Resources.PrefabPart(p, "Panel/retry/Text").AddComponent<Text>();
+			Resources.PrefabPart(p, "Panel/retry/Button").AddComponent<Button>();
+		});
+		Resources.SetPrefabContent("ui/league/LeagueMainView", p => Resources.PrefabPart(p, "Panel/btns/coinKick/badge").AddComponent<ShowWhenHaveActivity>());
+		Resources.SetPrefabContent("ui/league/ActivityView", p => Resources.PrefabPart(p, "Panel/event/badge").AddComponent<ShowWhenHaveEvent>());
 	}
 
 	// A season's cup (its list is filled while hidden, where no link of a row would be made on demand).

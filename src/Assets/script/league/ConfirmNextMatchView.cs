@@ -46,6 +46,7 @@ public class ConfirmNextMatchView : MonoBehaviour
 		if (costGems > 0)
 		{
 			GemsUtil.changeGems(-costGems);
+			LeagueSession.instance.onGemChange();
 		}
 		LeagueSession.instance.onEnergyChange();
 		EncounterVO evo = LeagueSession.instance.evo;
