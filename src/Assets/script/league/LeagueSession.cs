@@ -64,7 +64,7 @@ public class LeagueSession : MonoBehaviour
 
 	void onSceneLoaded(Scene scene, LoadSceneMode mode)
 	{
-		if (scene.name != "LeagueScene" || MatchSession.instance != null)
+		if (scene.name != "LeagueScene" || MatchSession.instance != null || ReplayView.instance != null || ReplayCloudView.instance != null)
 		{
 			return;
 		}
