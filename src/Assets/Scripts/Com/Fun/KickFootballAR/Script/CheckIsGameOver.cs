@@ -286,7 +286,7 @@ public class CheckIsGameOver : MonoBehaviour
 		}
 
         resultShown = true;
-		if (GameSession.mode == GameMode.LEAGUE && MatchSimulator.instance != null)
+		if (GameSession.mode == GameMode.LEAGUE && MatchSimulator.instance != null && MatchSimulator.instance.currentMatchEvent != null)
 		{
 			PlayerControlResultVO defaultVO = new PlayerControlResultVO();
 			defaultVO.isMyFault = GameSession.instance.isMyPlayerFail;
