@@ -1,7 +1,7 @@
 using UnityEngine;
 
 //the kick scene's holder: sets the level up (GameSession.level) - the camera, the ball, the keeper and the players -
-//and, once the judge has ended the kick, shows its result
+//and, once the judge has ended the kick, shows its result or offers a lost one again
 public class InitScene : MonoBehaviour
 {
 	public static InitScene instance;
@@ -22,6 +22,7 @@ public class InitScene : MonoBehaviour
 
 	LevelData levelData;
 	float _endTime;
+	bool _rewindOffered;
 
 	void Awake ()
 	{
@@ -92,8 +93,30 @@ public class InitScene : MonoBehaviour
 		if (_endTime == 0) {
 			_endTime = Time.time;
 		}
-		if (Time.time - _endTime >= resultDelay) {
-			CheckIsGameOver.instance.showResultView ();
+		if (Time.time - _endTime >= resultDelay && !_rewindOffered) {
+			if (canRewind) {
+				offerRewind ();
+			} else {
+				CheckIsGameOver.instance.showResultView ();
+			}
+		}
+	}
+
+	//a missed chance of a match, or the academy's last life lost, may be played again: its cancel ends the kick
+	bool canRewind {
+		get {
+			return GameSession.instance.isLose && (GameSession.mode == GameMode.LEAGUE || GameSession.mode == GameMode.ACADEMY && GameSession.instance.life <= 0);
+		}
+	}
+
+	//for gems, or for a rewarded video when the gems fall short of its cost
+	void offerRewind ()
+	{
+		_rewindOffered = true;
+		if (RewindView.leftGems < RewindView.needUseNum && ShowAwardADCommand.haveRewardAds) {
+			RewindByAdsView.create ();
+		} else {
+			RewindView.create (null);
 		}
 	}
 }

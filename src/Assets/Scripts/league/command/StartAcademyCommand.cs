@@ -1,6 +1,6 @@
 using UnityEngine.SceneManagement;
 
-//the academy (training): its generated levels from the first, with the lives full and no goal yet
+//the academy (training): its generated levels (AcademyLevelManager) from the first, with the lives full, no goal and no rewind yet
 public class StartAcademyCommand
 {
 	public void excute ()
@@ -9,6 +9,7 @@ public class StartAcademyCommand
 		GameSession.isReplay = false;
 		GameSession.level = 1;
 		GameSession.goalNum = 0;
+		GameSession.retryTime = 0;
 		GameSession.shownArcadeNewRecord = false;
 		GameSession.resetLife ();
 		AcademyLevelManager.reset ();

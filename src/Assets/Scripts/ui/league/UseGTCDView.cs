@@ -173,7 +173,7 @@ public class UseGTCDView : MonoBehaviour
         int gem = vo.gems;
         if (gem < gemsForGT)
         {
-            System.Type showBuyCoin = System.Type.GetType("ShowBuyCoinViewCommand"); if (showBuyCoin != null) showBuyCoin.GetMethod("excute").Invoke(System.Activator.CreateInstance(showBuyCoin), new object[] { false, true }); // new ShowBuyCoinViewCommand().excute(false, true), late-bound until the shop's views compile
+            new ShowBuyCoinViewCommand().excute(false, true);
             return;
         }
         int change = -gemsForGT;

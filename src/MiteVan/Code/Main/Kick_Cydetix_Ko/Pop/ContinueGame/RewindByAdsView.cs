@@ -40,6 +40,15 @@ public class RewindByAdsView : MonoBehaviour
 
     public void onRewind()
     {
+        GameSession.retryTime++;
+        if (GameSession.mode == GameMode.LEAGUE)
+        {
+            tryAgainForLeague();
+        }
+        else
+        {
+            tryAgainForAcademy();
+        }
     }
 
     private void tryAgainForAcademy()

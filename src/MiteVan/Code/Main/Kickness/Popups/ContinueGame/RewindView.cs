@@ -124,7 +124,7 @@ public class RewindView : MonoBehaviour
         leftTxt.text = leftGems.ToString();
     }
 
-    private int leftGems
+    public static int leftGems
     {
         get
         {
@@ -234,7 +234,7 @@ public class RewindView : MonoBehaviour
         TopMainView.instance.gameObject.SetActive(true);
     }
 
-    private int needUseNum
+    public static int needUseNum
     {
         get
         {
