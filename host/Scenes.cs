@@ -153,6 +153,8 @@ public static class Scenes
 		progress.AddComponent<ChallengeProgress>().Set(c => { c.winColor = Color.green; c.loseColor = Color.red; });
 		GameObject arcade = Part(canvas, "ArcadeTxt", Vector3.zero);
 		arcade.AddComponent<ArcadeTxt>().Set(a => { a.txt = arcade.AddComponent<Text>(); a._ani = arcade.AddComponent<Animator>(); });
+		Part(canvas, "WindTuto", Vector3.zero).AddComponent<WindTuto>();
+		Part(canvas, "ReviewPop", Vector3.zero).AddComponent<ReviewPop>();
 		GameObject bullEyeBar = Part(canvas, "BullEyeProgress", Vector3.zero);
 		bullEyeBar.AddComponent<BullEyeProgress>().barTrans = Part(bullEyeBar, "bar", Vector3.zero).transform;
 		GameObject wind = Part(canvas, "WindPanel", Vector3.zero);
