@@ -64,6 +64,8 @@ public static class Prefabs
 			body.center = new Vector3(0, 1.2f, 0); body.radius = 0.45f; body.enabled = false;
 		});
 		Resources.SetPrefabContent("prefabs/Keeper", p => { Person(p, "keeper", typeof(BaseKeeper), typeof(PlayerMove), typeof(KeeperAI)); p.SetActive(false); });
+		// the dragTeammate shoes' indicator on a team-mate: its line is a child (hiding it leaves the indicator running)
+		Resources.SetPrefabContent("prefabs/DragPlayerDestination", p => Resources.PrefabPart(p, "line").AddComponent<LineRenderer>());
 		Resources.SetPrefabContent("prefabs/PlayerModel", p => { p.tag = "model"; Capsule(p, 0.3f, 1.8f, false); });
 		// the stars of a challenge page's end
 		foreach (string view in new[] { "ui/NextLevelView", "ui/TutoFinishedView" })

@@ -68,7 +68,7 @@ public class GameSession
 	public bool isFirstPlayerGoal;
 	public bool isFirstPlayerAssist;
 	public bool isPlayerNotShooted = true;
-	public bool isFirstBallReady;
+	public bool isFirstBallReady = true; //a set piece's ball is ready; a run-up or a dribble clears it until the ball is his
 	public bool isDribble;
 	public bool dribblingPaused;
 	public bool defenderRescueMiss;
