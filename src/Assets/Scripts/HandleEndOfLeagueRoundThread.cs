@@ -89,7 +89,7 @@ public class HandleEndOfLeagueRoundThread:MonoBehaviour
 
 	void abortThread()
 	{
-		if (pThread != null)
+		if (pThread != null && pThread.IsAlive)
 		{
 			try
 			{

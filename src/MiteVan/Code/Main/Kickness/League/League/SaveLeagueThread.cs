@@ -104,7 +104,7 @@ public class SaveLeagueThread : MonoBehaviour
 
     private void abortThread()
     {
-        if (pThread != null)
+        if (pThread != null && pThread.IsAlive)
         {
             try
             {
