@@ -2,19 +2,11 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The game's debug tools, driven from the host: the hub's debug buttons and the auto-career.
 public class DebugTests
 {
-	static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			string output = Host.Run(line);
-			Assert.False(output.StartsWith("error") || output.StartsWith("no active"), line + ": " + output);
-		}
-	}
-
 	[Fact]
 	public void TheHubsDebugButtonsAddAndSkip()
 	{

@@ -5,19 +5,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 public class HubTests
 {
-	// host command lines, each one answered without an error
-	static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			string output = Host.Run(line);
-			Assert.False(output.StartsWith("error") || output.StartsWith("no active"), line + ": " + output);
-		}
-	}
-
 	static string Text(string path)
 	{
 		GameObject go = GameObject.Find(path);

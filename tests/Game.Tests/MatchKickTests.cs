@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestGame;
 
 // Kicks inside a match, the academy and the coin kick, and rewinding a failed kick, run on the host; then the rules.
 public class MatchKickTests : IDisposable
@@ -13,18 +14,6 @@ public class MatchKickTests : IDisposable
 		Career.Saved();
 		if (MatchSimulator.instance != null)
 			UnityEngine.Object.DestroyImmediate(MatchSimulator.instance.gameObject);
-	}
-
-	static string Run(params string[] lines)
-	{
-		string all = "";
-		foreach (string line in lines)
-		{
-			string output = Host.Run(line);
-			Assert.False(output.StartsWith("error") || output.StartsWith("no active"), line + ": " + output);
-			all += output + "\n";
-		}
-		return all;
 	}
 
 	static void FramesUntil(Func<bool> done, int max = 20000)

@@ -4,6 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestGame;
 
 // Match day from the hub, run on the host: the live match, its result, rewards, news and skills; then the rules.
 public class MatchTests : IDisposable
@@ -14,18 +15,6 @@ public class MatchTests : IDisposable
 		Career.Saved();
 		if (MatchSimulator.instance != null)
 			UnityEngine.Object.DestroyImmediate(MatchSimulator.instance.gameObject);
-	}
-
-	static string Run(params string[] lines)
-	{
-		string all = "";
-		foreach (string line in lines)
-		{
-			string output = Host.Run(line);
-			Assert.False(output.StartsWith("error") || output.StartsWith("no active"), line + ": " + output);
-			all += output + "\n";
-		}
-		return all;
 	}
 
 	// the career of that team, continued from the title onto the hub

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Xunit;
+using static TestGame;
 
 // Google Play sign-in, achievements and leaderboards, ads and sharing, run from the host on a career; then the rules:
 // achievement progress from counts, the interstitial's cool-down.
@@ -13,14 +14,6 @@ public class PlatformTests
 	static Dictionary<string, double> Achievements => PlayServicesRecord.achievements;
 
 	// host command lines, each one answered without an error; what they printed
-	static string Run(params string[] lines)
-	{
-		var outputs = lines.Select(Host.Run).ToList();
-		for (int i = 0; i < lines.Length; i++)
-			Assert.False(outputs[i].StartsWith("error") || outputs[i].StartsWith("no active"), lines[i] + ": " + outputs[i]);
-		return string.Join("\n", outputs);
-	}
-
 	static List<string> Logs()
 	{
 		var logs = new List<string>();

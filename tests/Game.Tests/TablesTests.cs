@@ -5,19 +5,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 // The career's tables, cups, season end and history on screen, driven from the host.
 public class TablesTests
 {
-	static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			string output = Host.Run(line);
-			Assert.False(output.StartsWith("error") || output.StartsWith("no active"), line + ": " + output);
-		}
-	}
-
 	// the text shown at that path under a component (no component is made on the way)
 	static string Text(Component c, string path = null)
 	{

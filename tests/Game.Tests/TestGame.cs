@@ -41,6 +41,19 @@ static class TestGame
 		return dir;
 	}
 
+	// Host command lines, each one answered without an error; what they printed.
+	public static string Run(params string[] lines)
+	{
+		string all = "";
+		foreach (string line in lines)
+		{
+			string output = Host.Run(line);
+			Assert.False(output.StartsWith("error") || output.StartsWith("no active"), line + ": " + output);
+			all += output + "\n";
+		}
+		return all;
+	}
+
 	// A restart of the game on the same data folder.
 	public static void Restart()
 	{

@@ -4,18 +4,10 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 public class TransferAndMailTests
 {
-	static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			string output = Host.Run(line);
-			Assert.False(output.StartsWith("error") || output.StartsWith("no "), line + ": " + output);
-		}
-	}
-
 	static string Text(Component view, string path)
 	{
 		Transform t = view.transform.Find(path);
