@@ -56,14 +56,21 @@ public static class Prefabs
 			Resources.SetPrefabContent(view, p => { for (int i = 0; i < 5; i++) Resources.PrefabPart(p, "Panel/ItemBuffUI/" + i); });
 		// The kick scene's people: a capsule standing on the ground, the body whose frames play, the steering (PlayerMove)
 		// and the trigger round him that tells at which height the ball touched him. The keeper is the scene's own (InitScene wakes him).
-		// A player also has a round body round his chest, off but in a wall (PlayerWallAI), where it closes the gaps.
+		// A player also has a round body round his chest, off but in a wall (PlayerWallAI), where it closes the gaps. The keeper's
+		// low save is solid on the ground where he stood (the code turns his upright body off).
 		Resources.SetPrefabContent("prefabs/Player", p =>
 		{
 			Person(p, "player", typeof(BasePlayer), typeof(PlayerMove));
 			SphereCollider body = p.AddComponent<SphereCollider>();
 			body.center = new Vector3(0, 1.2f, 0); body.radius = 0.45f; body.enabled = false;
 		});
-		Resources.SetPrefabContent("prefabs/Keeper", p => { Person(p, "keeper", typeof(BaseKeeper), typeof(PlayerMove), typeof(KeeperAI)); p.SetActive(false); });
+		Resources.SetPrefabContent("prefabs/Keeper", p =>
+		{
+			Person(p, "keeper", typeof(BaseKeeper), typeof(PlayerMove), typeof(KeeperAI));
+			BoxCollider lying = Resources.PrefabPart(p, "body/save_low").AddComponent<BoxCollider>();
+			lying.center = new Vector3(0, 0.3f, 0); lying.size = new Vector3(0.6f, 0.5f, 0.4f);
+			p.SetActive(false);
+		});
 		// the dragTeammate shoes' indicator on a team-mate: its line is a child (hiding it leaves the indicator running)
 		Resources.SetPrefabContent("prefabs/DragPlayerDestination", p => Resources.PrefabPart(p, "line").AddComponent<LineRenderer>());
 		Resources.SetPrefabContent("prefabs/PlayerModel", p => { p.tag = "model"; Capsule(p, 0.3f, 1.8f, false); });

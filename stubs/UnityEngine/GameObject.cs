@@ -126,11 +126,35 @@ namespace UnityEngine
 			return (T)(object)MakeMissing(typeof(T));
 		}
 
-		// On an object made from a prefab, a missing component is one the prefab held: it is added.
+		// On an object made from a prefab, a missing component is one the prefab held: it is added. Not one of the game's
+		// own that its code adds at run time (a flag, an AI state, a checker): that one is absent until the game adds it.
 		Component MakeMissing(Type type)
 		{
-			if (!placeholder || destroyed || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) return null;
+			if (!placeholder || destroyed || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || AddedByGame(type)) return null;
 			return AddComponent(type);
+		}
+
+		// The game's components that its code adds: the type arguments of its AddComponent<T> calls and of its own generic
+		// methods (BaseAI.setAI<T>), read from the module's generic method instances.
+		static readonly Dictionary<System.Reflection.Module, HashSet<Type>> addedByGame = new Dictionary<System.Reflection.Module, HashSet<Type>>();
+		static bool AddedByGame(Type type)
+		{
+			System.Reflection.Module m = type.Module;
+			if (m.Assembly == typeof(Object).Assembly) return false;
+			if (!addedByGame.TryGetValue(m, out HashSet<Type> added))
+			{
+				addedByGame[m] = added = new HashSet<Type>();
+				for (int row = 1; ; row++)
+				{
+					System.Reflection.MethodBase spec;
+					try { spec = m.ResolveMethod(0x2B000000 | row); }
+					catch (ArgumentOutOfRangeException) { break; }
+					catch (ArgumentException) { continue; } // an instance on a generic parameter (setAI's own AddComponent<T>)
+					if (spec.Name == "AddComponent" || spec.Module == m)
+						foreach (Type t in spec.GetGenericArguments()) if (t.Module == m) added.Add(t);
+				}
+			}
+			return added.Contains(type);
 		}
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);

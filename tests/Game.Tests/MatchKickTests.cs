@@ -99,7 +99,7 @@ public class MatchKickTests : IDisposable
 		FramesUntil(() => InKick);
 		Assert.True(LeagueLevelManager.getLevelData().isGT);
 		GameObject kicker = GameSession.instance.teamMates[0];
-		FramesUntil(() => kicker.GetComponent<BaseAI>() is ShootAI);
+		FramesUntil(() => kicker.GetComponent<BaseAI>() is ShootAI && GameSession.instance.isFirstBallReady);
 		ShootAt(GameConfig.doorPos + Vector3.right * 2.5f);
 		FramesUntil(() => sim.result.playerGoals == 2);
 		Assert.Equal(sim.opponentTeamGoals + 1, sim.myTeamGoals);

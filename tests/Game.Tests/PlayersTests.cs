@@ -105,6 +105,15 @@ public class PlayersTests : System.IDisposable
 		Assert.True(Session.isWin);
 		FramesUntil(() => Has<KeeperSadAI>(Keeper));
 		Assert.True(Has<CelebrateAI>(kicker));
+
+		// full power straight at him: he drops low, his upright body off, and the ball meets him lying there
+		League("PENALTY");
+		ShootAt(GameConfig.doorPos, 7);
+		FramesUntil(() => Has<KeeperSaveLowAI>(Keeper));
+		FramesUntil(() => Session.hitKeeper || Ended);
+		Assert.True(Session.hitKeeper);
+		Player.Frames(120);
+		Assert.False(Session.isWin);
 	}
 
 	// the kinds of kick
@@ -152,6 +161,20 @@ public class PlayersTests : System.IDisposable
 		ShootAt(GameConfig.doorPos, 5);
 		FramesUntil(() => Ball.GetComponent<Rigidbody>().velocity.x < -5);
 		FramesUntil(() => Ended);
+
+		// a low cross that he stops with the ball on his far side from the goal: the shot leaves him toward the goal
+		League("CORNOR");
+		mates = Session.teamMates.Skip(1).ToArray();
+		ShootAt(mates[0].transform.position, 2.5f);
+		FramesUntil(() => Has<ShootAI>(mates[0]));
+		Player.Frames(10);
+		Vector3 toGoal = GameConfig.doorPos - Ball.transform.position;
+		toGoal.y = 0;
+		Assert.True(Vector3.Dot(Ball.transform.position - mates[0].transform.position, toGoal) < 0);
+		ShootAt(GameConfig.doorPos, 5);
+		FramesUntil(() => Ball.GetComponent<Rigidbody>().velocity.magnitude > 5);
+		Player.Frames(5);
+		Assert.True(Vector3.Dot(Ball.GetComponent<Rigidbody>().velocity.normalized, toGoal.normalized) > 0.9f);
 	}
 
 	[Fact]
@@ -169,6 +192,17 @@ public class PlayersTests : System.IDisposable
 		Assert.InRange(Vector3.Distance(Ball.transform.position, target.transform.position), 0, 1.5f);
 		Assert.True(Vector3.Distance(start, target.transform.position) > 1);
 		FramesUntil(() => Session.teamMates.All(p => Has<PlayerRestAI>(p)));
+
+		// the other team-mate stops it and holds it for the next drag: no win
+		League("PASS");
+		mates = Session.teamMates.Skip(1).ToArray();
+		GameObject other = mates.Single(p => p.GetComponents<TargetPlayerFlag>().Length == 0);
+		ShootAt(other.transform.position, 3);
+		FramesUntil(() => Has<ShootAI>(other) || Ended);
+		Player.Frames(60);
+		Assert.True(Has<ShootAI>(other));
+		Assert.Equal(other, Session.HoldingBallTeamMate);
+		Assert.False(Session.isWin);
 	}
 
 	// the dribble: a timing bar at each defender; a tap at its middle passes him, a tap at its start loses the ball

@@ -34,9 +34,20 @@ public class ShootAI : BaseAI
 		}
 	}
 
-	//the ball rests at the height where it touched the player, in front of him, until the shot
+	//the ball rests at the height where it touched the player, in front of him, until the shot; at the shot he steps
+	//behind it on the drag's line and turns to it (his back to it for a heel kick), as a free kick's taker does
 	protected virtual void setBallPos ()
 	{
+		if (_shooting) {
+			Vector3 dir = GameSession.instance.shootDir;
+			dir.y = 0;
+			if (dir != Vector3.zero) {
+				Vector3 behind = _ball.transform.position - dir.normalized * 0.5f;
+				transform.position = new Vector3 (behind.x, transform.position.y, behind.z);
+				transform.rotation = Quaternion.LookRotation (_shootAniName == "shoot_heel" ? -dir : dir);
+			}
+			return;
+		}
 		BallTrigger trigger = GetComponent<BasePlayer> ().triggers [0];
 		Transform point = touchPoint == TouchPoint.TOP ? trigger.topPoint : touchPoint == TouchPoint.HIGH ? trigger.highPoint : touchPoint == TouchPoint.MIDDLE ? trigger.middlePoint : trigger.lowPoint;
 		float radius = _ball.GetComponent<Collider> ().bounds.size.y / 2;
@@ -82,6 +93,9 @@ public class ShootAI : BaseAI
 	{
 		_shooting = true;
 		_shootAniName = getShootAniName ();
+		if (needSetBallPos) {
+			setBallPos ();
+		}
 		_ani.playAni (_shootAniName, false);
 		StartCoroutine (kick ());
 	}
