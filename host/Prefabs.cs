@@ -28,6 +28,8 @@ public static class Prefabs
 			var kits = p.GetComponent<LeagueMainView>().kitView = Resources.PrefabPart(p, "Panel/nextMatch/kits").AddComponent<LeagueKitsView>();
 			kits.useLeagueSessionVO = false;
 			p.AddComponent<ADBanner>(); // the banner shows under the hub (a match hides it)
+			// the transfer and the next season's buttons are hidden until refreshView shows them (a season's end, a retired career)
+			foreach (string button in new[] { "transferBtn", "startBtnBig" }) Resources.PrefabPart(p, button).SetActive(false);
 		});
 		List("ui/league/ContractListView", "Panel/mask/list", typeof(ContractRenderWithOrder), row => Stars(row, "stars"));
 		List("ui/league/ChooseLeagueAndTeamView", "Panel/leagues", typeof(TextRender));

@@ -69,6 +69,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static float timeValue, deltaTimeValue;
+		internal static double scaledClock, fixedClock;
 		public static float time => Player.inFixedStep ? fixedTime : timeValue;
 		public static float deltaTime => Player.inFixedStep ? fixedDeltaTime : deltaTimeValue;
 		public static float unscaledDeltaTime { get; internal set; }
@@ -82,6 +83,7 @@ namespace UnityEngine
 		internal static void ResetClock()
 		{
 			timeValue = deltaTimeValue = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = fixedTime = 0f;
+			scaledClock = fixedClock = 0;
 			frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f;
 		}
 	}

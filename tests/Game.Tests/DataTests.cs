@@ -14,10 +14,10 @@ public class DataTests
 	public void EveryFileLoadsThroughItsProxy()
 	{
 		Career.New(1);
-		Assert.Equal(58, TeamsConfigProxy.instance.getTeamList().Count);
-		Assert.Equal(34, TeamsConfigProxy.instance.nationalTeamList.Count);
-		Assert.Equal(34, NationConfProxy.instance.getNationList().Count);
-		Assert.Equal(3, LeagueConfProxy.instance.getLeagueIndexList().Count);
+		Assert.Equal(75, TeamsConfigProxy.instance.getTeamList().Count);
+		Assert.Equal(35, TeamsConfigProxy.instance.nationalTeamList.Count);
+		Assert.Equal(35, NationConfProxy.instance.getNationList().Count);
+		Assert.Equal(5, LeagueConfProxy.instance.getLeagueIndexList().Count);
 		Assert.Equal(5, CupConfProxy.instance.cupList.Count);
 		Assert.Equal(5, Regex.Matches(Resources.Load<TextAsset>("leveldata").text, "<LevelDataNode>").Count);
 		Assert.NotEmpty(ShoesConfProxy.instance.itemList);

@@ -52,4 +52,31 @@ public class DebugTests
 			GameConfig.AUTO_PLAY = GameConfig.IS_DEBUG = false;
 		}
 	}
+
+	[Fact]
+	public void TestLeagueAndCupStartsItsCareerAndPlaysMyNextMatch()
+	{
+		TestGame.Fresh();
+		var logs = new List<string>();
+		LogCallback log = (m, s, t) => logs.Add(t == LogType.Exception ? "exception: " + m : m);
+		Application.logMessageReceived += log;
+		try
+		{
+			Host.Start();
+			Run("frames 5", "add TestLeagueAndCup SkipMatchComp", "frames 5");
+			var vo = CookieForLeague.currentLeagueData;
+			Assert.NotNull(vo);
+			Assert.Equal((908, 10042, 1), (vo.myTeam, vo.myNation, vo.round));
+
+			// key N: my next match, a win, on the round's thread (its end logs the round it leads to)
+			Run("key N");
+			Career.FramesUntil(() => logs.Contains("league round end 2"));
+			Assert.Equal((2, 1), (vo.round, vo.myTeamStatus.win));
+			Assert.DoesNotContain(logs, l => l.StartsWith("exception"));
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+		}
+	}
 }

@@ -107,6 +107,11 @@ public class HubTests
 		Assert.Equal("19", GameObject.Find(k).GetComponent<Image>().sprite.name);
 		Career.Saved();
 		Assert.Equal(19, CookieForLeague.getLeagueData(CookieForLeague.getNameBySlotIndex(0)).customTeamVO.kit);
+
+		// one of the opponent's colour group (29 against his 8): he changes his at once, on the hub and for the match
+		Run("call LeagueKitsView.onChangeKit", "frames 5", "call ChooseKitView.onChooseKit 29", "frames 40");
+		Assert.Equal((29, 1), (LeagueClothesSession.myKit, LeagueClothesSession.enemeyKit));
+		Assert.Equal("1", GameObject.Find("LeagueMainView(Clone)/Panel/nextMatch/kits/" + (next.team1 == 45 ? "k2" : "k1")).GetComponent<Image>().sprite.name);
 	}
 
 	[Fact]

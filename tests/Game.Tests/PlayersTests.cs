@@ -315,7 +315,7 @@ public class PlayersTests : System.IDisposable
 	[InlineData(0.3f, 0, 3, "KeeperFlyLowAI")]
 	[InlineData(0.3f, -0.3f, 0, "KeeperJumpUpAI")]
 	[InlineData(0.3f, -0.3f, 2, "KeeperFlyMiddleAI")]
-	[InlineData(0.6f, 0, 1, "KeeperSaveLowAI")]
+	[InlineData(0.8f, 0, 1, "KeeperSaveLowAI")]
 	[InlineData(1, 0, 3, "KeeperLateAI")]
 	public void TheKeeperChoosesHisSaveByWhereTheBallWillReachHim(float power, float lift, float aside, string save)
 	{

@@ -99,7 +99,7 @@ public class ReplayTests
 		{
 			shown.Add(ball.position);
 			kickShown |= manager.currentFrame > kick.frame && Shown("ShootEffect(Clone)");
-			return manager.currentFrame == data.frames.Count - 1;
+			return manager.paused; // at the last frame
 		});
 		Assert.Subset(recorded, shown);
 		Assert.True(kickShown);

@@ -89,7 +89,7 @@ public class HandleEndOfLeagueRoundThread:MonoBehaviour
 
 	void abortThread()
 	{
-		if (pThread != null && pThread.IsAlive)
+		if (pThread != null && pThread.IsAlive && !_isDone)
 		{
 			try
 			{

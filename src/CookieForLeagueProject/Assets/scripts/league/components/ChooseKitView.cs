@@ -32,6 +32,10 @@ public class ChooseKitView : MonoBehaviour
 	{
 		SoundManager.playSound(SoundManager.instance.selectSomething);
 		LeagueClothesSession.myKit = kit;
+		//the pick goes through the kits' clash rules at once: a clashing opponent changes his
+		LeagueKitsView kitsView = FindObjectOfType<LeagueKitsView>();
+		if (kitsView != null)
+			kitsView.setKit();
 		if (type == ChooseKitViewType.clubTour)
 		{
 			CookieForLeague.currentLeagueData.customTeamVO.kit = kit;

@@ -104,7 +104,7 @@ public class SaveLeagueThread : MonoBehaviour
 
     private void abortThread()
     {
-        if (pThread != null && pThread.IsAlive)
+        if (pThread != null && pThread.IsAlive && !_serialized)
         {
             try
             {
