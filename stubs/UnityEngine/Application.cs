@@ -68,21 +68,23 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		internal static float timeValue, deltaTimeValue;
+		internal static float deltaTimeValue;
+		// the clocks come from the frames (the scaled ones summed in double): a long run does not drift
 		internal static double scaledClock, fixedClock;
+		internal static float timeValue => (float)scaledClock;
 		public static float time => Player.inFixedStep ? fixedTime : timeValue;
 		public static float deltaTime => Player.inFixedStep ? fixedDeltaTime : deltaTimeValue;
 		public static float unscaledDeltaTime { get; internal set; }
-		public static float unscaledTime { get; internal set; }
-		public static float realtimeSinceStartup { get; internal set; }
-		public static float fixedTime { get; internal set; }
+		public static float unscaledTime => frameCount / 60f;
+		public static float realtimeSinceStartup => frameCount / 60f;
+		public static float fixedTime => (float)fixedClock;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
 
 		internal static void ResetClock()
 		{
-			timeValue = deltaTimeValue = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = fixedTime = 0f;
+			deltaTimeValue = unscaledDeltaTime = 0f;
 			scaledClock = fixedClock = 0;
 			frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f;
 		}

@@ -32,14 +32,10 @@ namespace UnityEngine
 			Time.frameCount++;
 			Time.unscaledDeltaTime = 1f / 60f;
 			Time.deltaTimeValue = Time.unscaledDeltaTime * Time.timeScale;
-			// the clocks from the frames (the scaled ones summed in double): a long run does not drift
 			Time.scaledClock += Time.timeScale / 60.0;
-			Time.timeValue = (float)Time.scaledClock;
-			Time.unscaledTime = Time.realtimeSinceStartup = Time.frameCount / 60f;
 			while (Time.fixedClock + Time.fixedDeltaTime <= Time.scaledClock + 1e-5)
 			{
 				Time.fixedClock += Time.fixedDeltaTime;
-				Time.fixedTime = (float)Time.fixedClock;
 				inFixedStep = true;
 				try
 				{
