@@ -40,15 +40,16 @@ public class PlayersTests : System.IDisposable
 
 	// a kick of a league match, as LeagueLevelManager makes it for a chance of that kind: a career, its match on the
 	// simulator that stays through the kick scene (stopped at the chance), the level, the kick scene in league mode
-	static void League(string kind, int seed = 7)
+	// (shop: lines run on the career before the match, such as a purchase)
+	static void League(string kind, int seed = 7, params string[] shop)
 	{
 		Fresh();
 		Host.Start();
 		Host.Run("call Random.InitState " + seed);
-		foreach (string line in new[] { "frames 2", "call WorldSimulator.initLeague 0 45 10015 Hunter", "call CookieForLeague.setCurrentLeauge 0",
+		foreach (string line in new[] { "frames 2", "call WorldSimulator.initLeague 0 45 10015 Hunter", "call CookieForLeague.setCurrentLeauge 0" }.Concat(shop).Concat(new[] {
 			"add MatchEventManager MatchSimulator", "frames 1", "keep MatchSimulator",
 			"call MatchSimulator.startMatch 10015 10013 10015 team1=10015,team2=10013,leagueIndex=0", "call MatchSimulator.forceEnd",
-			"call LeagueLevelManager.generate kickType=" + kind, "call StartLeagueKickCommand.excute False", "frames 30" })
+			"call LeagueLevelManager.generate kickType=" + kind, "call StartLeagueKickCommand.excute False", "frames 30" }))
 			Host.Run(line);
 	}
 
@@ -175,6 +176,27 @@ public class PlayersTests : System.IDisposable
 		FramesUntil(() => Ball.GetComponent<Rigidbody>().velocity.magnitude > 5);
 		Player.Frames(5);
 		Assert.True(Vector3.Dot(Ball.GetComponent<Rigidbody>().velocity.normalized, toGoal.normalized) > 0.9f);
+	}
+
+	// the dragTeammate shoes: a drag from a team-mate sends him to a spot and kicks nothing; the drag from the ball then
+	// kicks it, and he runs to his spot
+	[Fact]
+	public void WithTheDragTeammateShoesATeamMateIsSentToASpotAndTheCornerIsKickedByTheNextDrag()
+	{
+		League("CORNOR", 7, "call CoinUtil.changeCoin 2000 False", "call ItemView.create 0 False True", "frames 5", "call ItemRender#17.onClickBuy", "call ItemView.close");
+		Assert.True(ShoesBuff.dragTeammate);
+		GameObject mate = Session.teamMates[1];
+		Vector3 ball = Ball.transform.position, at = InitScene.instance.enableCam.GetComponent<Camera>().WorldToScreenPoint(mate.transform.position);
+		Host.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {1}", at.x, at.y, at.x + 90));
+		Player.Frames(30);
+		Assert.False(Session.shooted);
+		Assert.Equal(ball, Ball.transform.position);
+		Vector3 toGoal = GameConfig.doorPos - ball;
+		toGoal.y = 0;
+		ShootAt(GameConfig.doorPos, 3);
+		FramesUntil(() => Ball.GetComponent<Rigidbody>().velocity.magnitude > 5);
+		Assert.True(Vector3.Dot(Ball.GetComponent<Rigidbody>().velocity.normalized, toGoal.normalized) > 0.9f);
+		FramesUntil(() => Has<FriendRunDestinationAI>(mate));
 	}
 
 	[Fact]

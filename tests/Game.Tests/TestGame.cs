@@ -22,7 +22,8 @@ static class TestGame
 		Player.Reset();
 		// the game's statics that a new process starts without: the save folder it found, a save still queued, another
 		// language, a player signed in to Google Play (and what the play services, the share sheet and the ads recorded),
-		// the random numbers cached by the kicks, the live match's speed and session, a replay still on
+		// the random numbers cached by the kicks, the live match's speed and session, a replay still on, the team-mates'
+		// drag markers of a kick (the stand-in's reset runs no OnDestroy)
 		typeof(CookieForLeague).GetField("_folderPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		CookieForLeague.clearCurrentLeagueData();
 		SaveLeagueThread.instance = null;
@@ -36,6 +37,7 @@ static class TestGame
 		ADManager.lastShowTime = 0;
 		typeof(Randomor).GetField("_randomValues", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		GameSession.isReplay = false;
+		((System.Collections.IList)typeof(DragPlayerDestination).GetField("list", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		ReplayManager.rawData = null;
 		typeof(MatchSimulateView).GetField("_lastTimeScale", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0.5f);
 		return dir;

@@ -44,7 +44,8 @@ public class DragBallDirtection : MonoBehaviour
 		if (_isDone || GameSession.isReplay || GameSession.instance.shooted || GameSession.instance.isEnd || Time.timeScale == 0) {
 			return;
 		}
-		if (Input.GetMouseButtonDown (0)) {
+		//a press on a team-mate that the dragTeammate shoes let the player send somewhere is his drag, not the ball's
+		if (Input.GetMouseButtonDown (0) && !DragPlayerDestination.isDragingPlayer) {
 			onStartDrag (getDownPos (Input.mousePosition), true);
 			GameSession.instance.touchPoint = getTouchPoint (_downPos);
 		}
