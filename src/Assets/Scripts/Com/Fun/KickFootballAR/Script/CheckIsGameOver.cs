@@ -374,7 +374,8 @@ public class CheckIsGameOver : MonoBehaviour
 						if (!_reactFaster || GameSession.instance.enemeys.Count == 0) {
 							return true;
 						}
-					} else if (stopTime > 150) {
+					}
+					if (stopTime > 150) {
 						return true;
 					}
 				} else {
