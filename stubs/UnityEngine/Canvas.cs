@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (the engine is absent): RectTransform, Canvas and CanvasGroup, which hold their state; nothing is drawn.
+// Stand-in for UnityEngine (the engine is absent): RectTransform, Canvas and CanvasGroup, which hold their state, and the screen-point test of a rectangle; nothing is drawn.
 namespace UnityEngine
 {
 	// Centred on its anchor, the parent's centre.
@@ -21,9 +21,40 @@ namespace UnityEngine
 		}
 	}
 
+	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
 	public sealed class Canvas : Behaviour
 	{
 		public Camera worldCamera;
+		public RenderMode renderMode;
+
+		// The outermost canvas above this one (itself when none).
+		public Canvas rootCanvas
+		{
+			get
+			{
+				Canvas up = transform.parent == null ? null : transform.parent.GetComponentInParent<Canvas>();
+				return up == null ? this : up.rootCanvas;
+			}
+		}
+	}
+
+	public static class RectTransformUtility
+	{
+		// Whether a screen point falls in the rectangle: seen through cam (a canvas that a camera draws), or straight (an overlay).
+		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+		{
+			Vector3 world = screenPoint;
+			if (cam != null)
+			{
+				Ray ray = cam.ScreenPointToRay(screenPoint);
+				if (!new Plane(rect.rotation * Vector3.back, rect.position).Raycast(ray, out float enter)) return false;
+				world = ray.GetPoint(enter);
+			}
+			Vector3 p = rect.InverseTransformPoint(world);
+			Rect r = rect.rect;
+			return p.x >= r.x && p.x <= r.x + r.width && p.y >= r.y && p.y <= r.y + r.height;
+		}
 	}
 
 	public sealed class CanvasGroup : Behaviour

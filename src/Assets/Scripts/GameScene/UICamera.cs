@@ -29,8 +29,9 @@ public class UICamera : MonoBehaviour
                 RectTransform rt = s.transform as RectTransform;
                 if (rt == null || !s.interactable)
                     continue;
-                Vector3 d = pos - rt.position;
-                if (Mathf.Abs(d.x) <= rt.sizeDelta.x / 2 && Mathf.Abs(d.y) <= rt.sizeDelta.y / 2)
+                Canvas c = rt.GetComponentInParent<Canvas>();
+                Camera cam = (c == null || c.rootCanvas.renderMode == RenderMode.ScreenSpaceOverlay) ? null : c.rootCanvas.worldCamera;
+                if (RectTransformUtility.RectangleContainsScreenPoint(rt, pos, cam))
                     return true;
             }
             return false;
