@@ -79,7 +79,7 @@ public class SideCam : ACam
         {
             float maxX = 34 + getWorldPosByViewPort(_cam, new Vector3(0, 0, 0)).x - 0.5f;
             float minX = -maxX;
-            pos.x += randomor.Range(minX, -maxX);
+            pos.x += randomor.Range(minX, maxX);
         }
         transform.localPosition = pos;
     }
