@@ -61,6 +61,25 @@ public class KickTests
 	}
 
 	[Fact]
+	public void OnADeviceThatWritesACommaForTheDecimalPointTheLevelStillPlacesTheBall()
+	{
+		Kick();
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			LevelManager.instance.reset();
+			Host.Run("call StartChallengeCommand.excute 1");
+			Host.Run("frames 30");
+			Assert.Equal(GameConfig.doorPos.z - 0.3f * (48.8f - 12), Ball.transform.position.z, 0);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			LevelManager.instance.reset();
+		}
+	}
+
+	[Fact]
 	public void AShotAwayFromTheGoalLosesALifeButNotInTheTutorial()
 	{
 		Kick(1);

@@ -27,7 +27,7 @@ public class ShoesConfProxy
             vo.coins = int.Parse(itemNode.GetValue("coin>0>_text"));
             vo.gems = int.Parse(itemNode.GetValue("gems>0>_text"));
             vo.totalRounds = int.Parse(itemNode.GetValue("rounds>0>_text"));
-            vo.totalSeconds = double.Parse(itemNode.GetValue("totalSeconds>0>_text"));
+            vo.totalSeconds = double.Parse(itemNode.GetValue("totalSeconds>0>_text"), System.Globalization.CultureInfo.InvariantCulture);
             vo.enabled = int.Parse(itemNode.GetValue("enabled>0>_text")) == 1 ? true : false;
 
             if (itemNode.GetValue("productID>0>_text") != null)

@@ -395,7 +395,7 @@ public class AWSManager : MonoBehaviour
         if (item.ContainsKey("ownerIcon")) r.ownerIcon = item["ownerIcon"].S;
         if (item.ContainsKey("title")) r.title = item["title"].S;
         if (item.ContainsKey("url")) r.url = item["url"].S;
-        if (item.ContainsKey("time")) r.time = double.Parse(item["time"].N);
+        if (item.ContainsKey("time")) r.time = double.Parse(item["time"].N, System.Globalization.CultureInfo.InvariantCulture);
         if (item.ContainsKey("like")) r.like = int.Parse(item["like"].N);
         if (item.ContainsKey("mainKey")) r.mainKey = item["mainKey"].S;
         if (string.IsNullOrEmpty(r.id)||string.IsNullOrEmpty(r.url)||string.IsNullOrEmpty(r.mainKey))

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Collections.Generic;
 using XmlParser;
@@ -59,7 +60,7 @@ public class LevelManager
             vo.ballNoDribble=int.Parse(node.GetValue("ballUnmove>0>_text"))==1?true:false;
 
             vo.ballPos=stringToVec3(node.GetValue("ballPos>0>_text"));
-            vo.ballComeTime=float.Parse(node.GetValue("ballComeTime>0>_text"));
+            vo.ballComeTime=float.Parse(node.GetValue("ballComeTime>0>_text"),CultureInfo.InvariantCulture);
 		    var camType=int.Parse(node.GetValue("camType>0>_text"));
             if(camType==1){vo.camType=CamType.LEFT_CORNOR;}
             if(camType==2){vo.camType=CamType.RIGHT_CORNOR;}
@@ -74,7 +75,7 @@ public class LevelManager
 
             if(vo.camType!=CamType.LEFT_CORNOR&&vo.camType!=CamType.RIGHT_CORNOR)
             {
-                vo.wind=float.Parse(node.GetValue("wind>0>_text"));
+                vo.wind=float.Parse(node.GetValue("wind>0>_text"),CultureInfo.InvariantCulture);
                 if(vo.wind>0)
                 {
                     var dir=new Vector3(UnityEngine.Random.Range(-1,1f),0,UnityEngine.Random.Range(-1,1f)).normalized;
@@ -83,7 +84,7 @@ public class LevelManager
             }
 			vo.playerWallNum=int.Parse(node.GetValue("playerWallNum>0>_text"));
 
-			vo.keeperDis=float.Parse(node.GetValue("keeperDis>0>_text"));
+			vo.keeperDis=float.Parse(node.GetValue("keeperDis>0>_text"),CultureInfo.InvariantCulture);
             vo.groundID=3;
             if(string.IsNullOrEmpty(node.GetValue("useModel>0>_text"))==false)
             {
@@ -209,9 +210,9 @@ public class LevelManager
     {
         var vec=new Vector3();
         var strs=str.Split('|');  
-        vec.x=float.Parse(strs[0]); 
-        vec.y=float.Parse(strs[1]); 
-        vec.z=float.Parse(strs[2]); 
+        vec.x=float.Parse(strs[0],CultureInfo.InvariantCulture); 
+        vec.y=float.Parse(strs[1],CultureInfo.InvariantCulture); 
+        vec.z=float.Parse(strs[2],CultureInfo.InvariantCulture); 
         return vec;
     }
 

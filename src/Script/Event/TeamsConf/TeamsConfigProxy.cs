@@ -20,7 +20,7 @@ public class TeamsConfigProxy
 			vo.id = int.Parse(node.GetValue("id>0>_text"));
 			vo.name = node.GetValue("name>0>_text");
 			vo.nick = node.GetValue("nick>0>_text");
-			vo.ability = float.Parse(node.GetValue("ability>0>_text"));
+			vo.ability = float.Parse(node.GetValue("ability>0>_text"), System.Globalization.CultureInfo.InvariantCulture);
 			vo.star = int.Parse(node.GetValue("star>0>_text"));
 			vo.nationID = int.Parse(node.GetValue("nationID>0>_text"));
 			vo.initLeagueIndex = node.GetValue("initLeagueIndex>0>_text") ?? ""; //a national team has none

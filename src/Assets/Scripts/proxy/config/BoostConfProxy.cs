@@ -28,7 +28,7 @@ public class BoostConfProxy
             vo.coins = int.Parse(node.GetValue("coin>0>_text"));
             vo.gems = int.Parse(node.GetValue("gems>0>_text"));
             vo.totalRounds = int.Parse(node.GetValue("rounds>0>_text"));
-            vo.expBoost = float.Parse(node.GetValue("expBoost>0>_text"));
+            vo.expBoost = float.Parse(node.GetValue("expBoost>0>_text"), System.Globalization.CultureInfo.InvariantCulture);
             vo.freeEnergyRound = int.Parse(node.GetValue("freeEnergyRound>0>_text"));
             vo.addSalary = int.Parse(node.GetValue("addSalary>0>_text"));
             vo.addGoalAward = int.Parse(node.GetValue("addGoalAward>0>_text"));

@@ -35,7 +35,7 @@ public class GoodReplaysConfProxy
             rvo.title = node.GetValue("title>0>_text");
             rvo.url = node.GetValue("url>0>_text");
             rvo.like = int.Parse(node.GetValue("like>0>_text"));
-            rvo.time = double.Parse(node.GetValue("time>0>_text"));
+            rvo.time = double.Parse(node.GetValue("time>0>_text"), System.Globalization.CultureInfo.InvariantCulture);
             reps.Add(rvo);
         }
 
