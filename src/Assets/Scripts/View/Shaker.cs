@@ -38,7 +38,7 @@ public class Shaker : MonoBehaviour
         float angle = Random.Range(0f, 360f) * Mathf.Deg2Rad;
 
         Vector3 v = new Vector3(_orgPos.x + (Mathf.Cos(angle) * r), _orgPos.y + (Mathf.Sin(angle) * r));
-        transform.localPosition = Vector3.MoveTowards(transform.position, v, spd);
+        transform.localPosition = Vector3.MoveTowards(transform.localPosition, v, spd);
         spd += 0.45f;
         radius += 0.15f;
         if (radius > 25)
