@@ -50,7 +50,7 @@ public class SimpleLeaderboardView : MonoBehaviour {
         while (select.Count < 5) {
             int topIndex = l.IndexOf(select[0]) - 1;
             int downIndex = l.IndexOf(select[select.Count - 1]) + 1;
-            if (downIndex < l.Count - 1) {
+            if (downIndex < l.Count) {
                 select.Add(l[downIndex]);
             } else {
                 select.Insert(0, l[topIndex]);
