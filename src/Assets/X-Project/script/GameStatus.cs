@@ -85,7 +85,7 @@ public class GameStatus : MonoBehaviour
 		Vector3 fowords = this.ballRig.velocity;
 		fowords.y = 0;
 		float dis = (target.position - this.ballTrans.position).magnitude;
-		float time = dis / fowords.magnitude;
+		float time = fowords.magnitude > 0f ? dis / fowords.magnitude : 0f;
 		Vector3 forcastPos = this.ballTrans.position + fowords * time;
 		return (forcastPos - target.position).sqrMagnitude;
 	}
