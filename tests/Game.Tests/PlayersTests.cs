@@ -135,7 +135,7 @@ public class PlayersTests : System.IDisposable
 
 		Challenge(4);
 		float wallZ = Session.enemeys[0].transform.position.z, overWall = 0;
-		ShootAt(GameConfig.doorPos, 5, 0, -0.2f);
+		ShootAt(GameConfig.doorPos + Vector3.right, 5, 0, -0.2f);
 		FramesUntil(() => (overWall = Ball.transform.position.z < wallZ ? 0 : overWall > 0 ? overWall : Ball.transform.position.y) > 0);
 		Assert.InRange(overWall, 1.8f, 3);
 		FramesUntil(() => Ended);

@@ -275,7 +275,7 @@ public class KeeperAI : BaseAI
         if (dotValue > 0 && Time.time - _startTime <= Mathf.Max(reactDelay, 0.15f) && inDanger && xzDis < 4 && _collidePlanePoint.reachTime <= 0.255f && ballVelXZ > maxRunSpd) {
             bool upBall = yDis >= -0.5f && _ballRig.velocity.y > 4 || yDis > 0;
             if (disInFlyAxies < 1 && upBall) {
-                float right = Mathf.Min(0.55f, disInFlyAxies / _collidePlanePoint.reachTime) * _collidePlanePoint.pos.x > _myTrans.position.x ? 1 : -1;
+                float right = Mathf.Min(0.55f, disInFlyAxies / _collidePlanePoint.reachTime) * (_collidePlanePoint.pos.x > _myTrans.position.x ? 1 : -1);
 
                 KeeperSaveBackAI saveBackAI = setAI<KeeperSaveBackAI>();
                 saveBackAI.startVel = new Vector3(right, UnityEngine.Random.Range(maxJumpSpd * 0.65f, maxJumpSpd * 1f), 0);
