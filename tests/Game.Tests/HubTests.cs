@@ -73,6 +73,16 @@ public class HubTests
 	}
 
 	[Fact]
+	public void AHubOpenedOverTheHubIsDroppedAndTheFirstOneStays()
+	{
+		OnTheHub();
+		LeagueMainView hub = LeagueMainView.instance;
+		Run("call LeagueMainView.create", "frames 2", "call LeagueMainView.create", "frames 2");
+		Assert.Same(hub, LeagueMainView.instance);
+		Assert.Single(Object.FindObjectsOfType<LeagueMainView>());
+	}
+
+	[Fact]
 	public void TheHubsButtonsOpenTheirViews()
 	{
 		OnTheHub();

@@ -813,6 +813,9 @@ public class MatchSimulator : MonoBehaviour
 
 	private void OnDestroy ()
 	{
+		if (_instance != this) {
+			return;
+		}
 		_instance = null;
 		MatchSession.destroy ();
 	}

@@ -290,7 +290,9 @@ public class LeagueMainView: MonoBehaviour
 	}
 
 	void OnDestroy() {
-		instance = null;
+		if (instance == this) {
+			instance = null;
+		}
 	}
 
 
