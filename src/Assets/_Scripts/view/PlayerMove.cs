@@ -74,7 +74,7 @@ public class PlayerMove : MonoBehaviour {
 		var tDeg = 0.8f;
 		if (cos <= tDeg) {
 			var mapCos = (1 + cos) / (1 + tDeg);
-			return cubicEaseIn(0, 0, mapCos , 1);
+			return cubicEaseIn(mapCos, 0, 1, 1);
 		}
 		return 1;
 	}
