@@ -43,9 +43,11 @@ public class AchievementUtil
 
         if (!AchievementIDS.ProgressDictionary.ContainsKey(id))
         {
-            AchievementIDS.ProgressDictionary[id] = 0;
+            AchievementIDS.ProgressDictionary[id] = PlayerPrefs.GetInt("AchievementProgress_" + id, 0);
         }
         AchievementIDS.ProgressDictionary[id] += num;
+        PlayerPrefs.SetInt("AchievementProgress_" + id, AchievementIDS.ProgressDictionary[id]);
+        PlayerPrefs.Save();
         float progress = (float)AchievementIDS.ProgressDictionary[id] / AchievementIDS.CountDictionary[id] * 100;
         if (progress > 100)
         {
