@@ -667,8 +667,9 @@ public class EnemeyPlayerAI : BaseAI
                         {
                                 setAI<FlyTacleAI>().vel = base.transform.forward * maxSpd * (0.5f + 0.4f * needDis / 3f) + Vector3.up * 4.5f;
                         }
+                        return true;
                 }
-                return true;
+                return false;
         }
 
         private bool checkNeedRunPosition()
