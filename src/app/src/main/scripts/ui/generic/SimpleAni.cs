@@ -113,8 +113,9 @@ public class SimpleAni : MonoBehaviour
                     stopTick();
                     if (_onCompleteCallBack != null)
                     {
-                        _onCompleteCallBack();
+                        var callBack = _onCompleteCallBack;
                         _onCompleteCallBack = null;
+                        callBack();
                     }
                     yield break;
                 }
