@@ -43,7 +43,7 @@ public class ContractDetailView : MonoBehaviour
     this.transform.Find("backBtn").gameObject.SetActive(this.type != ContractDetailViewType.MULTIPLE_CONTRACTS);
     if (this.createMoreView)
     {
-      if ((UnityEngine.Object) ContractMoreView.instance == (UnityEngine.Object) null)
+      if (ContractMoreView.instance == null)
       {
         this.moreView = ContractMoreView.create(this);
       }
@@ -73,8 +73,8 @@ public class ContractDetailView : MonoBehaviour
       return;
     this.transform.Find("Panel").GetComponent<CanvasGroup>().interactable = true;
     Transform transform = this.transform.Find("Panel/Scaler/fee");
-    transform.Find("goalFee").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("goalFee") + ": " + (object) this.pvo.contract.goalAward;
-    transform.Find("assitFee").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("assitFee") + ": " + (object) this.pvo.contract.assitAward;
+    transform.Find("goalFee").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("goalFee") + ": " + this.pvo.contract.goalAward;
+    transform.Find("assitFee").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("assitFee") + ": " + this.pvo.contract.assitAward;
     this.transform.Find("Panel/Scaler/bottom/negoBtn").gameObject.SetActive(!this.pvo.closed && this.pvo.canNegotiate && CookieForLeague.currentLeagueData != null && CookieForLeague.currentLeagueData.nextContract == null);
     if (this.pvo.closed || CookieForLeague.currentLeagueData != null && CookieForLeague.currentLeagueData.nextContract != null)
       this.transform.Find("Panel/Scaler/bottom/confirmBtn").gameObject.SetActive(false);
@@ -82,15 +82,15 @@ public class ContractDetailView : MonoBehaviour
       this.transform.Find("Panel/Scaler/bottom/closeBtn").gameObject.SetActive(false);
     this.updateFeeTxt(this.pvo.extraTransterFee, this.pvo.extraSalary);
     Transform transform2 = this.transform.Find("Panel/Scaler/expection");
-    transform2.Find("teamOrder").GetComponentInChildren<TextMeshProUGUI>().text = this.pvo.contract.teamOrder < 0 ? LM.getText("keepLeague") : (this.pvo.contract.teamOrder == 1 ? LM.getText("c_teamOrder1") : LM.getText("c_teamOrder", (object) this.pvo.contract.teamOrder));
-    transform2.Find("goalNum").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_goalNum", (object) this.pvo.contract.goalNum.ToString());
-    transform2.Find("assistNum").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_assitNum", (object) this.pvo.contract.assistNum.ToString());
-    transform2.Find("goalRatio").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_goalRatio", (object) Mathf.RoundToInt(this.pvo.contract.goalRatio * 100f));
-    transform2.Find("passRatio").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_passRatio", (object) Mathf.RoundToInt(this.pvo.contract.passRatio * 100f));
+    transform2.Find("teamOrder").GetComponentInChildren<TextMeshProUGUI>().text = this.pvo.contract.teamOrder < 0 ? LM.getText("keepLeague") : (this.pvo.contract.teamOrder == 1 ? LM.getText("c_teamOrder1") : LM.getText("c_teamOrder", this.pvo.contract.teamOrder));
+    transform2.Find("goalNum").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_goalNum", this.pvo.contract.goalNum.ToString());
+    transform2.Find("assistNum").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_assitNum", this.pvo.contract.assistNum.ToString());
+    transform2.Find("goalRatio").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_goalRatio", Mathf.RoundToInt(this.pvo.contract.goalRatio * 100f));
+    transform2.Find("passRatio").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_passRatio", Mathf.RoundToInt(this.pvo.contract.passRatio * 100f));
     string initLeagueIndex = TeamsConfigProxy.instance.getTeamVOByID(this.pvo.team).initLeagueIndex;
     CupVO cupByLeague = CupConfProxy.instance.getCupByLeague(initLeagueIndex);
     if (cupByLeague != null)
-      transform2.Find("cupOrder").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_cupOrder", (object) cupByLeague.name, (object) CupSimulator.getOrderName(this.pvo.contract.cupOrder));
+      transform2.Find("cupOrder").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_cupOrder", cupByLeague.name, CupSimulator.getOrderName(this.pvo.contract.cupOrder));
     transform2.Find("cupOrder").gameObject.SetActive(this.pvo.contract.cupOrder > 0 && cupByLeague != null);
     transform2.Find("award/Image/coinTxt").GetComponentInChildren<Text>().text = this.pvo.contract.finalAward.ToString();
     this.transform.Find("Panel/Scaler/sign").gameObject.SetActive(CookieForLeague.currentLeagueData == null);
@@ -110,28 +110,28 @@ public class ContractDetailView : MonoBehaviour
     this.transform.Find("Panel/Scaler/fee/transterFee/hint").gameObject.SetActive(false);
     if (exTranserFee > 0)
     {
-      this.transferFeeTxt.text = LM.getText("transferFee") + ": " + (object) this.pvo.contract.transterFee + " + " + "<color=#FFF700FF>" + (object) exTranserFee + "</color>";
+      this.transferFeeTxt.text = LM.getText("transferFee") + ": " + this.pvo.contract.transterFee + " + " + "<color=#FFF700FF>" + exTranserFee + "</color>";
     }
     else
     {
-      this.transferFeeTxt.text = LM.getText("transferFee") + ": " + (object) this.pvo.contract.transterFee;
+      this.transferFeeTxt.text = LM.getText("transferFee") + ": " + this.pvo.contract.transterFee;
       if (this.pvo.contract.transterFee > this.pvo.orgTransferFee && this.pvo.orgTransferFee != 0)
       {
-        this.transferFeeTxt.text = LM.getText("transferFee") + ": " + (object) this.pvo.orgTransferFee + " > " + (object) this.pvo.contract.transterFee;
+        this.transferFeeTxt.text = LM.getText("transferFee") + ": " + this.pvo.orgTransferFee + " > " + this.pvo.contract.transterFee;
         this.transform.Find("Panel/Scaler/fee/transterFee/hint").gameObject.SetActive(true);
       }
     }
     this.transform.Find("Panel/Scaler/fee/salary/hint").gameObject.SetActive(false);
     if (exSalary > 0)
     {
-      this.salaryTxt.text = LM.getText("salary") + ": " + (object) this.pvo.contract.salary + " + " + "<color=#FFF700FF>" + (object) exSalary + "</color>";
+      this.salaryTxt.text = LM.getText("salary") + ": " + this.pvo.contract.salary + " + " + "<color=#FFF700FF>" + exSalary + "</color>";
     }
     else
     {
-      this.salaryTxt.text = LM.getText("salary") + ": " + (object) this.pvo.contract.salary;
+      this.salaryTxt.text = LM.getText("salary") + ": " + this.pvo.contract.salary;
       if (this.pvo.contract.salary <= this.pvo.orgSalary || this.pvo.orgSalary == 0)
         return;
-      this.salaryTxt.text = LM.getText("salary") + ": " + (object) this.pvo.orgSalary + " > " + (object) this.pvo.contract.salary;
+      this.salaryTxt.text = LM.getText("salary") + ": " + this.pvo.orgSalary + " > " + this.pvo.contract.salary;
       this.transform.Find("Panel/Scaler/fee/salary/hint").gameObject.SetActive(true);
     }
   }
@@ -140,13 +140,13 @@ public class ContractDetailView : MonoBehaviour
   {
     SoundManager.playSound(SoundManager.instance.btnClickSound, 0.0f, 1f, 1f);
     LeagueStatusVO currentLeagueData = CookieForLeague.currentLeagueData;
-    if (currentLeagueData.pendingContracts.FindAll((Predicate<PendingContractVO>) (p => !p.closed)).Count <= 1)
+    if (currentLeagueData.pendingContracts.FindAll(p => !p.closed).Count <= 1)
     {
       Alert.create(LM.getText("cantNegotiate"), null, null, false);
     }
     else
     {
-      NegotiatingView.create(this.pvo, (System.Action) (() => this.refreshView()));
+      NegotiatingView.create(this.pvo, () => this.refreshView());
     }
   }
 
@@ -201,18 +201,18 @@ public class ContractDetailView : MonoBehaviour
       this.GetComponentInChildren<UISlideEffect>().showEffect = SlideDirection.leftToRight;
       InitLeagueSession.playerName = this.transform.Find("Panel/Scaler/sign/InputField").GetComponent<InputField>().text;
       this.hide();
-      DelayCall.call((System.Action<object>) (p =>
+      DelayCall.call(p =>
       {
-        UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+        UnityEngine.Object.Destroy(this.gameObject);
         ChooseDataSlotView.create(false);
-      }), this.hideDuration, null);
+      }, this.hideDuration, null);
     }
     else if (!GameConfig.AUTO_PLAY)
-      Alert.create(LM.getText("confirmContract", (object) TeamsConfigProxy.instance.getTeamVOByID(this.pvo.team).name), (System.Action) (() =>
+      Alert.create(LM.getText("confirmContract", TeamsConfigProxy.instance.getTeamVOByID(this.pvo.team).name), () =>
       {
         new AcceptNewContractCommand().excute(this.pvo);
         this.onClose();
-      }), null, true);
+      }, null, true);
     else
     {
       new AcceptNewContractCommand().excute(this.pvo);
@@ -224,19 +224,19 @@ public class ContractDetailView : MonoBehaviour
   public void onClose()
   {
     this.hide();
-    DelayCall.call((System.Action<object>) (p =>
+    DelayCall.call(p =>
     {
       if (!this._destroyed)
       {
         if (this.onCloseHandler != null)
           this.onCloseHandler();
-        UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+        UnityEngine.Object.Destroy(this.gameObject);
         if (this.type == ContractDetailViewType.SIGLE_CONTRACT)
           ChooseFirstContractView.create().GetComponentInChildren<UISlideEffect>().showEffect = SlideDirection.leftToRight;
       }
-      this.onCloseHandler = (Action) null;
-    }), this.hideDuration, null);
-    if ((UnityEngine.Object) this.moreView != (UnityEngine.Object) null)
+      this.onCloseHandler = null;
+    }, this.hideDuration, null);
+    if (this.moreView != null)
       this.moreView.onClose();
     SoundManager.playSound(SoundManager.instance.btnClickSound, 0.0f, 1f, 1f);
   }
@@ -253,6 +253,6 @@ public class ContractDetailView : MonoBehaviour
   private void OnDestroy()
   {
     this._destroyed = true;
-    this.onCloseHandler = (Action) null;
+    this.onCloseHandler = null;
   }
 }

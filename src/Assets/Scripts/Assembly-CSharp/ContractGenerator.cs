@@ -32,8 +32,8 @@ public class ContractGenerator
     this.totalRounds = LeagueConfProxy.instance.getLeagueVOByIndex(nowLeagueIndex).totalRounds;
     this.myOrder = this.teamVO.abilityOrder;
     if (this.myOrder < 0)
-      UnityEngine.Debug.LogError((object) "error in ContractGenerator !");
-    this.myOrderPercent = UnityEngine.Mathf.Clamp01(((float) this.myOrder - 1f) / (float) (this.totalTeamNum - 1));
+      UnityEngine.Debug.LogError("error in ContractGenerator !");
+    this.myOrderPercent = UnityEngine.Mathf.Clamp01((this.myOrder - 1f) / (this.totalTeamNum - 1));
     this.myOrderPercentNow = this.myOrderPercent;
     if (this.isUpTeam)
       this.myOrderPercentNow = 0.7f;
@@ -70,8 +70,8 @@ public class ContractGenerator
       num1 = 800;
       num2 = 1000;
     }
-    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp((float) num2, (float) num1, this.myOrderPercentNow));
-    this.vo.finalAward = UnityEngine.Mathf.RoundToInt((float) num3 * 0.8f);
+    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(num2, num1, this.myOrderPercentNow));
+    this.vo.finalAward = UnityEngine.Mathf.RoundToInt(num3 * 0.8f);
   }
 
   private void setGoalAssistAward()
@@ -93,7 +93,7 @@ public class ContractGenerator
       num1 = 4;
       num2 = 6;
     }
-    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp((float) num2, (float) num1, this.myOrderPercentNow));
+    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(num2, num1, this.myOrderPercentNow));
     this.vo.goalAward = num3 * 2;
     this.vo.assitAward = num3;
   }
@@ -117,7 +117,7 @@ public class ContractGenerator
       num1 = 400;
       num2 = 600;
     }
-    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp((float) num2, (float) num1, this.myOrderPercentNow));
+    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(num2, num1, this.myOrderPercentNow));
     this.vo.transterFee = num3;
   }
 
@@ -140,7 +140,7 @@ public class ContractGenerator
       num1 = 15;
       num2 = 25;
     }
-    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp((float) num2, (float) num1, this.myOrderPercentNow));
+    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(num2, num1, this.myOrderPercentNow));
     this.vo.salary = num3;
   }
 
@@ -164,7 +164,7 @@ public class ContractGenerator
   {
     float num1 = 1f;
     float num2 = 1.65f;
-    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(num2, num1, this.myOrderPercentNow) * (float) this.totalRounds);
+    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(num2, num1, this.myOrderPercentNow) * this.totalRounds);
     this.vo.goalNum = num3;
   }
 
@@ -172,7 +172,7 @@ public class ContractGenerator
   {
     float num1 = 0.15f;
     float num2 = 0.3f;
-    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(num2, num1, this.myOrderPercentNow) * (float) this.totalRounds);
+    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(num2, num1, this.myOrderPercentNow) * this.totalRounds);
     this.vo.assistNum = num3;
   }
 
@@ -195,15 +195,15 @@ public class ContractGenerator
         this.vo.teamOrder = -1;
       if (!this.isTeamWillJoinCupInNextSeason(this.teamVO.id))
         return;
-      if ((double) this.teamVO.ability >= 90.0 && this.vo.teamOrder <= 3)
+      if (this.teamVO.ability >= 90.0 && this.vo.teamOrder <= 3)
         this.vo.cupOrder = 1;
-      else if ((double) this.teamVO.ability >= 87.0 && this.vo.teamOrder <= 3)
+      else if (this.teamVO.ability >= 87.0 && this.vo.teamOrder <= 3)
         this.vo.cupOrder = 4;
-      else if ((double) this.teamVO.ability >= 85.0 && this.vo.teamOrder <= 4)
+      else if (this.teamVO.ability >= 85.0 && this.vo.teamOrder <= 4)
         this.vo.cupOrder = 8;
       else
       {
-        if ((double) this.teamVO.ability < 83.0 || this.vo.teamOrder > 5)
+        if (this.teamVO.ability < 83.0 || this.vo.teamOrder > 5)
           return;
         this.vo.cupOrder = 16;
       }
@@ -219,29 +219,29 @@ public class ContractGenerator
     if (currentLeagueData != null && currentLeagueData.isAllSeasonEnd)
     {
       teamOrder1 = StatisticsUtil.getTeamOrder(team, null);
-      currentLeagueData.cupStatus.ForEach((Action<CupStatusVO>) (p => cups.Add(p.cupID)));
+      currentLeagueData.cupStatus.ForEach(p => cups.Add(p.cupID));
     }
     else
     {
       List<TeamVO> initTeamsInLeague = TeamsConfigProxy.instance.getInitTeamsInLeague(initLeagueIndex);
-      initTeamsInLeague.Sort((Comparison<TeamVO>) ((p1, p2) => p1.ability > p2.ability ? -1 : (p1.ability < p2.ability ? 1 : 0)));
-      int num = initTeamsInLeague.FindIndex((Predicate<TeamVO>) (p => p.id == this.teamVO.id));
+      initTeamsInLeague.Sort((p1, p2) => p1.ability > p2.ability ? -1 : (p1.ability < p2.ability ? 1 : 0));
+      int num = initTeamsInLeague.FindIndex(p => p.id == this.teamVO.id);
       teamOrder1 = num + 1;
-      CupConfProxy.instance.cupList.ForEach((Action<CupVO>) (p => cups.Add(p.id)));
+      CupConfProxy.instance.cupList.ForEach(p => cups.Add(p.id));
     }
     bool willJoin = false;
-    cups.ForEach((Action<int>) (p =>
+    cups.ForEach(p =>
     {
       CupVO cupVo = CupConfProxy.instance.getCupVO(p);
       if (cupVo.isNationalMatch)
         return;
-      cupVo.teams.ForEach((Action<CupTeamInfoVO>) (q =>
+      cupVo.teams.ForEach(q =>
       {
         if (!(q.leagueDex == initLeagueIndex) || teamOrder1 < q.minOrder || teamOrder1 > q.maxOrder)
           return;
         willJoin = true;
-      }));
-    }));
+      });
+    });
     return willJoin;
   }
 

@@ -62,7 +62,7 @@ class MailConfProxy
       this.setSource();
     string currentLangName = LM.currentLangName;
     if (!this._dic.ContainsKey(type))
-      Debug.LogError((object) (type + " is not found in MailConfProxy"));
+      Debug.LogError(type + " is not found in MailConfProxy");
     string str = this._dic[type].titleDic[currentLangName];
     if (team > 0)
       str = str.Replace("#t#", TeamsConfigProxy.instance.getTeamVOByID(team).name);
@@ -90,12 +90,12 @@ class MailConfProxy
         if (str1 == null)
         {
           if (Application.isEditor)
-            Debug.LogError((object) ("mail error " + lang));
+            Debug.LogError("mail error " + lang);
         }
         else if (str1 != string.Empty)
         {
           if (!str1.Contains("|"))
-            Debug.Log((object) string.Empty);
+            Debug.Log(string.Empty);
           string[] strArray = str1.Split('|');
           mailStrVo.strDic[lang] = strArray[1];
           mailStrVo.titleDic[lang] = strArray[0];
@@ -110,5 +110,5 @@ class MailConfProxy
     }
   }
 
-  public void reset() => this._dic = (Dictionary<string, MailStrVO>) null;
+  public void reset() => this._dic = null;
 }

@@ -5,25 +5,25 @@ public class NegotiateUtil
   public static int negotiate(int team, int addSalary, int addtransterFee)
   {
     LeagueStatusVO currentLeagueData = CookieForLeague.currentLeagueData;
-    PendingContractVO pendingContractVo = currentLeagueData.pendingContracts.Find((Predicate<PendingContractVO>) (p => p.team == team));
+    PendingContractVO pendingContractVo = currentLeagueData.pendingContracts.Find(p => p.team == team);
     if (pendingContractVo == null)
     {
-      UnityEngine.Debug.LogWarning((object) ("there is no contract from " + (object) team));
+      UnityEngine.Debug.LogWarning("there is no contract from " + team);
       return 0;
     }
     if (currentLeagueData.nextContract != null)
     {
-      UnityEngine.Debug.LogWarning((object) ("You have accepted a contract " + (object) team));
+      UnityEngine.Debug.LogWarning("You have accepted a contract " + team);
       return 0;
     }
     if (pendingContractVo.closed || !pendingContractVo.canNegotiate)
     {
-      UnityEngine.Debug.LogWarning((object) ("the contract is closed or can't be negotiate " + (object) team));
+      UnityEngine.Debug.LogWarning("the contract is closed or can't be negotiate " + team);
       return 0;
     }
     pendingContractVo.extraSalary = addSalary;
     pendingContractVo.extraTransterFee = addtransterFee;
-    UnityEngine.Debug.Log((object) ("NegotiateCommand " + (object) pendingContractVo.team + "  " + (object) pendingContractVo.extraSalary + "  " + (object) pendingContractVo.extraTransterFee));
+    UnityEngine.Debug.Log("NegotiateCommand " + pendingContractVo.team + "  " + pendingContractVo.extraSalary + "  " + pendingContractVo.extraTransterFee);
     int num = NegotiateUtil.clubRespond(pendingContractVo);
     CookieForLeague.saveCurrentLeague(true);
     return num;
@@ -57,13 +57,13 @@ public class NegotiateUtil
     {
       if (!flag1)
       {
-        vo.contract.salary += Math.Max(1, (int) ((float) (vo.maxSalary - vo.contract.salary) * UnityEngine.Random.Range(0.3f, 1f)));
+        vo.contract.salary += Math.Max(1, (int) ((vo.maxSalary - vo.contract.salary) * UnityEngine.Random.Range(0.3f, 1f)));
         if (vo.contract.salary > vo.maxSalary + 1)
           vo.contract.salary = vo.maxSalary + 1;
       }
       else if (!flag2)
       {
-        vo.contract.transterFee += Math.Max(1, (int) ((float) (vo.maxTransferFee - vo.contract.transterFee) * UnityEngine.Random.Range(0.3f, 1f)));
+        vo.contract.transterFee += Math.Max(1, (int) ((vo.maxTransferFee - vo.contract.transterFee) * UnityEngine.Random.Range(0.3f, 1f)));
         if (vo.contract.transterFee > vo.maxTransferFee + 1)
           vo.contract.transterFee = vo.maxTransferFee + 1;
       }
