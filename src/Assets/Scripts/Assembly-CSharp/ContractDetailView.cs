@@ -19,11 +19,11 @@ public class ContractDetailView : MonoBehaviour
 
   public static ContractDetailView create(PendingContractVO pvo, Action onCloseHandler = null)
   {
-    GameObject original = Resources.Load<GameObject>("ui/league/ContractDetailView");
-    ContractDetailView component = Instantiate<GameObject>(original).GetComponent<ContractDetailView>();
-    component.onCloseHandler = onCloseHandler;
-    component.pvo = pvo;
-    return component;
+    GameObject prefab = Resources.Load<GameObject>("ui/league/ContractDetailView");
+    ContractDetailView view = Instantiate<GameObject>(prefab).GetComponent<ContractDetailView>();
+    view.onCloseHandler = onCloseHandler;
+    view.pvo = pvo;
+    return view;
   }
 
   public bool createMoreView => this.type == ContractDetailViewType.MULTIPLE_CONTRACTS;
@@ -52,16 +52,16 @@ public class ContractDetailView : MonoBehaviour
         this.moreView = ContractMoreView.instance;
       }
     }
-    Transform transform1 = this.transform.Find("Panel/Scaler/fee");
-    this.transferFeeTxt = transform1.Find("transterFee").GetComponentInChildren<TextMeshProUGUI>();
-    this.salaryTxt = transform1.Find("salary").GetComponentInChildren<TextMeshProUGUI>();
-    TeamVO teamVoByID = TeamsConfigProxy.instance.getTeamVOByID(this.pvo.team);
-    string index = teamVoByID.initLeagueIndex;
+    Transform fee = this.transform.Find("Panel/Scaler/fee");
+    this.transferFeeTxt = fee.Find("transterFee").GetComponentInChildren<TextMeshProUGUI>();
+    this.salaryTxt = fee.Find("salary").GetComponentInChildren<TextMeshProUGUI>();
+    TeamVO teamVO = TeamsConfigProxy.instance.getTeamVOByID(this.pvo.team);
+    string leagueIndex = teamVO.initLeagueIndex;
     if (CookieForLeague.currentLeagueData != null)
-      index = WorldSimulator.getTeamLeagueIndex(teamVoByID.id);
-    this.transform.Find("Panel/Scaler/simpleInfo").GetComponentInChildren<TextMeshProUGUI>().text = LeagueConfProxy.instance.getLeagueVOByIndex(index).name + " " + teamVoByID.name;
-    this.transform.Find("Panel/Scaler/stars").GetComponentInChildren<TeamStarBar>().star = teamVoByID.star;
-    int nationId = TeamsConfigProxy.instance.getTeamVOByID(teamVoByID.id).nationID;
+      leagueIndex = WorldSimulator.getTeamLeagueIndex(teamVO.id);
+    this.transform.Find("Panel/Scaler/simpleInfo").GetComponentInChildren<TextMeshProUGUI>().text = LeagueConfProxy.instance.getLeagueVOByIndex(leagueIndex).name + " " + teamVO.name;
+    this.transform.Find("Panel/Scaler/stars").GetComponentInChildren<TeamStarBar>().star = teamVO.star;
+    int nationId = TeamsConfigProxy.instance.getTeamVOByID(teamVO.id).nationID;
     string icon = NationConfProxy.instance.getNationByID(nationId).icon;
     this.transform.Find("Panel/Scaler/simpleInfo/flag").GetComponentInChildren<Image>().sprite = Resources.Load<Sprite>(icon);
     this.refreshView();
@@ -72,30 +72,30 @@ public class ContractDetailView : MonoBehaviour
     if (this._destroyed)
       return;
     this.transform.Find("Panel").GetComponent<CanvasGroup>().interactable = true;
-    Transform transform = this.transform.Find("Panel/Scaler/fee");
-    transform.Find("goalFee").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("goalFee") + ": " + this.pvo.contract.goalAward;
-    transform.Find("assitFee").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("assitFee") + ": " + this.pvo.contract.assitAward;
+    Transform fee = this.transform.Find("Panel/Scaler/fee");
+    fee.Find("goalFee").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("goalFee") + ": " + this.pvo.contract.goalAward;
+    fee.Find("assitFee").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("assitFee") + ": " + this.pvo.contract.assitAward;
     this.transform.Find("Panel/Scaler/bottom/negoBtn").gameObject.SetActive(!this.pvo.closed && this.pvo.canNegotiate && CookieForLeague.currentLeagueData != null && CookieForLeague.currentLeagueData.nextContract == null);
     if (this.pvo.closed || CookieForLeague.currentLeagueData != null && CookieForLeague.currentLeagueData.nextContract != null)
       this.transform.Find("Panel/Scaler/bottom/confirmBtn").gameObject.SetActive(false);
     if (this.type == ContractDetailViewType.MULTIPLE_CONTRACTS)
       this.transform.Find("Panel/Scaler/bottom/closeBtn").gameObject.SetActive(false);
     this.updateFeeTxt(this.pvo.extraTransterFee, this.pvo.extraSalary);
-    Transform transform2 = this.transform.Find("Panel/Scaler/expection");
-    transform2.Find("teamOrder").GetComponentInChildren<TextMeshProUGUI>().text = this.pvo.contract.teamOrder < 0 ? LM.getText("keepLeague") : (this.pvo.contract.teamOrder == 1 ? LM.getText("c_teamOrder1") : LM.getText("c_teamOrder", this.pvo.contract.teamOrder));
-    transform2.Find("goalNum").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_goalNum", this.pvo.contract.goalNum.ToString());
-    transform2.Find("assistNum").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_assitNum", this.pvo.contract.assistNum.ToString());
-    transform2.Find("goalRatio").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_goalRatio", Mathf.RoundToInt(this.pvo.contract.goalRatio * 100f));
-    transform2.Find("passRatio").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_passRatio", Mathf.RoundToInt(this.pvo.contract.passRatio * 100f));
+    Transform expection = this.transform.Find("Panel/Scaler/expection");
+    expection.Find("teamOrder").GetComponentInChildren<TextMeshProUGUI>().text = this.pvo.contract.teamOrder < 0 ? LM.getText("keepLeague") : (this.pvo.contract.teamOrder == 1 ? LM.getText("c_teamOrder1") : LM.getText("c_teamOrder", this.pvo.contract.teamOrder));
+    expection.Find("goalNum").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_goalNum", this.pvo.contract.goalNum.ToString());
+    expection.Find("assistNum").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_assitNum", this.pvo.contract.assistNum.ToString());
+    expection.Find("goalRatio").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_goalRatio", Mathf.RoundToInt(this.pvo.contract.goalRatio * 100f));
+    expection.Find("passRatio").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_passRatio", Mathf.RoundToInt(this.pvo.contract.passRatio * 100f));
     string initLeagueIndex = TeamsConfigProxy.instance.getTeamVOByID(this.pvo.team).initLeagueIndex;
     CupVO cupByLeague = CupConfProxy.instance.getCupByLeague(initLeagueIndex);
     if (cupByLeague != null)
-      transform2.Find("cupOrder").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_cupOrder", cupByLeague.name, CupSimulator.getOrderName(this.pvo.contract.cupOrder));
-    transform2.Find("cupOrder").gameObject.SetActive(this.pvo.contract.cupOrder > 0 && cupByLeague != null);
-    transform2.Find("award/Image/coinTxt").GetComponentInChildren<Text>().text = this.pvo.contract.finalAward.ToString();
+      expection.Find("cupOrder").GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("c_cupOrder", cupByLeague.name, CupSimulator.getOrderName(this.pvo.contract.cupOrder));
+    expection.Find("cupOrder").gameObject.SetActive(this.pvo.contract.cupOrder > 0 && cupByLeague != null);
+    expection.Find("award/Image/coinTxt").GetComponentInChildren<Text>().text = this.pvo.contract.finalAward.ToString();
     this.transform.Find("Panel/Scaler/sign").gameObject.SetActive(CookieForLeague.currentLeagueData == null);
-    transform2.Find("teamOrder/gem").gameObject.SetActive(false);
-    transform2.Find("cupOrder/gem").gameObject.SetActive(false);
+    expection.Find("teamOrder/gem").gameObject.SetActive(false);
+    expection.Find("cupOrder/gem").gameObject.SetActive(false);
     this.refreshNegotiateView();
     if (!this.pvo.isCurrentSeaonContract)
       return;
@@ -106,7 +106,6 @@ public class ContractDetailView : MonoBehaviour
 
   private void updateFeeTxt(int exTranserFee, int exSalary)
   {
-    Transform transform = this.transform.Find("Panel/Scaler/fee");
     this.transform.Find("Panel/Scaler/fee/transterFee/hint").gameObject.SetActive(false);
     if (exTranserFee > 0)
     {
@@ -152,11 +151,11 @@ public class ContractDetailView : MonoBehaviour
 
   private void refreshNegotiateView()
   {
-    Image component = this.transform.Find("Panel/Scaler/status/bg").GetComponent<Image>();
+    Image statusBg = this.transform.Find("Panel/Scaler/status/bg").GetComponent<Image>();
     this.setStatus(string.Empty);
     if (CookieForLeague.currentLeagueData == null)
       return;
-    component.color = this.normalColor;
+    statusBg.color = this.normalColor;
     if (CookieForLeague.currentLeagueData.nextContract != null)
     {
       if (this.pvo.team == CookieForLeague.currentLeagueData.nextContract.team)
@@ -165,25 +164,24 @@ public class ContractDetailView : MonoBehaviour
         return;
       }
       this.setStatus(LM.getText("contract_closed"));
-      component.color = this.closedColor;
+      statusBg.color = this.closedColor;
     }
     else
     {
       if (this.pvo.closed)
       {
         this.setStatus(LM.getText("contract_closed"));
-        component.color = this.closedColor;
+        statusBg.color = this.closedColor;
       }
       if (!this.pvo.teamAccepted || this.pvo.closed)
         return;
       this.setStatus(LM.getText("contract_accepted"));
-      component.color = this.acceptedColor;
+      statusBg.color = this.acceptedColor;
     }
   }
 
   private void setStatus(string msg)
   {
-    Transform transform = this.transform.Find("Panel/Scaler/fee");
     this.transform.Find("Panel/Scaler/status").gameObject.SetActive(msg != string.Empty);
     this.transform.Find("Panel/Scaler/status").GetComponentInChildren<Text>().text = msg;
   }

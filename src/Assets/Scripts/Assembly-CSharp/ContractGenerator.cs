@@ -53,127 +53,121 @@ public class ContractGenerator
 
   private void setFinalAward()
   {
-    int num1 = 0;
-    int num2;
+    int min;
+    int max;
     if (this.nowLeagueLV == 1)
     {
-      num1 = 1900;
-      num2 = 2800;
+      min = 1900;
+      max = 2800;
     }
     else if (this.nowLeagueLV == 2)
     {
-      num1 = 1100;
-      num2 = 1800;
+      min = 1100;
+      max = 1800;
     }
     else
     {
-      num1 = 800;
-      num2 = 1000;
+      min = 800;
+      max = 1000;
     }
-    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(num2, num1, this.myOrderPercentNow));
-    this.vo.finalAward = UnityEngine.Mathf.RoundToInt(num3 * 0.8f);
+    int award = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(max, min, this.myOrderPercentNow));
+    this.vo.finalAward = UnityEngine.Mathf.RoundToInt(award * 0.8f);
   }
 
   private void setGoalAssistAward()
   {
-    int num1 = 0;
-    int num2;
+    int min;
+    int max;
     if (this.nowLeagueLV == 1)
     {
-      num1 = 10;
-      num2 = 15;
+      min = 10;
+      max = 15;
     }
     else if (this.nowLeagueLV == 2)
     {
-      num1 = 6;
-      num2 = 10;
+      min = 6;
+      max = 10;
     }
     else
     {
-      num1 = 4;
-      num2 = 6;
+      min = 4;
+      max = 6;
     }
-    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(num2, num1, this.myOrderPercentNow));
-    this.vo.goalAward = num3 * 2;
-    this.vo.assitAward = num3;
+    int award = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(max, min, this.myOrderPercentNow));
+    this.vo.goalAward = award * 2;
+    this.vo.assitAward = award;
   }
 
   private void setTransferFee()
   {
-    int num1 = 0;
-    int num2;
+    int min;
+    int max;
     if (this.nowLeagueLV == 1)
     {
-      num1 = 1200;
-      num2 = 2000;
+      min = 1200;
+      max = 2000;
     }
     else if (this.nowLeagueLV == 2)
     {
-      num1 = 650;
-      num2 = 1200;
+      min = 650;
+      max = 1200;
     }
     else
     {
-      num1 = 400;
-      num2 = 600;
+      min = 400;
+      max = 600;
     }
-    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(num2, num1, this.myOrderPercentNow));
-    this.vo.transterFee = num3;
+    this.vo.transterFee = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(max, min, this.myOrderPercentNow));
   }
 
   private void setSalary()
   {
-    int num1 = 0;
-    int num2;
+    int min;
+    int max;
     if (this.nowLeagueLV == 1)
     {
-      num1 = 35;
-      num2 = 45;
+      min = 35;
+      max = 45;
     }
     else if (this.nowLeagueLV == 2)
     {
-      num1 = 25;
-      num2 = 35;
+      min = 25;
+      max = 35;
     }
     else
     {
-      num1 = 15;
-      num2 = 25;
+      min = 15;
+      max = 25;
     }
-    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(num2, num1, this.myOrderPercentNow));
-    this.vo.salary = num3;
+    this.vo.salary = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(max, min, this.myOrderPercentNow));
   }
 
   private void setGoalRatio()
   {
-    float num1 = 0.45f;
-    float num2 = 0.65f;
-    float num3 = UnityEngine.Mathf.Lerp(num2, num1, this.myOrderPercentNow);
-    this.vo.goalRatio = num3;
+    float min = 0.45f;
+    float max = 0.65f;
+    this.vo.goalRatio = UnityEngine.Mathf.Lerp(max, min, this.myOrderPercentNow);
   }
 
   private void setPassRatio()
   {
-    float num1 = 0.4f;
-    float num2 = 0.7f;
-    float num3 = UnityEngine.Mathf.Lerp(num2, num1, this.myOrderPercentNow);
-    this.vo.passRatio = num3;
+    float min = 0.4f;
+    float max = 0.7f;
+    this.vo.passRatio = UnityEngine.Mathf.Lerp(max, min, this.myOrderPercentNow);
   }
 
   private void setGoalNum()
   {
-    float num1 = 1f;
-    float num2 = 1.65f;
-    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(num2, num1, this.myOrderPercentNow) * this.totalRounds);
-    this.vo.goalNum = num3;
+    float min = 1f;
+    float max = 1.65f;
+    this.vo.goalNum = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(max, min, this.myOrderPercentNow) * this.totalRounds);
   }
 
   private void setAssitNum()
   {
-    float num1 = 0.15f;
-    float num2 = 0.3f;
-    int num3 = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(num2, num1, this.myOrderPercentNow) * this.totalRounds);
-    this.vo.assistNum = num3;
+    float min = 0.15f;
+    float max = 0.3f;
+    this.vo.assistNum = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.Lerp(max, min, this.myOrderPercentNow) * this.totalRounds);
   }
 
   private void setTeamOrder()
@@ -214,19 +208,18 @@ public class ContractGenerator
   {
     LeagueStatusVO currentLeagueData = CookieForLeague.currentLeagueData;
     string initLeagueIndex = this.teamVO.initLeagueIndex;
-    int teamOrder1 = 0;
+    int teamOrder = 0;
     List<int> cups = new List<int>();
     if (currentLeagueData != null && currentLeagueData.isAllSeasonEnd)
     {
-      teamOrder1 = StatisticsUtil.getTeamOrder(team, null);
+      teamOrder = StatisticsUtil.getTeamOrder(team, null);
       currentLeagueData.cupStatus.ForEach(p => cups.Add(p.cupID));
     }
     else
     {
       List<TeamVO> initTeamsInLeague = TeamsConfigProxy.instance.getInitTeamsInLeague(initLeagueIndex);
       initTeamsInLeague.Sort((p1, p2) => p1.ability > p2.ability ? -1 : (p1.ability < p2.ability ? 1 : 0));
-      int num = initTeamsInLeague.FindIndex(p => p.id == this.teamVO.id);
-      teamOrder1 = num + 1;
+      teamOrder = initTeamsInLeague.FindIndex(p => p.id == this.teamVO.id) + 1;
       CupConfProxy.instance.cupList.ForEach(p => cups.Add(p.id));
     }
     bool willJoin = false;
@@ -237,7 +230,7 @@ public class ContractGenerator
         return;
       cupVo.teams.ForEach(q =>
       {
-        if (!(q.leagueDex == initLeagueIndex) || teamOrder1 < q.minOrder || teamOrder1 > q.maxOrder)
+        if (!(q.leagueDex == initLeagueIndex) || teamOrder < q.minOrder || teamOrder > q.maxOrder)
           return;
         willJoin = true;
       });

@@ -20,21 +20,21 @@ class MailConfProxy
     if (this._dic == null)
       this.setSource();
     string currentLangName = LM.currentLangName;
-    string str1 = this._dic[type].strDic[currentLangName];
+    string str = this._dic[type].strDic[currentLangName];
     if (team > 0)
-      str1 = str1.Replace("#t#", TeamsConfigProxy.instance.getTeamVOByID(team).name);
-    string str2 = str1.Replace("#c#", coin.ToString());
-    string str3 = str2.Replace("#p#", CookieForLeague.currentLeagueData.myPlayerName);
+      str = str.Replace("#t#", TeamsConfigProxy.instance.getTeamVOByID(team).name);
+    str = str.Replace("#c#", coin.ToString());
+    str = str.Replace("#p#", CookieForLeague.currentLeagueData.myPlayerName);
     if (item > 0)
-      str3 = str3.Replace("#i#", ItemConfProxy.instance.getItemVOByID(item).name);
+      str = str.Replace("#i#", ItemConfProxy.instance.getItemVOByID(item).name);
     LeagueStatusVO currentLeagueData = CookieForLeague.currentLeagueData;
     if (type == MailVO.CUP_CHAMPION_LEAGUE || type == MailVO.CUP_END_LEAGUE)
     {
       List<CupStatusVO> allJoinedCups = CupSimulator.getAllJoinedCups(currentLeagueData.myTeam);
       if (allJoinedCups.Count > 0)
       {
-        str3 = str3.Replace("#cup#", CupConfProxy.instance.getCupVO(allJoinedCups[0].cupID).name);
-        str3 = str3.Replace("#order#", CupSimulator.getOrderName(CupSimulator.getOrder(currentLeagueData.myTeam, CupSimulator.getCupStatusVO(allJoinedCups[0].cupID))));
+        str = str.Replace("#cup#", CupConfProxy.instance.getCupVO(allJoinedCups[0].cupID).name);
+        str = str.Replace("#order#", CupSimulator.getOrderName(CupSimulator.getOrder(currentLeagueData.myTeam, CupSimulator.getCupStatusVO(allJoinedCups[0].cupID))));
       }
     }
     if (type == MailVO.CUP_CHAMPION_NATION || type == MailVO.CUP_END_NATION)
@@ -42,18 +42,18 @@ class MailConfProxy
       List<CupStatusVO> allJoinedCups = CupSimulator.getAllJoinedCups(currentLeagueData.myNationalTeam);
       if (allJoinedCups.Count > 0)
       {
-        str3 = str3.Replace("#cup#", CupConfProxy.instance.getCupVO(allJoinedCups[0].cupID).name);
-        str3 = str3.Replace("#order#", CupSimulator.getOrderName(CupSimulator.getOrder(currentLeagueData.myNationalTeam, CupSimulator.getCupStatusVO(allJoinedCups[0].cupID))));
+        str = str.Replace("#cup#", CupConfProxy.instance.getCupVO(allJoinedCups[0].cupID).name);
+        str = str.Replace("#order#", CupSimulator.getOrderName(CupSimulator.getOrder(currentLeagueData.myNationalTeam, CupSimulator.getCupStatusVO(allJoinedCups[0].cupID))));
       }
     }
     if (type == MailVO.JOIN_NATIONAL_TEAM)
-      str3 = str3.Replace("#nation#", NationConfProxy.instance.getNationByID(CookieForLeague.currentLeagueData.myNation).name);
+      str = str.Replace("#nation#", NationConfProxy.instance.getNationByID(CookieForLeague.currentLeagueData.myNation).name);
     if (type == MailVO.JOIN_WC_CONDITION)
     {
-      str3 = str3.Replace("#nation#", NationConfProxy.instance.getNationByID(CookieForLeague.currentLeagueData.myNation).name);
-      str3 = str3.Replace("#level#", currentLeagueData.joinNationalTeamLv.ToString());
+      str = str.Replace("#nation#", NationConfProxy.instance.getNationByID(CookieForLeague.currentLeagueData.myNation).name);
+      str = str.Replace("#level#", currentLeagueData.joinNationalTeamLv.ToString());
     }
-    return str3;
+    return str;
   }
 
   public string getMailTitleByType(string type, int team = 0, int coin = 0, int item = 0)
@@ -66,10 +66,10 @@ class MailConfProxy
     string str = this._dic[type].titleDic[currentLangName];
     if (team > 0)
       str = str.Replace("#t#", TeamsConfigProxy.instance.getTeamVOByID(team).name);
-    string mailTitleByType = str.Replace("#c#", coin.ToString());
+    str = str.Replace("#c#", coin.ToString());
     if (item > 0)
-      mailTitleByType = mailTitleByType.Replace("#i#", ItemConfProxy.instance.getItemVOByID(item).name);
-    return mailTitleByType;
+      str = str.Replace("#i#", ItemConfProxy.instance.getItemVOByID(item).name);
+    return str;
   }
 
   private void setSource()
@@ -83,22 +83,22 @@ class MailConfProxy
     {
       XMLNode node = nodeList[index] as XMLNode;
       MailStrVO mailStrVo = new MailStrVO();
-      string s = node.GetValue("type>0>_text");
+      string type = node.GetValue("type>0>_text");
       foreach (string lang in LM.LANG_ARR)
       {
-        string str1 = node.GetValue(lang + ">0>_text");
-        if (str1 == null)
+        string mailText = node.GetValue(lang + ">0>_text");
+        if (mailText == null)
         {
           if (Application.isEditor)
             Debug.LogError("mail error " + lang);
         }
-        else if (str1 != string.Empty)
+        else if (mailText != string.Empty)
         {
-          if (!str1.Contains("|"))
+          if (!mailText.Contains("|"))
             Debug.Log(string.Empty);
-          string[] strArray = str1.Split('|');
-          mailStrVo.strDic[lang] = strArray[1];
-          mailStrVo.titleDic[lang] = strArray[0];
+          string[] titleAndBody = mailText.Split('|');
+          mailStrVo.strDic[lang] = titleAndBody[1];
+          mailStrVo.titleDic[lang] = titleAndBody[0];
         }
         else
         {
@@ -106,7 +106,7 @@ class MailConfProxy
           mailStrVo.titleDic[lang] = "undefined";
         }
       }
-      this._dic[s] = mailStrVo;
+      this._dic[type] = mailStrVo;
     }
   }
 

@@ -24,16 +24,16 @@ public class NegotiateUtil
     pendingContractVo.extraSalary = addSalary;
     pendingContractVo.extraTransterFee = addtransterFee;
     UnityEngine.Debug.Log("NegotiateCommand " + pendingContractVo.team + "  " + pendingContractVo.extraSalary + "  " + pendingContractVo.extraTransterFee);
-    int num = NegotiateUtil.clubRespond(pendingContractVo);
+    int respond = NegotiateUtil.clubRespond(pendingContractVo);
     CookieForLeague.saveCurrentLeague(true);
-    return num;
+    return respond;
   }
 
   private static int clubRespond(PendingContractVO vo)
   {
-    int num = 0;
+    int respond = 0;
     if (vo.extraTransterFee == 0 && vo.extraSalary == 0)
-      return num;
+      return respond;
     LeagueStatusVO currentLeagueData = CookieForLeague.currentLeagueData;
     int orgSalary = vo.orgSalary;
     int orgTransferFee = vo.orgTransferFee;
@@ -42,26 +42,26 @@ public class NegotiateUtil
       orgSalary = currentLeagueData.myContract.salary;
       orgTransferFee = currentLeagueData.myContract.transterFee;
     }
-    bool flag1 = vo.extraSalary + vo.contract.salary <= vo.maxSalary;
-    bool flag2 = vo.extraTransterFee + vo.contract.transterFee <= vo.maxTransferFee;
-    if (flag1 && flag2)
+    bool salaryInReach = vo.extraSalary + vo.contract.salary <= vo.maxSalary;
+    bool transferFeeInReach = vo.extraTransterFee + vo.contract.transterFee <= vo.maxTransferFee;
+    if (salaryInReach && transferFeeInReach)
     {
       vo.contract.transterFee += vo.extraTransterFee;
       vo.contract.salary += vo.extraSalary;
       vo.extraSalary = vo.extraTransterFee = 0;
       vo.canNegotiate = false;
       vo.teamAccepted = true;
-      num = 1;
+      respond = 1;
     }
-    else if ((flag1 || flag2) && vo.negotiateRounds < 1)
+    else if ((salaryInReach || transferFeeInReach) && vo.negotiateRounds < 1)
     {
-      if (!flag1)
+      if (!salaryInReach)
       {
         vo.contract.salary += Math.Max(1, (int) ((vo.maxSalary - vo.contract.salary) * UnityEngine.Random.Range(0.3f, 1f)));
         if (vo.contract.salary > vo.maxSalary + 1)
           vo.contract.salary = vo.maxSalary + 1;
       }
-      else if (!flag2)
+      else if (!transferFeeInReach)
       {
         vo.contract.transterFee += Math.Max(1, (int) ((vo.maxTransferFee - vo.contract.transterFee) * UnityEngine.Random.Range(0.3f, 1f)));
         if (vo.contract.transterFee > vo.maxTransferFee + 1)
@@ -71,14 +71,14 @@ public class NegotiateUtil
       vo.closed = false;
       vo.canNegotiate = true;
       ++vo.negotiateRounds;
-      num = 2;
+      respond = 2;
     }
     else
     {
-      num = 3;
+      respond = 3;
       vo.closed = true;
       vo.canNegotiate = false;
     }
-    return num;
+    return respond;
   }
 }
