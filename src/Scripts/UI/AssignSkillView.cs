@@ -47,58 +47,58 @@ public class AssignSkillView : MonoBehaviour
 			currentLeagueData.lastAddSKillDex = 4;
 		}
 		int enableSkills = StatisticsUtil.enableSkills;
-		Transform transform = base.transform.Find("Panel/ItemBuffUI");
+		Transform buffUI = base.transform.Find("Panel/ItemBuffUI");
 		base.transform.Find("Panel/levelUp/icon/Text").GetComponent<TextMeshProUGUI>().text = ExpUtil.currentLevel.ToString();
-		int num = 0;
+		int shownSkills = 0;
 		for (int i = 0; i < 5; i++)
 		{
-			transform.GetChild(i).GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("skill" + (i + 1));
-			bool flag = this.needShow(i);
+			buffUI.GetChild(i).GetComponentInChildren<TextMeshProUGUI>().text = LM.getText("skill" + (i + 1));
+			bool show = this.needShow(i);
 			if (enableSkills > 0)
 			{
-				transform.GetChild(i).gameObject.SetActive(flag);
-				if (flag)
+				buffUI.GetChild(i).gameObject.SetActive(show);
+				if (show)
 				{
-					num++;
+					shownSkills++;
 				}
 			}
 		}
 		for (int j = 0; j < 5; j++)
 		{
-			if (num >= 2 || enableSkills <= 0)
+			if (shownSkills >= 2 || enableSkills <= 0)
 			{
 				break;
 			}
-			if (!transform.GetChild(j).gameObject.activeSelf)
+			if (!buffUI.GetChild(j).gameObject.activeSelf)
 			{
 				if (this.getSkillByDex(j) < 100)
 				{
-					transform.GetChild(j).gameObject.SetActive(true);
-					num++;
+					buffUI.GetChild(j).gameObject.SetActive(true);
+					shownSkills++;
 				}
 			}
 		}
-		transform.GetChild(0).GetComponentInChildren<Button>().interactable = (currentLeagueData.skill.power < 100 && enableSkills > 0);
-		transform.GetChild(1).GetComponentInChildren<Button>().interactable = (currentLeagueData.skill.spin < 100 && enableSkills > 0);
-		transform.GetChild(2).GetComponentInChildren<Button>().interactable = (currentLeagueData.skill.drop < 100 && enableSkills > 0);
-		transform.GetChild(3).GetComponentInChildren<Button>().interactable = (currentLeagueData.skill.volly < 100 && enableSkills > 0);
-		transform.GetChild(4).GetComponentInChildren<Button>().interactable = (currentLeagueData.skill.dribble < 100 && enableSkills > 0);
+		buffUI.GetChild(0).GetComponentInChildren<Button>().interactable = (currentLeagueData.skill.power < 100 && enableSkills > 0);
+		buffUI.GetChild(1).GetComponentInChildren<Button>().interactable = (currentLeagueData.skill.spin < 100 && enableSkills > 0);
+		buffUI.GetChild(2).GetComponentInChildren<Button>().interactable = (currentLeagueData.skill.drop < 100 && enableSkills > 0);
+		buffUI.GetChild(3).GetComponentInChildren<Button>().interactable = (currentLeagueData.skill.volly < 100 && enableSkills > 0);
+		buffUI.GetChild(4).GetComponentInChildren<Button>().interactable = (currentLeagueData.skill.dribble < 100 && enableSkills > 0);
 		DelayCall.call(delegate
 		{
 			if (!this._destroyed)
 			{
-				this.tweenToValue(transform.GetChild(0).GetComponentInChildren<Slider>(), currentLeagueData.skill.power);
-				this.tweenToValue(transform.GetChild(1).GetComponentInChildren<Slider>(), currentLeagueData.skill.spin);
-				this.tweenToValue(transform.GetChild(2).GetComponentInChildren<Slider>(), currentLeagueData.skill.drop);
-				this.tweenToValue(transform.GetChild(3).GetComponentInChildren<Slider>(), currentLeagueData.skill.volly);
-				this.tweenToValue(transform.GetChild(4).GetComponentInChildren<Slider>(), currentLeagueData.skill.dribble);
+				this.tweenToValue(buffUI.GetChild(0).GetComponentInChildren<Slider>(), currentLeagueData.skill.power);
+				this.tweenToValue(buffUI.GetChild(1).GetComponentInChildren<Slider>(), currentLeagueData.skill.spin);
+				this.tweenToValue(buffUI.GetChild(2).GetComponentInChildren<Slider>(), currentLeagueData.skill.drop);
+				this.tweenToValue(buffUI.GetChild(3).GetComponentInChildren<Slider>(), currentLeagueData.skill.volly);
+				this.tweenToValue(buffUI.GetChild(4).GetComponentInChildren<Slider>(), currentLeagueData.skill.dribble);
 			}
 		}, (!this._isFirstRefresh) ? 0f : 0.8f, null);
 		this._isFirstRefresh = false;
 		if (StatisticsUtil.enableSkills > 0 && StatisticsUtil.isSKillFull)
 		{
-			transform.GetChild(0).gameObject.SetActive(true);
-			transform.GetChild(1).gameObject.SetActive(true);
+			buffUI.GetChild(0).gameObject.SetActive(true);
+			buffUI.GetChild(1).gameObject.SetActive(true);
 			CookieForLeague.currentLeagueData.lastLevelShowed = ExpUtil.currentLevel;
 			base.GetComponent<GraphicRaycaster>().enabled = false;
 			DelayCall.call(delegate
@@ -209,55 +209,55 @@ public class AssignSkillView : MonoBehaviour
 		{
 			return;
 		}
-		int num = 5;
-		bool flag = false;
+		int points = 5;
+		bool added = false;
 		LeagueStatusVO currentLeagueData = CookieForLeague.currentLeagueData;
 		if (dex == 0 && currentLeagueData.skill.power < 100)
 		{
-			currentLeagueData.skill.power += num;
+			currentLeagueData.skill.power += points;
 			if (currentLeagueData.skill.power > 100)
 			{
 				currentLeagueData.skill.power = 100;
 			}
-			flag = true;
+			added = true;
 		}
 		if (dex == 1 && currentLeagueData.skill.spin < 100)
 		{
-			currentLeagueData.skill.spin += num;
+			currentLeagueData.skill.spin += points;
 			if (currentLeagueData.skill.spin > 100)
 			{
 				currentLeagueData.skill.spin = 100;
 			}
-			flag = true;
+			added = true;
 		}
 		if (dex == 2 && currentLeagueData.skill.drop < 100)
 		{
-			currentLeagueData.skill.drop += num;
+			currentLeagueData.skill.drop += points;
 			if (currentLeagueData.skill.drop > 100)
 			{
 				currentLeagueData.skill.drop = 100;
 			}
-			flag = true;
+			added = true;
 		}
 		if (dex == 3 && currentLeagueData.skill.volly < 100)
 		{
-			currentLeagueData.skill.volly += num;
+			currentLeagueData.skill.volly += points;
 			if (currentLeagueData.skill.volly > 100)
 			{
 				currentLeagueData.skill.volly = 100;
 			}
-			flag = true;
+			added = true;
 		}
 		if (dex == 4 && currentLeagueData.skill.dribble < 100)
 		{
-			currentLeagueData.skill.dribble += num;
+			currentLeagueData.skill.dribble += points;
 			if (currentLeagueData.skill.dribble > 100)
 			{
 				currentLeagueData.skill.dribble = 100;
 			}
-			flag = true;
+			added = true;
 		}
-		if (flag)
+		if (added)
 		{
 			Debug.Log("add skill " + dex);
 			currentLeagueData.lastAddSKillDex++;

@@ -69,8 +69,7 @@ public class RewindView : MonoBehaviour
         {
             return true;
         }
-        bool flag = CookieForLeague.currentLeagueData.season == 1 && CookieForLeague.currentLeagueData.round <= 20 && needUseNum > 5 && CookieForLeague.currentLeagueData.gems < 30;
-        return flag;
+        return CookieForLeague.currentLeagueData.season == 1 && CookieForLeague.currentLeagueData.round <= 20 && needUseNum > 5 && CookieForLeague.currentLeagueData.gems < 30;
     }
 
     private void onItemViewShow()
@@ -165,8 +164,8 @@ public class RewindView : MonoBehaviour
     public void onRewind()
     {
         SoundManager.playSound(SoundManager.instance.btnClickSound, 0f, 1f, 1f);
-        int num = needUseNum;
-        if (leftGems < num)
+        int cost = needUseNum;
+        if (leftGems < cost)
         {
             Debug.Log("not enough GT");
             onGetMoreGems();
@@ -180,11 +179,11 @@ public class RewindView : MonoBehaviour
             }
             if (GameSession.mode == GameMode.LEAGUE)
             {
-                tryAgainForLeague(num);
+                tryAgainForLeague(cost);
             }
             else
             {
-                tryAgainForAcademy(num);
+                tryAgainForAcademy(cost);
             }
             Destroy(base.gameObject);
         }
@@ -251,35 +250,35 @@ public class RewindView : MonoBehaviour
                 return 0;
             }
             LeagueStatusVO leagueStatusVO = CookieForLeague.currentLeagueData;
-            int num2 = leagueStatusVO.round;
-            int num3 = GameSession.retryTime;
+            int round = leagueStatusVO.round;
+            int retries = GameSession.retryTime;
             if (ShoesBuff.freeRewind)
             {
-                num3--;
+                retries--;
             }
-            if (num3 < 0)
+            if (retries < 0)
             {
-                num3 = 0;
+                retries = 0;
             }
             if (leagueStatusVO.season > 1)
             {
-                return num3 + 1;
+                return retries + 1;
             }
-            if (num2 <= 3)
+            if (round <= 3)
             {
                 return 0;
             }
-            if (num2 <= 10)
+            if (round <= 10)
             {
-                if (num3 % 2 == 0)
+                if (retries % 2 == 0)
                 {
                     return 0;
                 }
-                return (num3 + 1) / 2;
+                return (retries + 1) / 2;
             }
             else
             {
-                return num3 + 1;
+                return retries + 1;
             }
         }
     }
