@@ -162,7 +162,7 @@ public class TablesTests
 		var hub = LeagueMainView.instance;
 		Assert.True(hub.transferBtn.gameObject.activeSelf && !hub.startBtnBig.gameObject.activeSelf);
 
-		// a new club's offer signed (the transfers issue's list), the mail read: the next season from the hub
+		// a new club's offer signed (from the season's transfer offers), the mail read: the next season from the hub
 		var top2 = StatisticsUtil.getSortedTeams("10015_3").Take(2).Select(t => t.id).ToList();
 		new AddTeamInvitationCommand().exucte();
 		var offer = vo.pendingContracts.First(p => p.team != 45);
